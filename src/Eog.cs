@@ -1,0 +1,12 @@
+/// <summary>
+/// Condition that ends a game.
+/// </summary>
+[System.Serializable]
+public enum Eog
+{
+    Lifes,
+    Frags,
+    Points,
+    TimeLimit,
+    Generator
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Security;
+using System.IO;
+using JsonFx.Json;
+[System.Serializable]
+public class GamePlayData : IGamePlayData {
+	
+	public GamePlayData() {
+	}
+	
+	public virtual System.Collections.IDictionary ReadData(int level) {
+		return null;
+	}
+	
+	/// <summary>
+	/// Returns the given settings when the file is absent; a level above zero picks that level's
+	/// entry, otherwise the whole parsed table.
+	/// </summary>
+	public virtual System.Collections.IDictionary ReadFromFile(System.Collections.IDictionary settings, int level, string path) {
+		try {
+			if (!File.Exists(path)) return settings;
+			StreamReader reader = new StreamReader(path);
+			System.Collections.IDictionary data = (System.Collections.IDictionary)((object)JsonFx.Json.JsonReader.Deserialize(reader.ReadToEnd()));
+			reader.Close();
+			if (level > 0) {
+				Boo.Lang.Hash res = new Boo.Lang.Hash((System.Collections.IDictionary)data);
+				// Keys are level numbers as strings, so level 3 looks up "3"; an absent level
+				// yields null.
+				return (System.Collections.IDictionary)((object)((System.Collections.Hashtable)res)[Boo.Lang.Runtime.RuntimeServices.op_Addition(level, string.Empty)]);
+			}
+			else {
+				return (Boo.Lang.Hash)new Boo.Lang.Hash((System.Collections.IDictionary)data);
+			}
+		}
+		catch(FileNotFoundException notFound) {
+			// Covers the file vanishing between the existence check and opening it.
+			return (System.Collections.IDictionary)settings;
+		}
+	}
+	
+	public virtual System.Collections.IDictionary ReadFromString(int level, object content) {
+		// Parses the content as JSON and returns the entry keyed by the level number as text.
+		System.Collections.IDictionary data = (System.Collections.IDictionary)((object)UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(JsonFx.Json.JsonReader), "Deserialize", new System.Object[] {content}, typeof(UnityEngine.MonoBehaviour)));
+		Boo.Lang.Hash res = new Boo.Lang.Hash((System.Collections.IDictionary)data);
+		return (System.Collections.IDictionary)((object)((System.Collections.Hashtable)res)[Boo.Lang.Runtime.RuntimeServices.op_Addition(level, string.Empty)]);
+	}
+	
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Supplies the GUIStyle used for drawing.
+/// </summary>
+public interface IGUIStyle
+{
+    GUIStyle GetStyle();
+}

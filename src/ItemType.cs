@@ -1,0 +1,17 @@
+/// <summary>
+/// Kinds of items that can be picked up.
+/// </summary>
+[System.Serializable]
+public enum ItemType
+{
+    energy,
+    health,
+    shield,
+    engine,
+    gatling,
+    missile,
+    mine,
+    laser,
+    plasma,
+    ammo
+}

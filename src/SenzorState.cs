@@ -1,0 +1,13 @@
+/// <summary>
+/// Directions a sensor covers.
+/// </summary>
+[System.Serializable]
+public enum SenzorState
+{
+    all,
+    forward,
+    rights,
+    backward,
+    forwardlr,
+    lefts
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Playable ship models.
+/// </summary>
+[System.Serializable]
+public enum ShipModelType
+{
+    Jacknife,
+    Rockheater,
+    Stanislav
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using Boo.Lang;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class TargetSwitcher
+{
+	/// <summary>
+	/// Requires a non-empty list: the first entry becomes the target until the first refresh.
+	/// </summary>
+	public TargetSwitcher (UnityEngine.GameObject shipObject, System.Collections.Generic.List<UnityEngine.GameObject> targets) 
+	{
+		this.targets = targets;
+		this.shipObject = shipObject;
+		actualTarget = targets[0];
+	}
+	
+	public virtual UnityEngine.GameObject GetTarget () 
+	{
+		TargetSwitcher t = this;
+
+		// The current target is kept only while it is in PlayerGameShipState, for up to about 500
+		// calls; after that, or once it leaves that state, the closest one is chosen again.
+		if (actualTarget.GetComponent<Ship>().GetFSM().IsInState(typeof(PlayerGameShipState))) {
+			if (targetUpdateInterval++  <= 500) {
+				return actualTarget;
+			} 
+		} 
+		
+		// May return null when no target is in PlayerGameShipState.
+		actualTarget = t.DetermineClosestTarget();
+		targetUpdateInterval = 0;
+		return actualTarget;
+	}
+	
+	private UnityEngine.GameObject DetermineClosestTarget () 
+	{
+		UnityEngine.GameObject closestTarget = (UnityEngine.GameObject) null;
+		// A negative value marks "nothing found yet", so the first qualifying target always wins.
+		float closestDistance = (float) -1;
+		foreach (UnityEngine.GameObject target in this.targets)
+		{
+			if (!target.GetComponent<Ship>().GetFSM().IsInState(typeof(PlayerGameShipState))) {
+				continue;
+			}
+			
+			float distanceToTarget = UnityEngine.Vector3.Distance(target.transform.position, shipObject.transform.position);
+
+			if (distanceToTarget < closestDistance || closestDistance < 0) {
+				closestTarget = target;
+				closestDistance = distanceToTarget;										
+			}
+		}
+		return closestTarget;
+	}
+	
+	private readonly UnityEngine.GameObject shipObject = (UnityEngine.GameObject) null;
+		
+	private readonly System.Collections.Generic.List<UnityEngine.GameObject> targets = (System.Collections.Generic.List<UnityEngine.GameObject>) null;
+		
+	private UnityEngine.GameObject actualTarget = (UnityEngine.GameObject) null;
+		
+	private int targetUpdateInterval = (int) 0;
+}

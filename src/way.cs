@@ -1,0 +1,12 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class Way : MonoBehaviour {
+
+	public virtual void Main () {
+	
+	}
+	
+
+}
