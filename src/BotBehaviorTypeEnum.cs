@@ -1,4 +1,5 @@
 using UnityEngine;
+namespace AllEnums;
 
 /// <summary>
 /// What a bot is currently doing; values start at 1.

@@ -1,4 +1,5 @@
 using System;
+namespace AllEnums;
 
 /// <summary>
 /// Conditions a bot can detect; values start at 1.

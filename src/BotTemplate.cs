@@ -1,3 +1,4 @@
+using AllEnums;
 using System;
 using System.Collections;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+namespace AllEnums;
 
 /// <summary>
 /// Overall character that shapes how a bot picks behaviors.

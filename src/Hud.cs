@@ -353,7 +353,7 @@ public class Hud : MonoBehaviour, IGUISplitScreen {
 			else if(eog == Eog.Generator) GUI.DrawTexture(new Rect(generatorInfoX,350, goalsScale*GeneratorInfo.width, goalsScale*GeneratorInfo.height), GeneratorInfo);
 		}
 
-		if(GameMgr.Instance.GameGameType==GameTypeEnum.COOPERATIVE && !entity.shipMoved && !entity.fired)GUI.DrawTexture(new Rect(controlsInfoX,180, controlsInfoScale*controlsInfo.width, controlsInfoScale*controlsInfo.height), controlsInfo);
+		if(GameMgr.Instance.GameGameType==GameTypeEnum.COOPERATIVE && !Boo.Lang.Runtime.RuntimeServices.ToBool(entity.shipMoved) && !Boo.Lang.Runtime.RuntimeServices.ToBool(entity.fired))GUI.DrawTexture(new Rect(controlsInfoX,180, controlsInfoScale*controlsInfo.width, controlsInfoScale*controlsInfo.height), controlsInfo);
 
 		if(entity.GetFSM().IsInState(typeof(RespawnPlayerShipState)))
 		{

@@ -11,5 +11,6 @@ public enum InGameMenuState
     WinningPlayer2,
     ExitToMainMenu,
     Options,
-    Helps
+    Helps,
+    EndGame
 }

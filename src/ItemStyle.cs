@@ -1,3 +1,4 @@
+namespace ItemConstants;
 /// <summary>
 /// How a picked-up item takes effect.
 /// </summary>
@@ -7,5 +8,6 @@ public enum ItemStyle
     constanting,
     usignes,
     imediatly,
-    ammo
+    ammo,
+    airdrop
 }

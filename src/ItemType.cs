@@ -1,3 +1,4 @@
+namespace ItemConstants;
 /// <summary>
 /// Kinds of items that can be picked up.
 /// </summary>

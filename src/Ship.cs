@@ -720,6 +720,7 @@ public class Ship : MonoBehaviour, IRechargable {
 		
 		// explode
 		GameObject exp = (GameObject) Instantiate(particle, transform.position, Quaternion.identity);
+		MWGameObject.GetComponentWithInterface<IFired>(exp).SetFiringEntity(gameObject);
 		foreach( ParticleEmitter p in exp.GetComponentsInChildren<ParticleEmitter>() ) {
 			// Energy below 20000 is treated as 20000, so particles never shrink below 0.42× min
 			// and 0.525× max of the prefab size.

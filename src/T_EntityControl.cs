@@ -1,3 +1,4 @@
+using AllEnums;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
@@ -96,7 +97,7 @@ public class T_EntityControl : MonoBehaviour
 		// States are checked in priority order: low energy wins over low health, which wins over
 		// no ammo, then being attacked, a seen enemy, an enemy in range, and finally strength
 		// decides between the two not-visible states.
-		return !HasLowEnergy() ? !HasLowHealth() ? !HasNoAmmo() ? !IsAttackedByEnemy() ? !SeeEnemy() ? !EnemiesInVisibleRange() ? !IsStrong() ? BotStateEnum.EnemyNotVisible : BotStateEnum.EnemyNotVisibleAndStrong : BotStateEnum.EnemyInRange : BotStateEnum.EnemyVisible : BotStateEnum.AttackingByEnemy : BotStateEnum.NoWeaponsLeft : BotStateEnum.LowHealth : BotStateEnum.LowEnergy;
+		return !HasLowEnergy() ? !HasLowHealth() ? !HasNoAmmo() ? !IsAttackedByEnemy() ? !SeeEnemy() ? !EnemiesInVisibleRange() ? !IsStrong() ? BotStateEnum.Idle : BotStateEnum.Strong : BotStateEnum.EnemyInVisibleRange : BotStateEnum.SeeEnemy : BotStateEnum.AttackedByEnemy : BotStateEnum.NoAmmo : BotStateEnum.LowHealth : BotStateEnum.LowEnergy;
 	}
 	
 	public virtual bool IsStrong() {

@@ -24,7 +24,7 @@ public class T_Mesh : MonoBehaviour
     int enabled = 0;
     bool boundRecalculated = false;
     List<MeshCollider> meshColliders = new List<MeshCollider>();
-    MultiArray meshIndexColl;
+    int[,] meshIndexColl;
     bool[] bchangeColl;
     int numTriCIndex;
     MeshCollider meshCollider;
@@ -362,7 +362,7 @@ public class T_Mesh : MonoBehaviour
         triC = new int[numTriCIndex];
         // meshIndexColl maps each collider patch and its local vertex to the tile vertex index, so
         // RefreshColl can copy fresh heights without redoing the layout.
-        meshIndexColl = new MultiArray(numColiders, numColVerts);
+        meshIndexColl = new int[numColiders, numColVerts];
 
         for (int i = 0; i < collNum; i++)
         {

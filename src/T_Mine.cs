@@ -75,6 +75,7 @@ public class T_Mine : MonoBehaviour, IFired
         destroyed = true;
         GameObject tmp = (GameObject)Instantiate(particle, transform.position, transform.rotation);
         tmp.GetComponent<SoundProxy>().PlayProxy(tmp.GetComponent<AudioSource>(), tmp.transform);
+        MWGameObject.GetComponentWithInterface<IFired>(tmp).SetFiringEntity(firingEntity);
         aoe.AOE();
         Destroy(transform.parent.gameObject);
         Destroy(gameObject);

@@ -9,15 +9,17 @@ public class T_MineExplosion : MonoBehaviour, IFired
     /// </summary>
     public float liveTime;
     public SoundProxy soundProxy;
+    private float damageMultiplier;
+    private GameObject firingEntity;
 
-    override public void Start()
+    public virtual void Start()
     {
         // Starts the explosion sound on this object's own AudioSource, which FixedUpdate then
         // polls through audio.isPlaying.
         soundProxy.PlayProxy(audio, transform);
     }
 
-    override public void FixedUpdate()
+    public virtual void FixedUpdate()
     {
         liveTime -= Time.fixedDeltaTime;
         // Both conditions must hold, so a sound longer than liveTime keeps the object alive until
@@ -27,5 +29,25 @@ public class T_MineExplosion : MonoBehaviour, IFired
             Object.Destroy(gameObject);
             return;
         }
+    }
+
+    public virtual void SetDamageMultiplier(float multiplier)
+    {
+        damageMultiplier = multiplier;
+    }
+
+    public virtual float DamageAmount(Collision collision)
+    {
+        return 0f;
+    }
+
+    public virtual void SetFiringEntity(GameObject firingEntity)
+    {
+        this.firingEntity = firingEntity;
+    }
+
+    public virtual GameObject GetFiringEntity()
+    {
+        return firingEntity;
     }
 }

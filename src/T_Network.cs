@@ -13,7 +13,7 @@ public class T_Network : MonoBehaviour
     public string youIP = string.Empty;
     public string yourPort = string.Empty;
 
-    override public void Main()
+    public virtual void Main()
     {
     }
 }

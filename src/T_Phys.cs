@@ -99,7 +99,7 @@ public class T_Phys : MonoBehaviour
 
     bool change = false;
 
-    override public void Start()
+    public virtual void Start()
     {
         drilling = true;
         gb_joystick = (GUITexture)g_joystick.GetComponent(typeof(GUITexture));
@@ -156,7 +156,7 @@ public class T_Phys : MonoBehaviour
         return;
     }
 
-    override public void OnGUI()
+    public virtual void OnGUI()
     {
         // A checked toggle returns true every frame and keeps reasserting its own scheme. When a
         // second toggle is clicked, both return true in that frame and the later one in this
@@ -197,7 +197,7 @@ public class T_Phys : MonoBehaviour
 
     //Мобильное управление
     //PreAlfa
-    override public void MobileControlPreAlfa()
+    public virtual void MobileControlPreAlfa()
     {
         //calc of current speed
         float spd = (rigidbody.position - lastPosition).sqrMagnitude / Time.deltaTime * 100;
@@ -264,7 +264,7 @@ public class T_Phys : MonoBehaviour
     }
 
     //Alfa
-    override public void MobileControlAlfa()
+    public virtual void MobileControlAlfa()
     {
         //calc of speed
         float spd = (rigidbody.position - lastPosition).sqrMagnitude / Time.deltaTime * 100;
@@ -367,7 +367,7 @@ public class T_Phys : MonoBehaviour
     }
 
     //PreBetta
-    override public void MobileControlPreBetta()
+    public virtual void MobileControlPreBetta()
     {
         //calc of directions
         dir = transform.forward;
@@ -417,7 +417,7 @@ public class T_Phys : MonoBehaviour
         }
     }
 
-    override public void MobilePreBetta()
+    public virtual void MobilePreBetta()
     {
         //calc of speed
         float spd = (rigidbody.position - lastPosition).sqrMagnitude / Time.deltaTime * 100;
@@ -489,7 +489,7 @@ public class T_Phys : MonoBehaviour
     }
 
     //Beta
-    override public void MobileControlBeta()
+    public virtual void MobileControlBeta()
     {
         Vector2 c;
         //calc of directions
@@ -570,7 +570,7 @@ public class T_Phys : MonoBehaviour
         shoot = t3;
     }
 
-    override public void MobileBeta()
+    public virtual void MobileBeta()
     {
         //calc of speed
         float spd = (rigidbody.position - lastPosition).sqrMagnitude / Time.deltaTime * 100;
@@ -642,12 +642,12 @@ public class T_Phys : MonoBehaviour
         lastPosition = rigidbody.position;
     }
     //пуск ракеты
-    override public void LaunchProjectile()
+    public virtual void LaunchProjectile()
     {
         return;
     }
 
-    public override void ControlForPC()
+    public virtual void ControlForPC()
     {
         //Определяем направление взгляда
         Vector3 forward = transform.forward;
@@ -767,7 +767,7 @@ public class T_Phys : MonoBehaviour
     }
 
     //change of control method
-    public override void ChangingControl()
+    public virtual void ChangingControl()
     {
         // Shows the on-screen controls each scheme needs. Only the first matching flag applies.
         // The shoot button is left as Start set it.
@@ -819,14 +819,14 @@ public class T_Phys : MonoBehaviour
     }
 
     // Управление
-    override public void FixedUpdate()
+    public virtual void FixedUpdate()
     {
         // Only the PC control runs in the physics step. Time.deltaTime inside it therefore equals
         // the fixed step.
         ControlForPC();
     }
 
-    override public void Fire()
+    public virtual void Fire()
     {
         Rigidbody rocketInstance;
         rocketInstance = (Rigidbody)Instantiate(g_bullet.rigidbody, transform.position, transform.rotation);
@@ -838,7 +838,7 @@ public class T_Phys : MonoBehaviour
     }
 
     // Update is called once per frame
-    override public void Update()
+    public virtual void Update()
     {
         if (Input.GetButtonDown("Fire2"))
         {
@@ -853,7 +853,7 @@ public class T_Phys : MonoBehaviour
         }
     }
 
-    override public void Main()
+    public virtual void Main()
     {
         return;
     }

@@ -6,6 +6,8 @@ public class T_ShipExplosion : MonoBehaviour, IFired
 {
     public float liveTime;
     public SoundProxy soundProxy;
+    private float damageMultiplier;
+    private GameObject firingEntity;
 
     public virtual void Start()
     {
@@ -18,5 +20,25 @@ public class T_ShipExplosion : MonoBehaviour, IFired
         // Removal needs both the timer to expire and the sound to finish, so a clip longer than
         // liveTime is heard in full.
         if (liveTime < 0 && !audio.isPlaying) Destroy(gameObject);
+    }
+
+    public virtual void SetDamageMultiplier(float multiplier)
+    {
+        damageMultiplier = multiplier;
+    }
+
+    public virtual float DamageAmount(Collision collision)
+    {
+        return 0f;
+    }
+
+    public virtual void SetFiringEntity(GameObject firingEntity)
+    {
+        this.firingEntity = firingEntity;
+    }
+
+    public virtual GameObject GetFiringEntity()
+    {
+        return firingEntity;
     }
 }

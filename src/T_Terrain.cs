@@ -1,3 +1,5 @@
+using ItemConstants;
+using AllEnums;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -440,7 +442,7 @@ public class T_Terrain : MonoBehaviour
             int iBase = spMgrComputer.GetBaseIndex(usedComputerBases[i]);
             // Computer bots use the BoB behaviour in specialEdition and the Defensive behaviour in
             // every other mode.
-            BotTypeEnum botType = GameMgr.Instance.GameType == "specialEdition" ? BotTypeEnum.BoB : BotTypeEnum.Defensive;
+            BotTypeEnum botType = GameMgr.Instance.GameType == "specialEdition" ? BotTypeEnum.Destroyer : BotTypeEnum.Defender;
             computer_ships[i].GetComponent<T_EntityControl>().Init(botType,computerBases[iBase]);
             computerBases[iBase].GetComponentInChildren<T_Recharging>().homeShip = computer_ships[i];
             computer_ships[i].GetComponent<Ship>().homeBase = computerBases[iBase];

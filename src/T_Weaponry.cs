@@ -1,3 +1,4 @@
+using AllEnums;
 using UnityEngine;
 using System.Collections.Generic;
  
