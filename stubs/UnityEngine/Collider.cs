@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine's Collider and its shapes (the Unity engine is not available here): each shape
-// gives its world-space axis-aligned bounds, which is all the stand-in's physics tests.
+// gives its world-space axis-aligned bounds, which is what the stand-in's physics tests; a mesh is a height field.
+using System.Collections.Generic;
+
 namespace UnityEngine {
 	public class Collider : Component {
 		public bool enabled { get; set; } = true;
@@ -54,12 +56,72 @@ namespace UnityEngine {
 		internal override bool GetBounds(out Bounds b) => Sphere(center, radius, out b);
 	}
 
+	/// <summary>The game's meshes are terrain surfaces, so a mesh collider is a height field: everything under
+	/// the surface is solid, in a column one unit wide under each vertex.</summary>
 	public class MeshCollider : Collider {
 		public Mesh sharedMesh { get; set; }
+		Mesh cachedMesh;
+		int cachedVersion;
+		Vector3 cachedPosition;
+		Dictionary<(int, int), float> tops = new Dictionary<(int, int), float>();
+
 		internal override bool GetBounds(out Bounds b) {
 			if (sharedMesh == null) { b = default; return false; }
 			Bounds m = sharedMesh.bounds;
 			return Box(m.center, m.size, out b);
+		}
+
+		// The highest surface point of each whole-unit column, in world space; rebuilt when the mesh changes.
+		Dictionary<(int, int), float> Tops() {
+			if (cachedMesh != sharedMesh || cachedVersion != sharedMesh.version || cachedPosition != transform.position) {
+				cachedMesh = sharedMesh;
+				cachedVersion = sharedMesh.version;
+				cachedPosition = transform.position;
+				tops = new Dictionary<(int, int), float>();
+				foreach (Vector3 local in sharedMesh.vertexData) {
+					Vector3 v = transform.TransformPoint(local);
+					var key = (Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.z));
+					tops[key] = tops.TryGetValue(key, out float y) ? Mathf.Max(y, v.y) : v.y;
+				}
+			}
+			return tops;
+		}
+
+		// How far the box reaches into the solid columns sideways (the least horizontal overlap of the deepest
+		// column), with the contact point and the normal pushing the box out.
+		internal float HeightOverlap(Bounds box, Bounds b, out Vector3 point, out Vector3 normal) {
+			float depth = float.NegativeInfinity;
+			point = box.center;
+			normal = Vector3.up;
+			if (box.min.y >= b.max.y || box.max.x < b.min.x - 0.6f || box.min.x > b.max.x + 0.6f
+				|| box.max.z < b.min.z - 0.6f || box.min.z > b.max.z + 0.6f) return depth;
+			var columns = Tops();
+			for (int x = Mathf.RoundToInt(box.min.x) - 1; x <= Mathf.RoundToInt(box.max.x) + 1; x++)
+				for (int z = Mathf.RoundToInt(box.min.z) - 1; z <= Mathf.RoundToInt(box.max.z) + 1; z++) {
+					if (!columns.TryGetValue((x, z), out float top) || top <= box.min.y) continue;
+					float ox = Mathf.Min(box.max.x, x + 0.5f) - Mathf.Max(box.min.x, x - 0.5f);
+					float oz = Mathf.Min(box.max.z, z + 0.5f) - Mathf.Max(box.min.z, z - 0.5f);
+					float d = Mathf.Min(ox, oz);
+					if (d <= depth) continue;
+					depth = d;
+					normal = ox < oz ? new Vector3(box.center.x >= x ? 1f : -1f, 0f, 0f) : new Vector3(0f, 0f, box.center.z >= z ? 1f : -1f);
+					point = new Vector3(Mathf.Clamp(box.center.x, x - 0.5f, x + 0.5f), box.center.y, Mathf.Clamp(box.center.z, z - 0.5f, z + 0.5f));
+				}
+			return depth;
+		}
+
+		// The first point of the ray under the surface, sampled every 0.1 unit.
+		internal bool HeightRaycast(Ray ray, float distance, out float hit) {
+			hit = 0f;
+			if (!GetBounds(out Bounds b)) return false;
+			b.SetMinMax(b.min - new Vector3(0.5f, 1000f, 0.5f), b.max + new Vector3(0.5f, 0f, 0.5f));
+			if (!b.IntersectRay(ray, out float t)) return false;
+			var columns = Tops();
+			for (float end = Mathf.Min(distance, t + b.size.x + b.size.z); t <= end; t += 0.1f) {
+				Vector3 p = ray.GetPoint(t);
+				if (columns.TryGetValue((Mathf.RoundToInt(p.x), Mathf.RoundToInt(p.z)), out float y) && p.y < y) { hit = t; return true; }
+			}
+			return false;
 		}
 	}
 

@@ -13,6 +13,8 @@ namespace UnityEngine
 	public static class Engine
 	{
 		internal static readonly List<Component> components = new List<Component>();
+		/// <summary>The live components by their exact type, so FindObjectsOfType reads only the kinds asked for.</summary>
+		internal static readonly Dictionary<Type, List<Component>> byType = new Dictionary<Type, List<Component>>();
 		class Invocation { public MonoBehaviour target; public string method; public float at, rate; }
 		static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -30,12 +32,14 @@ namespace UnityEngine
 			foreach (var g in GameObject.live.Where(g => g.transform.parent == null).ToList()) DestroyNow(g);
 			GameObject.live.Clear();
 			components.Clear();
+			byType.Clear();
 			invokes.Clear();
 			coroutines.Clear();
 			destroys.Clear();
 			Time.Reset();
 			Input.Reset();
 			Application.Reset();
+			Debug.errorCount = 0;
 		}
 
 		public static void Run(float seconds)
@@ -83,7 +87,14 @@ namespace UnityEngine
 		static void ForEach(string message)
 		{
 			foreach (var c in components.ToList())
-				if (c.started && c is MonoBehaviour b && b.isActiveAndEnabled) Call(b, message);
+				if (c.started && c is MonoBehaviour b && Method(b.GetType(), message, false) != null && b.isActiveAndEnabled) Call(b, message);
+		}
+
+		internal static void Add(Component c)
+		{
+			components.Add(c);
+			if (!byType.TryGetValue(c.GetType(), out var list)) byType[c.GetType()] = list = new List<Component>();
+			list.Add(c);
 		}
 
 		internal static void Awaken(Component c)
@@ -225,6 +236,7 @@ namespace UnityEngine
 			}
 			c.destroyed = true;
 			components.Remove(c);
+			if (byType.TryGetValue(c.GetType(), out var kind)) kind.Remove(c);
 			invokes.RemoveAll(i => i.target == (object)c);
 		}
 

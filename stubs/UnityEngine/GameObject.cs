@@ -77,12 +77,20 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type);
 			c.gameObjectValue = this;
 			components.Add(c);
-			Engine.components.Add(c);
+			Engine.Add(c);
 			return c;
 		}
 
-		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
-		public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
+		public Component GetComponent(Type type)
+		{
+			foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+			return null;
+		}
+		public T GetComponent<T>()
+		{
+			foreach (var c in components) if (c is T t && !c.destroyed) return t;
+			return default(T);
+		}
 		public Component GetComponent(string type) => GetComponent(Engine.FindType(type));
 		public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
 		public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();

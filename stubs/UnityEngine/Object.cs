@@ -47,7 +47,7 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			if (typeof(GameObject).IsAssignableFrom(type)) return GameObject.live.Where(g => g.activeInHierarchy).ToArray();
-			return Engine.components.Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).ToArray();
+			return Engine.byType.Where(t => type.IsAssignableFrom(t.Key)).SelectMany(t => t.Value).Where(c => c.gameObject.activeInHierarchy).ToArray();
 		}
 
 		public static Object Instantiate(Object original) => Clone(original, null, null);

@@ -16,6 +16,7 @@ namespace UnityEngine {
 		// A pair that touched last step still counts as touching within this gap, so resting contacts stay put.
 		const float Skin = 0.01f;
 		static readonly Dictionary<long, (Collider a, Collider b)> ignored = new Dictionary<long, (Collider, Collider)>();
+		static readonly bool[,] ignoredLayers = new bool[32, 32];
 		static Dictionary<long, Contact> touching = new Dictionary<long, Contact>();
 
 		sealed class Contact {
@@ -23,6 +24,12 @@ namespace UnityEngine {
 			public Rigidbody ra, rb;
 			public bool trigger;
 			public Vector3 point, normal, velocity; // normal from b toward a; velocity of a relative to b
+		}
+
+		/// <summary>The project's layer collision matrix: pairs of layers whose colliders pass through each other.</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
+			ignoredLayers[layer1, layer2] = ignore;
+			ignoredLayers[layer2, layer1] = ignore;
 		}
 
 		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) {
@@ -38,7 +45,10 @@ namespace UnityEngine {
 			bool found = false;
 			foreach (Collider c in Colliders(layerMask)) {
 				// As in Unity, a collider the ray starts inside is not hit.
-				if (!c.GetBounds(out Bounds b) || b.Contains(origin) || !b.IntersectRay(ray, out float t) || t > distance || found && t >= hitInfo.distance) continue;
+				float t;
+				if (c is MeshCollider m) { if (!m.HeightRaycast(ray, distance, out t) || found && t >= hitInfo.distance) continue; }
+				else if (!c.GetBounds(out Bounds box) || box.Contains(origin) || !box.IntersectRay(ray, out t) || t > distance || found && t >= hitInfo.distance) continue;
+				c.GetBounds(out Bounds b);
 				Vector3 p = ray.GetPoint(t);
 				hitInfo = new RaycastHit { point = p, normal = FaceNormal(b, p), distance = t, collider = c };
 				found = true;
@@ -62,25 +72,26 @@ namespace UnityEngine {
 
 			// Colliders with a rigidbody first: pairs are (with body) x (later in the list).
 			List<Collider> cols = new List<Collider>();
+			List<Rigidbody> bodies = new List<Rigidbody>();
+			List<Bounds> bounds = new List<Bounds>();
 			int withBody = 0;
 			foreach (Collider c in Colliders(AllLayers)) {
 				Rigidbody r = c.attachedRigidbody;
-				if (r != null && !r.detectCollisions || !c.GetBounds(out _)) continue;
-				if (r != null) cols.Insert(withBody++, c);
-				else cols.Add(c);
+				if (r != null && !r.detectCollisions || !c.GetBounds(out Bounds b)) continue;
+				int at = r != null ? withBody++ : cols.Count;
+				cols.Insert(at, c);
+				bodies.Insert(at, r);
+				bounds.Insert(at, b);
 			}
-			Rigidbody[] bodies = new Rigidbody[cols.Count];
-			Bounds[] bounds = new Bounds[cols.Count];
-			for (int i = 0; i < cols.Count; i++) { bodies[i] = cols[i].attachedRigidbody; bounds[i] = cols[i].bounds; }
 
 			Dictionary<long, Contact> now = new Dictionary<long, Contact>();
 			for (int i = 0; i < withBody; i++)
 				for (int j = i + 1; j < cols.Count; j++) {
 					Rigidbody ra = bodies[i], rb = bodies[j];
-					if (ra == rb || Joined(ra, rb) || Joined(rb, ra)) continue;
+					if (ra == rb || ignoredLayers[cols[i].gameObject.layer, cols[j].gameObject.layer]) continue;
 					long key = Key(cols[i], cols[j]);
-					float depth = Overlap(bounds[i], bounds[j], out Vector3 point, out Vector3 normal);
-					if (depth < (touching.ContainsKey(key) ? -Skin : 0f) || ignored.ContainsKey(key)) continue;
+					float depth = Depth(cols[i], bounds[i], cols[j], bounds[j], out Vector3 point, out Vector3 normal);
+					if (depth < (touching.ContainsKey(key) ? -Skin : 0f) || ignored.ContainsKey(key) || Joined(ra, rb) || Joined(rb, ra)) continue;
 					Contact c = new Contact { a = cols[i], b = cols[j], ra = ra, rb = rb, trigger = cols[i].isTrigger || cols[j].isTrigger,
 						point = point, normal = normal, velocity = Velocity(ra) - Velocity(rb) };
 					if (!c.trigger) PushApart(c);
@@ -128,6 +139,9 @@ namespace UnityEngine {
 			return Axis(o, axis);
 		}
 
+		static float Depth(Collider a, Bounds ba, Collider b, Bounds bb, out Vector3 point, out Vector3 normal) =>
+			b is MeshCollider m ? m.HeightOverlap(ba, bb, out point, out normal) : Overlap(ba, bb, out point, out normal);
+
 		static Vector3 FaceNormal(Bounds b, Vector3 p) {
 			Vector3 d = p - b.center, e = b.extents;
 			int axis = 0;
@@ -144,7 +158,7 @@ namespace UnityEngine {
 		static void PushApart(Contact c) {
 			bool ma = Moves(c.ra), mb = Moves(c.rb);
 			if (!ma && !mb) return;
-			float depth = Overlap(c.a.bounds, c.b.bounds, out _, out Vector3 n);
+			float depth = Depth(c.a, c.a.bounds, c.b, c.b.bounds, out _, out Vector3 n);
 			if (depth <= 0f) return;
 			float wa = ma ? c.ra.mass : 0f, wb = mb ? c.rb.mass : 0f;
 			float shareA = !ma ? 0f : !mb ? 1f : wa + wb > 0f ? wb / (wa + wb) : 0.5f;

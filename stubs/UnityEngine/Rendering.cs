@@ -44,6 +44,8 @@ namespace UnityEngine
 		public Vector3[] normals = new Vector3[0];
 		public int[] triangles = new int[0];
 		public Bounds bounds;
+		internal int version;
+		internal Vector3[] vertexData => vertexArray;
 
 		/// <summary>A copy, as Unity gives; setting it recomputes the bounds.</summary>
 		public Vector3[] vertices
@@ -52,6 +54,7 @@ namespace UnityEngine
 			set
 			{
 				vertexArray = (Vector3[])value.Clone();
+				version++;
 				RecalculateBounds();
 			}
 		}

@@ -1,0 +1,74 @@
+// Timed host input for the example, one event a line ('#' starts a comment):
+//   <seconds> key <name> down|up      hold or release a key (KeyCode name such as Escape, or Unity's name such as "q", "1")
+//   <seconds> press <name>            a key down for one frame
+//   <seconds> button <name> down|up   an input-manager button such as Fire1
+//   <seconds> axis <name> <value>     an axis such as Vertical or "Mouse X", kept until set again
+//   <seconds> mouse <x> <y>           move the mouse to a screen point (pixels, y from the top)
+//   <seconds> click <x> <y>           move there and press the left button for one frame
+// Times are unscaled seconds since the start, so a paused game still gets its input.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public class InputScript
+{
+	List<(float time, string line)> events = new List<(float, string)>();
+	readonly List<Action> releases = new List<Action>();
+	int next;
+
+	public InputScript(string path)
+	{
+		foreach (var raw in File.ReadAllLines(path)) {
+			string line = raw.Split('#')[0].Trim();
+			if (line.Length == 0) continue;
+			events.Add((Number(line.Split(' ', 2)[0]), line));
+		}
+		events = events.OrderBy(e => e.time).ToList();
+	}
+
+	/// <summary>Feeds the events due by this time into Input; call before each frame.</summary>
+	public void Apply(float now)
+	{
+		foreach (var release in releases) release();
+		releases.Clear();
+		for (; next < events.Count && events[next].time <= now + 1e-4f; next++) {
+			Console.WriteLine(FormattableString.Invariant($"t={Time.time:0.00} input: {events[next].line}"));
+			Do(events[next].line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+		}
+	}
+
+	void Do(string[] w)
+	{
+		// Names may hold spaces ("Mouse X", "left shift"): they run from the third word to the last argument.
+		string Name(int last) => string.Join(" ", w.Skip(2).Take(w.Length - 2 - last));
+		bool down = w[w.Length - 1] == "down";
+		switch (w[1]) {
+			case "key": Key(Name(1), down); break;
+			case "press":
+				Key(Name(0), true);
+				releases.Add(() => Key(Name(0), false));
+				break;
+			case "button": Input.SetButton(Name(1), down); break;
+			case "axis": Input.SetAxis(Name(1), Number(w[w.Length - 1])); break;
+			case "mouse":
+			case "click":
+				Input.mousePosition = new Vector3(Number(w[2]), Screen.height - Number(w[3]), 0);
+				if (w[1] == "mouse") break;
+				Input.SetMouseButton(0, true);
+				releases.Add(() => Input.SetMouseButton(0, false));
+				break;
+			default: throw new FormatException("unknown input event: " + string.Join(" ", w));
+		}
+	}
+
+	static void Key(string name, bool down)
+	{
+		if (!char.IsDigit(name[0]) && Enum.TryParse(name, true, out KeyCode code)) Input.SetKey(code, down);
+		else Input.SetKey(name, down);
+	}
+
+	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+}
