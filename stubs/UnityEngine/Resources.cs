@@ -22,7 +22,7 @@ namespace UnityEngine
 			if (registered.TryGetValue(path, out var asset)) return asset;
 			foreach (var ext in new[] { ".json", ".txt", ".xml", ".bytes" })
 			{
-				var file = Path.Combine(Application.dataPath, "Resources", path + ext);
+				var file = Path.Combine(System.AppContext.BaseDirectory, "Resources", path + ext);
 				if (File.Exists(file)) return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
 			}
 			return new Texture2D(64, 64) { name = path };
