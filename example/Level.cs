@@ -246,8 +246,10 @@ public static class Level
 		Sources(Scene("sBonusPickUp"), 10);
 		Scene("Main").AddComponent<T_Main>();
 		Scene("Player");
+		// Split screen: player 1 views the right half through the main camera, player 2 the left half
+		// (one player gets the whole screen from T_Terrain).
 		var camera = Scene("Main Camera", "MainCamera");
-		camera.AddComponent<Camera>();
+		camera.AddComponent<Camera>().rect = new Rect(0.5f, 0, 0.5f, 1);
 		camera.AddComponent<AudioListener>();
 		camera.AddComponent<AudioSource>();
 		camera.AddComponent<InGameMenuButtons>();
@@ -259,7 +261,7 @@ public static class Level
 		camera.AddComponent<T_TopCamera>();
 		camera.AddComponent<CameraShaker>();
 		var camera2 = Scene("Secondary Camera");
-		camera2.AddComponent<Camera>();
+		camera2.AddComponent<Camera>().rect = new Rect(0, 0, 0.5f, 1);
 		camera2.AddComponent<T_TopCamera>();
 		camera2.AddComponent<CameraShaker>();
 		var effector = Prefab("StormEffector");
@@ -286,7 +288,7 @@ public static class Level
 		var groups = Child(terr.gameObject, "TextureGroups");
 		groups.AddComponent<MeshRenderer>().sharedMaterial = new Material();
 		groups.AddComponent<TextureGroups>().terrainTextureGroup = groups;
-		for (int i = 0; i < 15; i++) groups.AddComponent<TerrainTextureGroup>();
+		for (int i = 0; i < 15; i++) groups.AddComponent<TerrainTextureGroup>().textureWall = new Texture2D(64, 64) { name = "group" + (i + 1) + " wall" };
 
 		foreach (var g in prefabs.Concat(scene)) Placeholders(g);
 		foreach (var g in scene) g.SetActive(true);

@@ -18,6 +18,7 @@ public static class Program
 	static int lastGuiSecond = -1;
 	static readonly Dictionary<string, string> guiNow = new Dictionary<string, string>(), guiShown = new Dictionary<string, string>();
 	static readonly Dictionary<string, int> repeats = new Dictionary<string, int>();
+	static readonly string defaultDataPath = Application.dataPath;
 
 	public static int Main(string[] args)
 	{
@@ -25,8 +26,8 @@ public static class Program
 			Start(args);
 		} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is System.IO.IOException) {
 			Console.Error.WriteLine(e.Message);
-			Console.Error.WriteLine("usage: Example [duel|campaign|specialEdition] [--level N] [--difficulty 0-2] [--camera 0|1] [--seconds S] [--seed N]\n"
-				+ "  [--input FILE] [--prefs FILE] [--map 11|15|21] [--players 1|2] [--enemies 1-3] [--victory 0-3] [--limit 0-3] [--tech 0-2]");
+			Console.Error.WriteLine("usage: Example [duel|campaign|prepare|specialEdition] [--level N] [--difficulty 0-2] [--camera 0|1] [--seconds S] [--seed N]\n"
+				+ "  [--input FILE] [--prefs FILE] [--data DIR] [--map 11|15|21] [--players 1|2] [--enemies 0-3] [--victory 0-3] [--limit 0-3] [--tech 0-2]");
 			return 2;
 		}
 		while (!stopped && Time.unscaledTime < seconds - 1e-4f) {
@@ -46,12 +47,12 @@ public static class Program
 		input = null;
 		stopped = false;
 		lastSecond = 0;
-		string mode = "duel", prefs = null;
+		string mode = "duel", prefs = null, data = null;
 		int level = 1, difficulty = 0, camera = 0, seed = 1, map = 15, players = 1, enemies = 2, victory = 1, limit = 0, tech = 2;
 		for (int i = 0; i < args.Length; i++) {
 			if (!args[i].StartsWith("--")) { mode = args[i]; continue; }
 			string option = args[i], value = args[++i];
-			int n = option == "--seconds" || option == "--input" || option == "--prefs" ? 0 : int.Parse(value, CultureInfo.InvariantCulture);
+			int n = option == "--seconds" || option == "--input" || option == "--prefs" || option == "--data" ? 0 : int.Parse(value, CultureInfo.InvariantCulture);
 			switch (option) {
 				case "--level": level = n; break;
 				case "--difficulty": difficulty = n; break;
@@ -60,6 +61,7 @@ public static class Program
 				case "--seed": seed = n; break;
 				case "--input": input = new InputScript(value); break;
 				case "--prefs": prefs = value; break;
+				case "--data": data = value; break;
 				case "--map": map = n; break;
 				case "--players": players = n; break;
 				case "--enemies": enemies = n; break;
@@ -69,11 +71,12 @@ public static class Program
 				default: throw new ArgumentException("unknown option " + option);
 			}
 		}
-		var gameTypes = new Dictionary<string, string> { { "duel", "duel" }, { "campaign", "new" }, { "specialEdition", "specialEdition" } };
+		var gameTypes = new Dictionary<string, string> { { "duel", "duel" }, { "campaign", "new" }, { "prepare", "prepare" }, { "specialEdition", "specialEdition" } };
 		if (!gameTypes.ContainsKey(mode)) throw new ArgumentException("unknown mode " + mode);
 
 		UnityEngine.Random.seed = seed;
 		if (prefs != null) PlayerPrefs.UseFile(prefs);
+		Application.dataPath = data ?? defaultDataPath;
 		GameMgr.Instance.GameType = gameTypes[mode];
 		GameMgr.Instance.CurrentLevel = level;
 		GameMgr.Instance.Difficulty = difficulty;
@@ -108,7 +111,7 @@ public static class Program
 	{
 		var terrObject = GameObject.Find("Terr");
 		var terr = terrObject ? terrObject.GetComponent<T_Terrain>() : null;
-		if (terr == null || terr.ships.Count == 0) return;
+		if (terr == null || terr.ships.Count == 0 || terr.ships[0].GetComponent<Ship>().GetStats() == null) return;
 		if (setupPending) {
 			setupPending = false;
 			PrintSetup(terr);
@@ -127,6 +130,9 @@ public static class Program
 			lastSecond = (int)Time.time;
 			foreach (var ship in terr.ships) Console.WriteLine(ShipLine(terr, ship));
 			foreach (var g in terr.generators) Console.WriteLine(Invariant($"t={Time.time:0} generator health {g.Health}/{g.MaxHealth}"));
+			var mirrored = UnityEngine.Object.FindObjectsOfType(typeof(SoundProxy)).Cast<SoundProxy>().Where(p => p.soundInstance && p.soundInstance.audio.isPlaying)
+				.GroupBy(p => p.audio.clip.name).Select(g => g.Key + " x" + g.Count()).ToList();
+			if (mirrored.Count > 0) Console.WriteLine($"t={Time.time:0} mirrored sounds: {string.Join(", ", mirrored)}");
 		}
 	}
 
@@ -142,7 +148,13 @@ public static class Program
 		int size = terr.GettLenght();
 		string rule = t.GetEogType() + (t.GetEogType() == Eog.TimeLimit ? " " + t.GetTimeLimit() + " s" : t.GetEogType() == Eog.Generator ? "" : " limit " + t.GetConditionLimit());
 		Console.WriteLine($"Level {Application.loadedLevelName}: {GameMgr.Instance.GameType} (campaign level {t.level}), difficulty {GameMgr.Instance.Difficulty}, "
-			+ $"map {terr.cnt} x {terr.cnt} blocks ({size} x {size} units), end of game: {rule}");
+			+ $"map {terr.cnt} x {terr.cnt} blocks ({size} x {size} units), end of game: {rule}, textures {terr.GetComponentInChildren<TextureGroups>().renderer.sharedMaterial.mainTexture?.name}");
+		if (GameMgr.Instance.IsCampaign) {
+			var pi = PlayerInformation.Load();
+			var done = pi.Missions.Where(m => m.First || m.Second || m.Third).Select(m => m.missionNumber + (m.First ? " easy" : "") + (m.Second ? " medium" : "") + (m.Third ? " hard" : ""));
+			Console.WriteLine($"  profile: engine {pi.Engine} armor {pi.Armor} shield {pi.Shield} energy {pi.Energy} gatling {pi.Gatling} rockets {pi.Rockets} "
+				+ $"mines {pi.Mines} plasma {pi.Plasma} laser {pi.Laser}, missions done: {(done.Any() ? string.Join(", ", done) : "none")} of {pi.Missions.Length}");
+		}
 		foreach (var b in terr.playerBases.Concat(terr.computerBases)) {
 			var homes = terr.ships.Where(s => s.GetComponent<Ship>().homeBase == b).Select(s => ShipName(terr, s));
 			Console.WriteLine(Invariant($"  base {b.tag} at ({b.transform.position.x:0}, {b.transform.position.z:0}), home of {string.Join(", ", homes)}"));
@@ -152,7 +164,12 @@ public static class Program
 		foreach (var s in terr.ships) {
 			var ship = s.GetComponent<Ship>();
 			string team = GameMgr.Instance.IsCampaign ? "team " + ship.computerDefaultStats.Team : ship.myShip ? "player" : "computer";
-			Console.WriteLine(Invariant($"  ship {ShipName(terr, s)}: {ship.GetModelType()} {ship.GetTextureType()}, {team}, at ({s.transform.position.x:0.0}, {s.transform.position.z:0.0})"));
+			var w = s.GetComponent<T_Weaponry>();
+			var weapons = new[] { ("gatling", w.haveGatling), ("rocket", w.haveRocket), ("mine", w.haveMine), ("laser", w.haveLaser), ("plasma", w.havePlasma) }
+				.Where(x => x.Item2).Select(x => x.Item1 + (w.ammo.ContainsKey(x.Item1) ? " " + w.ammo[x.Item1] : ""));
+			var cam = ship.myCamera;
+			Console.WriteLine(Invariant($"  ship {ShipName(terr, s)}: {ship.GetModelType()} {ship.GetTextureType()}, {team}, at ({s.transform.position.x:0.0}, {s.transform.position.z:0.0}), ")
+				+ $"weapons {string.Join(", ", weapons)}" + (cam ? Invariant($", camera {cam.name} ({cam.rect.x}, {cam.rect.y}, {cam.rect.width}, {cam.rect.height})") : ""));
 		}
 	}
 
