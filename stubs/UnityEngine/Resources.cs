@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset (the Unity engine is not available here): Load gives
 // an object the host registered under the path, else a text file under Resources/ beside the program,
-// else (missing art) a blank placeholder texture.
+// else (missing art) a blank placeholder texture; no path gives nothing.
 using System.Collections.Generic;
 using System.IO;
 
@@ -19,6 +19,7 @@ namespace UnityEngine
 
 		public static Object Load(string path)
 		{
+			if (path == null) return null;
 			if (registered.TryGetValue(path, out var asset)) return asset;
 			foreach (var ext in new[] { ".json", ".txt", ".xml", ".bytes" })
 			{
