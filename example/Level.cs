@@ -21,6 +21,8 @@ public static class Level
 		{ "baseMenuBackground", (400, 420) }, { "fsBackgrounds", (1000, 600) }, { "achievedBackground", (256, 256) } };
 	static readonly List<GameObject> prefabs = new List<GameObject>(), scene = new List<GameObject>();
 	static GameObject soundTemplate;
+	/// <summary>The terrain's dropItem flag (airdrops between the lead ships), as the scene sets it.</summary>
+	public static bool dropItem;
 
 	public static void Register() => Application.RegisterLevel(Name, Build);
 
@@ -281,6 +283,7 @@ public static class Level
 		terr.pmesh = block;
 		terr.pGenerator = generator;
 		terr.pItems = item;
+		terr.dropItem = dropItem;
 		terr.base_markers_types = new List<Texture>(new Texture[4]);
 		terr.ship_markers_types = new List<Texture>(new Texture[4]);
 		var groups = Child(terr.gameObject, "TextureGroups");

@@ -18,6 +18,10 @@ public static class Program
 	static int lastGuiSecond = -1;
 	static readonly Dictionary<string, string> guiNow = new Dictionary<string, string>(), guiShown = new Dictionary<string, string>();
 	static readonly Dictionary<string, int> repeats = new Dictionary<string, int>();
+	static readonly Dictionary<T_Items, bool> items = new Dictionary<T_Items, bool>();
+	static readonly Dictionary<object, string> shown = new Dictionary<object, string>();
+	static readonly Dictionary<T_Recharging, bool> recharging = new Dictionary<T_Recharging, bool>();
+	static bool itemsListed;
 
 	public static int Main(string[] args)
 	{
@@ -26,7 +30,7 @@ public static class Program
 		} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is System.IO.IOException) {
 			Console.Error.WriteLine(e.Message);
 			Console.Error.WriteLine("usage: Example [duel|campaign|specialEdition] [--level N] [--difficulty 0-2] [--camera 0|1] [--seconds S] [--seed N]\n"
-				+ "  [--input FILE] [--prefs FILE] [--map 11|15|21] [--players 1|2] [--enemies 1-3] [--victory 0-3] [--limit 0-3] [--tech 0-2]");
+				+ "  [--input FILE] [--prefs FILE] [--map 11|15|21] [--players 1|2] [--enemies 1-3] [--victory 0-3] [--limit 0-3] [--tech 0-2] [--drop 0|1]");
 			return 2;
 		}
 		while (!stopped && Time.unscaledTime < seconds - 1e-4f) {
@@ -47,7 +51,7 @@ public static class Program
 		stopped = false;
 		lastSecond = 0;
 		string mode = "duel", prefs = null;
-		int level = 1, difficulty = 0, camera = 0, seed = 1, map = 15, players = 1, enemies = 2, victory = 1, limit = 0, tech = 2;
+		int level = 1, difficulty = 0, camera = 0, seed = 1, map = 15, players = 1, enemies = 2, victory = 1, limit = 0, tech = 2, drop = 0;
 		for (int i = 0; i < args.Length; i++) {
 			if (!args[i].StartsWith("--")) { mode = args[i]; continue; }
 			string option = args[i], value = args[++i];
@@ -66,6 +70,7 @@ public static class Program
 				case "--victory": victory = n; break;
 				case "--limit": limit = n; break;
 				case "--tech": tech = n; break;
+				case "--drop": drop = n; break;
 				default: throw new ArgumentException("unknown option " + option);
 			}
 		}
@@ -88,9 +93,14 @@ public static class Program
 			ended = false;
 			guiShown.Clear();
 			guiNow.Clear();
+			items.Clear();
+			shown.Clear();
+			recharging.Clear();
+			itemsListed = false;
 			lastMenuState = InGameMenuState.Started;
 			if (name != Level.Name) stopped = true;
 		};
+		Level.dropItem = drop != 0;
 		Level.Register();
 		Application.LoadLevelNow(Level.Name);
 	}
@@ -114,6 +124,7 @@ public static class Program
 			PrintSetup(terr);
 		}
 		ReportGui();
+		ReportItemsAndBases(terr);
 		var menu = GameObject.Find("Main Camera").GetComponent<InGameMenu>();
 		if (menu.GetMenuState() != lastMenuState) {
 			lastMenuState = menu.GetMenuState();
@@ -127,6 +138,10 @@ public static class Program
 			lastSecond = (int)Time.time;
 			foreach (var ship in terr.ships) Console.WriteLine(ShipLine(terr, ship));
 			foreach (var g in terr.generators) Console.WriteLine(Invariant($"t={Time.time:0} generator health {g.Health}/{g.MaxHealth}"));
+			Console.WriteLine(Invariant($"t={Time.time:0} storms: ") + string.Join(", ", new[] { "storm1", "storm2" }.Select(n => GameObject.Find(n).transform.position)
+				.Select((p, i) => Invariant($"storm{i + 1} ({p.x:0.0}, {p.z:0.0})"))));
+			foreach (var r in recharging) Console.WriteLine($"t={lastSecond} station of {ShipName(terr, r.Key.homeShip)} recharging: particles on, sound {(r.Value ? "on" : "off")}");
+			recharging.Clear();
 		}
 	}
 
@@ -149,6 +164,8 @@ public static class Program
 		}
 		foreach (var g in terr.generators)
 			Console.WriteLine(Invariant($"  generator at ({g.transform.position.x:0}, {g.transform.position.z:0}), health {g.Health}"));
+		var placed = Placed().ToList();
+		Console.WriteLine($"  items: {placed.Count}" + string.Concat(placed.GroupBy(i => (i.GetItemType(), i.GetStyle())).Select(g => $", {g.Count()} of type {g.Key.Item1} style {g.Key.Item2}")));
 		foreach (var s in terr.ships) {
 			var ship = s.GetComponent<Ship>();
 			string team = GameMgr.Instance.IsCampaign ? "team " + ship.computerDefaultStats.Team : ship.myShip ? "player" : "computer";
@@ -168,6 +185,34 @@ public static class Program
 			+ Invariant($"str {ship.structure:0}/{ship.GetMaxStructure():0} sh {ship.shield}/{ship.GetMaxShield()} en {ship.energy}/{ship.GetMaxEnergy()}  ")
 			+ $"{weapon}{ammo}  {ship.GetFSM().CurrentState.GetType().Name}{(bot != null ? " bot " + bot.GetBotState() : "")}  "
 			+ $"frags {ship.GetFrags()} pts {ship.GetPoints()} deaths {ship.GetDeaths()}/{ship.GetLifes()}";
+	}
+
+	// Items that have picked their type: new ones after the set-up and each pickup are printed, and a player
+	// ship's ion-storm warning when it changes; the stations whose particles ran are printed once a second.
+	static IEnumerable<T_Items> Placed() => UnityEngine.Object.FindObjectsOfType(typeof(T_Items)).Cast<T_Items>().Where(i => i.GetItemType() != -1);
+
+	static void ReportItemsAndBases(T_Terrain terr)
+	{
+		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		foreach (var item in Placed()) {
+			bool taken = (bool)typeof(T_Items).GetField("isTaked", flags).GetValue(item);
+			var p = item.transform.position;
+			string what = Invariant($"type {item.GetItemType()} style {item.GetStyle()} at ({p.x:0.0}, {p.z:0.0})");
+			if (!items.TryGetValue(item, out bool was) && itemsListed) Console.WriteLine(Invariant($"t={Time.time:0.00} item placed: {what}"));
+			if (taken && !was) {
+				var ship = (Ship)typeof(T_Items).GetField("sEntity", flags).GetValue(item);
+				Console.WriteLine(Invariant($"t={Time.time:0.00} item taken by {(ship ? ShipName(terr, ship.gameObject) : "?")}: {what}"));
+			}
+			items[item] = taken;
+		}
+		itemsListed = true;
+		foreach (var r in terr.playerBases.Concat(terr.computerBases).Select(b => b.GetComponentInChildren<T_Recharging>()))
+			if (r.particleEnergy_1.emit) recharging[r] = r.audio.isPlaying || recharging.TryGetValue(r, out bool sound) && sound;
+		foreach (var s in terr.player_ships) {
+			string warning = s.GetComponent<Ship>().GetIonStormWarning() ? "on" : "off";
+			if (shown.TryGetValue(s, out var old) ? old != warning : warning == "on") Console.WriteLine(Invariant($"t={Time.time:0.00} {s.name} ion-storm warning {warning}"));
+			shown[s] = warning;
+		}
 	}
 
 	// What the GUI labels, boxes, buttons and GUITexts show, by place: a change is printed once a second.

@@ -809,6 +809,9 @@ public class T_Terrain : MonoBehaviour
         if (!GameMgr.Instance.GameInitialized)
             return;
 
+        if (dropItem)
+            RainingItems();
+
         // The time-limit check runs only while the menu is in the Started state and a positive
         // limit is set. The winner is the ship with the highest points. Ties go to whichever ship
         // comes first, starting from player 1.
