@@ -18,7 +18,8 @@ public static class Level
 	static readonly int[,] amounts = { { 25, 50, 2500, 3000 }, { 20, 50, 2500, 3300 }, { 30, 60, 2000, 2700 } };
 	// Sizes of the placeholder textures that frame GUI groups (the rest are 64 x 64).
 	static readonly Dictionary<string, (int w, int h)> sizes = new Dictionary<string, (int, int)> {
-		{ "baseMenuBackground", (400, 420) }, { "fsBackgrounds", (1000, 600) }, { "achievedBackground", (256, 256) } };
+		{ "baseMenuBackground", (400, 420) }, { "fsBackgrounds", (1000, 600) }, { "achievedBackground", (256, 256) },
+		{ "currentBackground", (256, 128) }, { "helpControls", (900, 830) }, { "helpShips", (900, 830) }, { "helpWeapons", (900, 830) } };
 	static readonly List<GameObject> prefabs = new List<GameObject>(), scene = new List<GameObject>();
 	static GameObject soundTemplate;
 
@@ -247,11 +248,15 @@ public static class Level
 		Scene("Main").AddComponent<T_Main>();
 		Scene("Player");
 		var camera = Scene("Main Camera", "MainCamera");
+		// The scene's cameras look straight down.
+		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<AudioListener>();
 		camera.AddComponent<AudioSource>();
 		camera.AddComponent<InGameMenuButtons>();
 		camera.AddComponent<FocusControl>();
+		camera.AddComponent<MainMenuButtons>();
+		camera.AddComponent<MainMenuBoxes>();
 		var menu = camera.AddComponent<InGameMenu>();
 		menu.clickSound = camera.audio;
 		menu.mouseOverSound = camera;
@@ -259,6 +264,7 @@ public static class Level
 		camera.AddComponent<T_TopCamera>();
 		camera.AddComponent<CameraShaker>();
 		var camera2 = Scene("Secondary Camera");
+		camera2.transform.rotation = camera.transform.rotation;
 		camera2.AddComponent<Camera>();
 		camera2.AddComponent<T_TopCamera>();
 		camera2.AddComponent<CameraShaker>();

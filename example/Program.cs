@@ -18,6 +18,8 @@ public static class Program
 	static int lastGuiSecond = -1;
 	static readonly Dictionary<string, string> guiNow = new Dictionary<string, string>(), guiShown = new Dictionary<string, string>();
 	static readonly Dictionary<string, int> repeats = new Dictionary<string, int>();
+	static readonly Dictionary<GameObject, string> shipStates = new Dictionary<GameObject, string>();
+	static float cameraShake;
 
 	public static int Main(string[] args)
 	{
@@ -88,6 +90,7 @@ public static class Program
 			ended = false;
 			guiShown.Clear();
 			guiNow.Clear();
+			shipStates.Clear();
 			lastMenuState = InGameMenuState.Started;
 			if (name != Level.Name) stopped = true;
 		};
@@ -119,6 +122,16 @@ public static class Program
 			lastMenuState = menu.GetMenuState();
 			Console.WriteLine(Invariant($"t={Time.time:0.00} menu: {lastMenuState}, timeScale {Time.timeScale}"));
 		}
+		// A ship's state is printed when it changes (also while the game is paused).
+		foreach (var ship in terr.ships) {
+			string state = ship.GetComponent<Ship>().GetFSM().CurrentState?.GetType().Name;
+			if (shipStates.TryGetValue(ship, out var old) && old != state) Console.WriteLine(Invariant($"t={Time.time:0.00} {ShipName(terr, ship)} state: {state}"));
+			shipStates[ship] = state;
+		}
+		// The main camera's greatest distance from the pose T_TopCamera gives it, within the second.
+		var cam = GameObject.Find("Main Camera");
+		var top = cam.GetComponent<T_TopCamera>();
+		if (top.playerControl) cameraShake = Math.Max(cameraShake, (cam.transform.localPosition - top.GetCameraPosition()).magnitude);
 		if (!ended && terr.GetSortedWinnersList() != null && terr.GetSortedWinnersList().Count > 0) {
 			ended = true;
 			PrintResult(terr, menu);
@@ -126,6 +139,10 @@ public static class Program
 		if ((int)Time.time > lastSecond) {
 			lastSecond = (int)Time.time;
 			foreach (var ship in terr.ships) Console.WriteLine(ShipLine(terr, ship));
+			var c = cam.transform;
+			Console.WriteLine(Invariant($"t={Time.time:0} Main Camera ({c.position.x,5:0.0}, {c.position.y,5:0.0}, {c.position.z,5:0.0}) pitch {c.eulerAngles.x,3:0} hdg {c.eulerAngles.y,3:0}  ")
+				+ Invariant($"above {(c.parent ? ShipName(terr, c.parent.gameObject) : "none")}, off its pose up to {cameraShake:0.00}"));
+			cameraShake = 0;
 			foreach (var g in terr.generators) Console.WriteLine(Invariant($"t={Time.time:0} generator health {g.Health}/{g.MaxHealth}"));
 		}
 	}
@@ -170,12 +187,29 @@ public static class Program
 			+ $"frags {ship.GetFrags()} pts {ship.GetPoints()} deaths {ship.GetDeaths()}/{ship.GetLifes()}";
 	}
 
-	// What the GUI labels, boxes, buttons and GUITexts show, by place: a change is printed once a second.
+	// What the GUI labels, boxes, buttons, textures and GUITexts show, by place: a change is printed once a
+	// second. What one frame draws at the same place is joined with " + "; a texture drawn see-through
+	// tells its alpha; NumericSet digits in a row (placeholders "digits0" to "digits9") read as a number.
 	static void ReportGui()
 	{
-		foreach (var r in GUI.Drawn)
-			if (r.kind != "Texture" && (r.kind != "Label" || !string.IsNullOrEmpty(r.text)))
-				guiNow[Invariant($"{r.kind} at ({r.screenRect.x:0}, {r.screenRect.y:0}, {r.screenRect.width:0} x {r.screenRect.height:0})")] = !string.IsNullOrEmpty(r.text) ? "\"" + r.text + "\"" : "[" + r.texture?.name + "]";
+		var frame = new Dictionary<string, string>();
+		string numberAt = null, number = "";
+		Rect last = new Rect();
+		void Add(string key, string value) => frame[key] = frame.TryGetValue(key, out var was) && was != value ? was + " + " + value : value;
+		void EndNumber() { if (numberAt != null) Add(numberAt, "\"" + number + "\""); numberAt = null; number = ""; }
+		foreach (var r in GUI.Drawn) {
+			string name = r.texture?.name ?? "", digit = r.kind != "Texture" ? null : name.Length == 7 && name.StartsWith("digits") ? name.Substring(6) : name == "minusSign" ? "-" : null;
+			if (digit == null || r.screenRect.y != last.y || r.screenRect.x <= last.x || r.screenRect.x > last.x + last.width + 0.5f) EndNumber();
+			last = r.screenRect;
+			if (digit != null) {
+				numberAt ??= Invariant($"Number at ({r.screenRect.x:0}, {r.screenRect.y:0}, {r.screenRect.height:0} high)");
+				number += digit;
+			} else if (r.kind != "Label" || !string.IsNullOrEmpty(r.text))
+				Add(Invariant($"{r.kind} at ({r.screenRect.x:0}, {r.screenRect.y:0}, {r.screenRect.width:0} x {r.screenRect.height:0})"),
+					(!string.IsNullOrEmpty(r.text) ? "\"" + r.text + "\"" : "[" + name + "]") + (r.color.a < 1 ? Invariant($" alpha {r.color.a:0.00}") : ""));
+		}
+		EndNumber();
+		foreach (var f in frame) guiNow[f.Key] = f.Value;
 		foreach (GUIText g in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
 			if (g.enabled && !string.IsNullOrEmpty(g.text)) guiNow["GUIText " + g.name] = "\"" + g.text + "\"";
 		if ((int)Time.unscaledTime == lastGuiSecond) return;

@@ -137,6 +137,7 @@ public class InGameMenu : MonoBehaviour
         Screen.showCursor = false;
 
         tournament = GameObject.Find("Campaign").GetComponent<T_Tournament>();
+        commonMenuElements.Initialize(logoPosition, inGameMenuScale, logoTexture, clickSound, myStyleWMenu, GetComponent<MainMenuButtons>(), GetComponent<MainMenuBoxes>(), focusControl);
     }
 
     public virtual void Update()
@@ -165,9 +166,9 @@ public class InGameMenu : MonoBehaviour
         }
         else
         {
-            // While paused, Escape always resumes play and restores normal time scale, whatever
-            // menu is open.
-            if (Input.GetKeyDown(KeyCode.Escape))
+            // While paused, Escape resumes play and restores normal time scale from the pause menu
+            // and help; on the results screens OnGUI takes it as Quit.
+            if (Input.GetKeyDown(KeyCode.Escape) && (option == InGameMenuState.ExitToMainMenu || option == InGameMenuState.Helps))
             {
                 gamePaused = false;
                 clickSound.Play();
