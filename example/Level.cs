@@ -189,6 +189,7 @@ public static class Level
 			model3d.AddComponent<ConfigurableJoint>().connectedBody = body;
 			var ship = g.AddComponent<Ship>();
 			ship.myShip = player;
+			ship.editorModelType = (ShipModelType)model;
 			ship.shipRender = model3d.GetComponent<MeshRenderer>();
 			ship.amountStructure = amounts[model, 0];
 			ship.amountShield = amounts[model, 1];

@@ -187,15 +187,17 @@ public static class Program
 			+ $"frags {ship.GetFrags()} pts {ship.GetPoints()} deaths {ship.GetDeaths()}/{ship.GetLifes()}";
 	}
 
-	// What the GUI labels, boxes, buttons, textures and GUITexts show, by place: a change is printed once a
-	// second. What one frame draws at the same place is joined with " + "; a texture drawn see-through
-	// tells its alpha; NumericSet digits in a row (placeholders "digits0" to "digits9") read as a number.
+	// What the GUI labels, boxes, buttons, textures and GUITexts show, by place, in the first frame of each
+	// second: what changed since is printed. What the frame draws at one place is joined with " + "; a
+	// texture drawn see-through tells its alpha; NumericSet digits in a row (placeholders "digits0" to
+	// "digits9") read as a number.
 	static void ReportGui()
 	{
-		var frame = new Dictionary<string, string>();
+		if ((int)Time.unscaledTime == lastGuiSecond) return;
+		lastGuiSecond = (int)Time.unscaledTime;
 		string numberAt = null, number = "";
 		Rect last = new Rect();
-		void Add(string key, string value) => frame[key] = frame.TryGetValue(key, out var was) && was != value ? was + " + " + value : value;
+		void Add(string key, string value) => guiNow[key] = guiNow.TryGetValue(key, out var was) && was != value ? was + " + " + value : value;
 		void EndNumber() { if (numberAt != null) Add(numberAt, "\"" + number + "\""); numberAt = null; number = ""; }
 		foreach (var r in GUI.Drawn) {
 			string name = r.texture?.name ?? "", digit = r.kind != "Texture" ? null : name.Length == 7 && name.StartsWith("digits") ? name.Substring(6) : name == "minusSign" ? "-" : null;
@@ -209,11 +211,8 @@ public static class Program
 					(!string.IsNullOrEmpty(r.text) ? "\"" + r.text + "\"" : "[" + name + "]") + (r.color.a < 1 ? Invariant($" alpha {r.color.a:0.00}") : ""));
 		}
 		EndNumber();
-		foreach (var f in frame) guiNow[f.Key] = f.Value;
 		foreach (GUIText g in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
 			if (g.enabled && !string.IsNullOrEmpty(g.text)) guiNow["GUIText " + g.name] = "\"" + g.text + "\"";
-		if ((int)Time.unscaledTime == lastGuiSecond) return;
-		lastGuiSecond = (int)Time.unscaledTime;
 		foreach (var shown in guiNow.Where(g => !guiShown.TryGetValue(g.Key, out var old) || old != g.Value).ToList()) {
 			guiShown[shown.Key] = shown.Value;
 			Console.WriteLine(Invariant($"t={Time.time:0.00} gui: {shown.Key}: {shown.Value}"));
