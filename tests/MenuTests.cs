@@ -19,14 +19,16 @@ public class MenuTests
 		Engine.Frame();
 	}
 
-	static GUIRecord Drawn(string texture) => GUI.Drawn.LastOrDefault(r => r.texture != null && r.texture.name == texture);
+	static string Name(GUIRecord r) => r.texture != null ? r.texture.name : "";
+
+	static GUIRecord Drawn(string texture) => GUI.Drawn.LastOrDefault(r => Name(r) == texture);
 
 	static bool Shows(string texture) => Drawn(texture) != null;
 
 	/// <summary>Clicks the middle of the button last drawn with this texture (normal or hover look) or text.</summary>
 	static void Click(string button)
 	{
-		var r = GUI.Drawn.Last(d => d.kind == "Button" && (d.text == button || d.texture != null && d.texture.name.StartsWith(button))).screenRect;
+		var r = GUI.Drawn.Last(d => d.kind == "Button" && (d.text == button || Name(d).StartsWith(button))).screenRect;
 		Input.mousePosition = new Vector3(r.x + r.width / 2, Screen.height - r.y - r.height / 2, 0);
 		Input.SetMouseButton(0, true);
 		Engine.Frame();
@@ -34,7 +36,7 @@ public class MenuTests
 		Engine.Frame();
 	}
 
-	/// <summary>The texture names drawn in the frames of the given time (unscaled).</summary>
+	/// <summary>What the GUI drew in the frames of the given time (unscaled), acting before each frame.</summary>
 	static List<GUIRecord> Watch(float seconds, System.Action everyFrame = null)
 	{
 		var seen = new List<GUIRecord>();
@@ -60,7 +62,7 @@ public class MenuTests
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(InGameMenuState.ExitToMainMenu, Menu.GetMenuState());
 		Assert.True(AllShipsIn(typeof(MenuShipState)));
-		Assert.Equal(new[] { "continue", "restart", "help", "endMap" }, GUI.Drawn.Where(r => r.kind == "Button").Select(r => r.texture.name.Replace("Normal", "")));
+		Assert.Equal(new[] { "continue", "restart", "help", "endMap" }, GUI.Drawn.Where(r => r.kind == "Button").Select(r => Name(r).Replace("Normal", "")));
 		Press(KeyCode.Escape);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(InGameMenuState.Started, Menu.GetMenuState());
@@ -80,7 +82,7 @@ public class MenuTests
 		Assert.True(Shows("helpShips"));
 		Click("helpNext");
 		Assert.True(Shows("helpWeapons"));
-		Assert.DoesNotContain(GUI.Drawn, r => r.texture.name.StartsWith("helpNext"));
+		Assert.DoesNotContain(GUI.Drawn, r => Name(r).StartsWith("helpNext"));
 		Click("helpBack");
 		Assert.True(Shows("helpShips"));
 		Click("helpMenu");
@@ -101,8 +103,8 @@ public class MenuTests
 		Assert.True(Shows("fsBackgrounds1"));
 		foreach (var name in new[] { "fsCups0", "fsCups1", "fsCups2", "fsPlayerLabels0", "fsCpuLabels0", "fsCpuLabels1" })
 			Assert.True(Shows(name), name);
-		Assert.Equal(3, GUI.Drawn.Count(r => r.texture.name.StartsWith("fsRankIcons")));
-		Assert.Equal(new[] { "tryAgainNormal", "quitHover" }, GUI.Drawn.Where(r => r.kind == "Button").Select(r => r.texture.name));
+		Assert.Equal(3, GUI.Drawn.Count(r => Name(r).StartsWith("fsRankIcons")));
+		Assert.Equal(new[] { "tryAgainNormal", "quitHover" }, GUI.Drawn.Where(r => r.kind == "Button").Select(r => Name(r)));
 	}
 
 	[Fact]
@@ -115,11 +117,11 @@ public class MenuTests
 		Assert.Contains(GUI.Drawn, r => r.kind == "Label" && r.text == Mathf.Round(ship.structure) + "/" + ship.GetMaxStructure());
 		Assert.Contains(GUI.Drawn, r => r.kind == "Label" && r.text == ship.shield + "/" + ship.GetMaxShield());
 		foreach (var name in new[] { "progressBarFull_Energy", "progressBarFull_Struct", "progressBarFull_Shield", "upgradeBar", "currentBackground",
-			"currentRanks0", "gatlingActive", "gatlingPicture", "speedLevelBackground", "GUI/EnemyStatus/BG_3_FRAGS" })
+			"currentRanks" + ship.GetStats().GetRank(), "gatlingActive", "gatlingPicture", "speedLevelBackground", "GUI/EnemyStatus/BG_3_FRAGS" })
 			Assert.True(Shows(name), name);
-		Assert.Equal(3, GUI.Drawn.Count(r => r.texture != null && r.texture.name.StartsWith("symbolsFrags")));
+		Assert.Equal(3, GUI.Drawn.Count(r => Name(r).StartsWith("symbolsFrags")));
 		// The two enemy bases are far: their markers are drawn at the screen's edges.
-		Assert.Equal(2, GUI.Drawn.Count(r => r.texture != null && r.texture.name.StartsWith("base_markers_types")));
+		Assert.Equal(2, GUI.Drawn.Count(r => Name(r).StartsWith("base_markers_types")));
 	}
 
 	[Fact]
@@ -231,8 +233,8 @@ public class MenuTests
 		Engine.Run(0.5f);
 		Assert.True(Shows("fsBackgrounds3"));
 		// The time is frozen when the screen first shows: 1 s as m:ss, right of the table (ShipsStatus draws its own on the left).
-		var time = GUI.Drawn.Where(r => r.screenRect.x > 500 && r.texture != null && r.texture.name.StartsWith("GUI/TimeLeft/") && !r.texture.name.Contains("normal"));
-		Assert.Equal(new[] { "0", "colon", "0", "1" }, time.Select(r => r.texture.name.Substring(13)));
+		var time = GUI.Drawn.Where(r => r.screenRect.x > 500 && Name(r).StartsWith("GUI/TimeLeft/") && !Name(r).Contains("normal"));
+		Assert.Equal(new[] { "0", "colon", "0", "1" }, time.Select(r => Name(r).Substring(13)));
 	}
 
 	// RULES: the HUD
@@ -253,6 +255,25 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void LevelStripsGrowWithTheShipsUpgrades()
+	{
+		Play.Start("duel");
+		Engine.Run(0.3f);
+		var ship = Player;
+		for (int i = 0; i < 3; i++) ship.EnergyLevelUp();
+		ship.StructureLevelUp();
+		ship.EngineLevelUp();
+		Engine.Frame();
+		// A strip is as wide as the scaled texture times level/9, on the row of its bar (energy, structure, shield).
+		float Strip(float y) => GUI.Drawn.Single(r => Name(r) == "upgradeBar" && r.screenRect.y == y).screenRect.width;
+		float full = Drawn("upgradeBar").texture.width * ship.GetComponent<Hud>().scale;
+		Assert.Equal(full * 3 / 9, Strip(35), 2);
+		Assert.Equal(full * 1 / 9, Strip(65), 2);
+		Assert.Equal(0, Strip(95), 2);
+		Assert.True(Drawn("speedUpgradeBar").screenRect.width > 0);
+	}
+
+	[Fact]
 	public void NoiseGrowsStrongerAsHealthFalls()
 	{
 		Play.Start("duel");
@@ -260,7 +281,7 @@ public class MenuTests
 		var ship = Player;
 		float Noise(float health)
 		{
-			var noise = Watch(1.2f, () => ship.structure = health * ship.GetMaxStructure()).Where(r => r.texture != null && r.texture.name.StartsWith("textures"));
+			var noise = Watch(1.2f, () => ship.structure = health * ship.GetMaxStructure()).Where(r => Name(r).StartsWith("textures"));
 			return noise.Select(r => r.color.a).DefaultIfEmpty(0).Max();
 		}
 		Assert.Equal(0.4f, Noise(0.05f), 3);
@@ -276,8 +297,8 @@ public class MenuTests
 		var ship = Player;
 		ship.structure = 0;
 		var seen = Watch(ship.GetRespawnTime() + 0.5f);
-		Assert.Contains(seen, r => r.texture != null && r.texture.name == "GUI/Hud/rewspawn");
-		var digits = seen.Where(r => r.texture != null && r.texture.name.StartsWith("GUI/Hud/") && char.IsDigit(r.texture.name[8])).Select(r => r.texture.name.Substring(8)).Distinct();
+		Assert.Contains(seen, r => Name(r) == "GUI/Hud/rewspawn");
+		var digits = seen.Where(r => Name(r).StartsWith("GUI/Hud/") && char.IsDigit(Name(r)[8])).Select(r => Name(r).Substring(8)).Distinct();
 		Assert.Equal(Enumerable.Range(1, ship.GetRespawnTime()).Reverse().Select(i => i.ToString()), digits);
 		Assert.True(ship.GetFSM().IsInState(typeof(PlayerGameShipState)));
 	}
@@ -321,7 +342,7 @@ public class MenuTests
 		Engine.Run(0.3f);
 		var seen = Watch(2.5f, () => GameObject.Find("storm1").transform.position = Player.transform.position + new Vector3(6, 0, 0));
 		Assert.True(Player.GetIonStormWarning());
-		var frames = seen.Where(r => r.texture != null && r.texture.name == "GUI/Hud/ionstrom").Count();
+		var frames = seen.Count(r => Name(r) == "GUI/Hud/ionstrom");
 		Assert.InRange(frames, 10, 60);
 	}
 
@@ -330,8 +351,8 @@ public class MenuTests
 	{
 		Play.Start("duel", "--victory", "3", "--limit", "0");
 		Engine.Run(1.2f);
-		var time = GUI.Drawn.Where(r => r.texture != null && r.texture.name.StartsWith("GUI/TimeLeft/") && !r.texture.name.Contains("normal") && r.texture.name != "GUI/TimeLeft/time_left_ico");
-		Assert.Equal(new[] { "3", "colon", "5", "8" }, time.Select(r => r.texture.name.Substring(13)));
+		var time = GUI.Drawn.Where(r => Name(r).StartsWith("GUI/TimeLeft/") && !Name(r).Contains("normal") && Name(r) != "GUI/TimeLeft/time_left_ico");
+		Assert.Equal(new[] { "3", "colon", "5", "8" }, time.Select(r => Name(r).Substring(13)));
 	}
 
 	[Fact]
