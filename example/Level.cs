@@ -18,7 +18,8 @@ public static class Level
 	static readonly int[,] amounts = { { 25, 50, 2500, 3000 }, { 20, 50, 2500, 3300 }, { 30, 60, 2000, 2700 } };
 	// Sizes of the placeholder textures that frame GUI groups (the rest are 64 x 64).
 	static readonly Dictionary<string, (int w, int h)> sizes = new Dictionary<string, (int, int)> {
-		{ "baseMenuBackground", (400, 420) }, { "fsBackgrounds", (1000, 600) }, { "achievedBackground", (256, 256) } };
+		{ "baseMenuBackground", (400, 420) }, { "fsBackgrounds", (1000, 600) }, { "achievedBackground", (256, 256) },
+		{ "currentBackground", (256, 128) }, { "helpControls", (900, 830) }, { "helpShips", (900, 830) }, { "helpWeapons", (900, 830) } };
 	static readonly List<GameObject> prefabs = new List<GameObject>(), scene = new List<GameObject>();
 	static GameObject soundTemplate;
 	/// <summary>The terrain's dropItem flag (airdrops between the lead ships), as the scene sets it.</summary>
@@ -190,6 +191,7 @@ public static class Level
 			model3d.AddComponent<ConfigurableJoint>().connectedBody = body;
 			var ship = g.AddComponent<Ship>();
 			ship.myShip = player;
+			ship.editorModelType = (ShipModelType)model;
 			ship.shipRender = model3d.GetComponent<MeshRenderer>();
 			ship.amountStructure = amounts[model, 0];
 			ship.amountShield = amounts[model, 1];
@@ -251,11 +253,15 @@ public static class Level
 		// Split screen: player 1 views the right half through the main camera, player 2 the left half
 		// (one player gets the whole screen from T_Terrain).
 		var camera = Scene("Main Camera", "MainCamera");
+		// The scene's cameras look straight down.
+		camera.transform.rotation = Quaternion.Euler(90, 0, 0);
 		camera.AddComponent<Camera>().rect = new Rect(0.5f, 0, 0.5f, 1);
 		camera.AddComponent<AudioListener>();
 		camera.AddComponent<AudioSource>();
 		camera.AddComponent<InGameMenuButtons>();
 		camera.AddComponent<FocusControl>();
+		camera.AddComponent<MainMenuButtons>();
+		camera.AddComponent<MainMenuBoxes>();
 		var menu = camera.AddComponent<InGameMenu>();
 		menu.clickSound = camera.audio;
 		menu.mouseOverSound = camera;
@@ -263,6 +269,7 @@ public static class Level
 		camera.AddComponent<T_TopCamera>();
 		camera.AddComponent<CameraShaker>();
 		var camera2 = Scene("Secondary Camera");
+		camera2.transform.rotation = camera.transform.rotation;
 		camera2.AddComponent<Camera>().rect = new Rect(0, 0, 0.5f, 1);
 		camera2.AddComponent<T_TopCamera>();
 		camera2.AddComponent<CameraShaker>();
