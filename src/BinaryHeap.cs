@@ -41,6 +41,22 @@ public class BinaryHeap
 	}
 	
 	
+	/// <summary>
+	/// An item already in the heap whose value has dropped moves up from its place, as a new item
+	/// does in InsertItem.
+	/// </summary>
+	public virtual void  UpdateItem (IBinaryHeapItem item) {
+		BinaryHeap t = this;
+		int itemPos = heapArray.IndexOf(item) + 1;
+		int parentPos = 0;
+		while (itemPos > 1 && t.GetItemAtPosition((int) (itemPos / 2)).GetValue() > item.GetValue()) {
+			parentPos = (int) (itemPos / 2);
+			t.SwapItems(parentPos, t.GetItemAtPosition(parentPos), itemPos, item);
+			itemPos = (int) parentPos;
+		}
+	}
+	
+	
 	public virtual void  Clear () 
 	{
 		heapArray.Clear ();

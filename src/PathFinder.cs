@@ -149,6 +149,7 @@ public class PathFinder {
 					
 					if(gValue < neighborNode.GetGValue()) {
 						neighborNode.SetParent(currentNode, gValue);
+						openList.UpdateItem(neighborNode);
 					} //if
 					
 				} else {

@@ -355,8 +355,6 @@ public class T_EntityControl : MonoBehaviour
 		this.botBase = botBase.GetComponentInChildren<T_Recharging>();
 		this.botBehavior = botTemplate.GetBotBehavior (BotStateEnum.Idle);
 		this.botBehavior.SetBot (this);
-		// botShip is set in Awake, so Init must be called after Awake.
-		botAttackSettings = AttackSettings.GetAttackSettings (botShip.GetDifficulty ());
 	}
 	
 	public virtual void RegisterEnemyBases (GameObject enemyBase) 
@@ -890,6 +888,8 @@ public class T_EntityControl : MonoBehaviour
 	
 	public virtual void Start () 
 	{
+		// The tournament sets the ship's difficulty after Init, so the attack settings are taken here.
+		botAttackSettings = AttackSettings.GetAttackSettings (botShip.GetDifficulty ());
 		drill = botShip.rDrill.GetComponent<T_Drill>();
 		drill.entity = this.gameObject;
 		drill.Initialize();
