@@ -118,10 +118,12 @@ public class BotTests
 		var bot = Bot(terrain);
 		var player = PlayerBeside(terrain, bot, 5);
 		var ship = player.GetComponent<Ship>();
-		Engine.Run(4f);
+		var shots = new HashSet<string>();
+		for (int i = 0; i < 8; i++) { Engine.Run(0.5f); shots.UnionWith(Shots(bot.gameObject)); }
 		Assert.Same(player, bot.GetTargetEnemy());
+		Assert.NotEmpty(shots);
+		Assert.DoesNotContain("T_Mine", shots);
 		Assert.True(ship.structure + ship.shield < ship.GetMaxStructure() + ship.GetMaxShield(), "the player's ship is hit");
-		Assert.True(bot.GetShip().GetStats().GetDamageDone() > 0, "by the bot");
 	}
 
 	[Fact]
