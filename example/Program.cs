@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -166,8 +167,18 @@ public static class Program
 		var p = s.transform.position;
 		return Invariant($"t={Time.time:0} {ShipName(terr, s),-11} ({p.x,5:0.0}, {p.z,5:0.0}) hdg {s.transform.eulerAngles.y,3:0}  ")
 			+ Invariant($"str {ship.structure:0}/{ship.GetMaxStructure():0} sh {ship.shield}/{ship.GetMaxShield()} en {ship.energy}/{ship.GetMaxEnergy()}  ")
-			+ $"{weapon}{ammo}  {ship.GetFSM().CurrentState.GetType().Name}{(bot != null ? " bot " + bot.GetBotState() : "")}  "
+			+ $"{weapon}{ammo}  {ship.GetFSM().CurrentState.GetType().Name}{(bot != null ? " bot " + bot.GetBotState() + BotDoing(bot) : "")}  "
 			+ $"frags {ship.GetFrags()} pts {ship.GetPoints()} deaths {ship.GetDeaths()}/{ship.GetLifes()}";
+	}
+
+	// A computer ship's behaviour (the one its template gives for the state) with what the behaviour tells of itself, the
+	// enemy it aims at and whether its drill runs.
+	static string BotDoing(T_EntityControl bot)
+	{
+		var behavior = (IBotBehavior)typeof(T_EntityControl).GetField("botBehavior", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bot);
+		var target = bot.GetTargetEnemy();
+		return $" ({behavior.GetBotBehaviorType()}{behavior.GetStateDescription()}{(target ? ", aims at " + target.name.Replace("(Clone)", "") : "")}"
+			+ $"{(bot.GetShip().rDrill.collider.enabled ? ", drilling" : "")})";
 	}
 
 	// What the GUI labels, boxes, buttons and GUITexts show, by place: a change is printed once a second.
