@@ -586,10 +586,11 @@ public class T_Weaponry : MonoBehaviour
 	
 	/// <summary>
 	/// Steps to the next or previous slot, wrapping 4 to 0 and 0 to 4, and recurses past weapons
-	/// lacking ammo or energy. Returns the slot selected.
+	/// lacking ammo or energy; when none can fire, wp is kept. Returns the slot selected.
 	/// </summary>
 	public virtual int ChangeWeapon(int wp, bool backward)
 	{
+		if (IsGatlingWithoutAmmo() && IsRocketsWithoutAmmo() && IsMinesWithoutAmm() && IsLaserWithoutAmmo() && IsPlasmaWithoutAmmo()) return wp;
 		wp = backward ? wp - 1 : wp +1;
 		if (wp > 4) wp = 0;
 		if (wp < 0) wp = 4;
