@@ -88,6 +88,7 @@ public static class Program
 			ended = false;
 			guiShown.Clear();
 			guiNow.Clear();
+			Effects.Reset();
 			lastMenuState = InGameMenuState.Started;
 			if (name != Level.Name) stopped = true;
 		};
@@ -114,6 +115,7 @@ public static class Program
 			PrintSetup(terr);
 		}
 		ReportGui();
+		Effects.Report(terr);
 		var menu = GameObject.Find("Main Camera").GetComponent<InGameMenu>();
 		if (menu.GetMenuState() != lastMenuState) {
 			lastMenuState = menu.GetMenuState();
@@ -130,7 +132,7 @@ public static class Program
 		}
 	}
 
-	static string ShipName(T_Terrain terr, GameObject ship)
+	internal static string ShipName(T_Terrain terr, GameObject ship)
 	{
 		int i = terr.computer_ships.IndexOf(ship);
 		return i < 0 ? ship.name : "Computer" + (i + 1);
