@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using AllEnums;
 using System.Linq;
+using AllEnums;
 using UnityEngine;
 using Xunit;
 
@@ -108,6 +108,11 @@ public class PlayerShipTests
 		Engine.Run(0.5f);
 		float heading = Player.transform.eulerAngles.y;
 		Assert.InRange(heading, 20f, 180f);
+		Vector3 turned = Player.transform.position;
+		Input.SetAxis("Vertical", 1);
+		Engine.Run(0.4f);
+		Input.SetAxis("Vertical", 0);
+		Assert.True(Vector3.Angle(Player.transform.position - turned, Player.transform.forward) < 20f, "thrust follows the new heading");
 		Input.SetAxis("Mouse X", -2);
 		Engine.Run(0.2f);
 		Input.SetAxis("Mouse X", 0);
@@ -260,10 +265,13 @@ public class PlayerShipTests
 		Press("5");
 		int energy = PlayerShip.energy;
 		Input.SetButton("Fire1", true);
+		Engine.Frame();
+		int charging = PlayerShip.energy;
+		Assert.InRange(energy - charging, 250, 501);
 		Engine.Run(1f);
 		var ball = All<T_Plasma>().Single();
 		Assert.Equal(0f, ball.rigidbody.velocity.magnitude);
-		Assert.True(energy - PlayerShip.energy > 250 + 300, "250-500 to start, then a drain while held");
+		Assert.True(charging - PlayerShip.energy >= 100, "a drain while held");
 		Input.SetButton("Fire1", false);
 		Engine.Frame();
 		Assert.True(ball.rigidbody.velocity.z > 5f, "released, it flies ahead");
