@@ -104,6 +104,7 @@ public static class Program
 			recharging.Clear();
 			itemsListed = false;
 			shipStates.Clear();
+			Effects.Reset();
 			lastMenuState = InGameMenuState.Started;
 			if (name != Level.Name) stopped = true;
 		};
@@ -132,6 +133,7 @@ public static class Program
 		}
 		ReportGui();
 		ReportItemsAndBases(terr);
+		Effects.Report(terr);
 		var menu = GameObject.Find("Main Camera").GetComponent<InGameMenu>();
 		if (menu.GetMenuState() != lastMenuState) {
 			lastMenuState = menu.GetMenuState();
@@ -169,7 +171,7 @@ public static class Program
 		}
 	}
 
-	static string ShipName(T_Terrain terr, GameObject ship)
+	internal static string ShipName(T_Terrain terr, GameObject ship)
 	{
 		int i = terr.computer_ships.IndexOf(ship);
 		return i < 0 ? ship.name : "Computer" + (i + 1);
