@@ -973,11 +973,11 @@ public class Ship : MonoBehaviour, IRechargable {
 		// влияние бура на чужой корабль
 		if ( other.tag == "Drill" ) {
 			T_Drill d = other.GetComponent<T_Drill>();
-			lastEnemyAttacker = d.sEntity.gameObject;
-			// Contact with the ship's own drill is skipped. lastEnemyAttacker is still set to this
-			// ship.
-			if ( this != d.sEntity )
+			// Contact with the ship's own drill is skipped.
+			if ( this != d.sEntity ) {
+				lastEnemyAttacker = d.sEntity.gameObject;
 				UpdatePoints(-2);
+			}
 		}
 	}
 	
