@@ -530,10 +530,8 @@ public class T_Terrain : MonoBehaviour
         for (int i = 0; i < usedPlayerBases.Length; i++)
         {
             int iBase = spMgrPlayer.GetBaseIndex(usedPlayerBases[i]);
-            // Here the recharging station is looked up through GetBaseIndex, but homeBase is taken
-            // from playerBases[i] by the same loop index.
             playerBases[iBase].GetComponentInChildren<T_Recharging>().homeShip = player_ships[i];
-            player_ships[i].GetComponent<Ship>().homeBase = playerBases[i];
+            player_ships[i].GetComponent<Ship>().homeBase = playerBases[iBase];
         }
         // PLAYER SHIPS
 
