@@ -915,10 +915,12 @@ public class T_Terrain : MonoBehaviour
                     hasMyShip = true;
             }
 
-            // When no surviving ship is a player's, the first survivor wins. In the campaign the
-            // check still continues below, so EndGame can be called a second time.
+            // When no surviving ship is a player's, the first survivor wins.
             if (!hasMyShip)    // none of them is a player
+            {
                 EndGame(exints[0]);
+                return true;
+            }
 
             if (!GameMgr.Instance.IsCampaign)
                 return false;
