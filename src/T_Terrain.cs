@@ -530,10 +530,8 @@ public class T_Terrain : MonoBehaviour
         for (int i = 0; i < usedPlayerBases.Length; i++)
         {
             int iBase = spMgrPlayer.GetBaseIndex(usedPlayerBases[i]);
-            // Here the recharging station is looked up through GetBaseIndex, but homeBase is taken
-            // from playerBases[i] by the same loop index.
             playerBases[iBase].GetComponentInChildren<T_Recharging>().homeShip = player_ships[i];
-            player_ships[i].GetComponent<Ship>().homeBase = playerBases[i];
+            player_ships[i].GetComponent<Ship>().homeBase = playerBases[iBase];
         }
         // PLAYER SHIPS
 
@@ -920,10 +918,12 @@ public class T_Terrain : MonoBehaviour
                     hasMyShip = true;
             }
 
-            // When no surviving ship is a player's, the first survivor wins. In the campaign the
-            // check still continues below, so EndGame can be called a second time.
+            // When no surviving ship is a player's, the first survivor wins.
             if (!hasMyShip)    // none of them is a player
+            {
                 EndGame(exints[0]);
+                return true;
+            }
 
             if (!GameMgr.Instance.IsCampaign)
                 return false;
