@@ -9,11 +9,13 @@ using Xunit;
 [Collection("engine")]
 public class PlayerShipTests
 {
-	// The duel the ship-*.txt input scripts use: the player's ship at (36, 20) in its base, dug ground to the north
-	// and west, rock east of x 41; the cursor straight above the ship, so it faces north.
+	// A duel with the player's ship at (29, 27) in its base, dug ground to the north, rock east of x 34; the cursor
+	// straight above the ship, so it faces north. BotTemplates draws from Random once, when first used in the
+	// process; it is run before the seed is set so that every test gets the same tunnels.
 	static T_Terrain Duel(params string[] more)
 	{
-		var terrain = Play.Start(new[] { "duel", "--map", "11", "--seed", "13", "--enemies", "1" }.Concat(more).ToArray());
+		System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(BotTemplates).TypeHandle);
+		var terrain = Play.Start(new[] { "duel", "--map", "11", "--seed", "51", "--enemies", "1" }.Concat(more).ToArray());
 		Input.mousePosition = new Vector3(512, 768, 0);
 		Engine.Run(0.5f);
 		return terrain;
@@ -24,7 +26,7 @@ public class PlayerShipTests
 	static T_Weaponry Weaponry => Player.GetComponent<T_Weaponry>();
 
 	// Off the base's recharging pad, so energy spent stays spent.
-	static void OffThePad() => Player.transform.position = new Vector3(36, -0.5f, 26);
+	static void OffThePad() => Player.transform.position = new Vector3(29, -0.5f, 33);
 
 	// The computer ship held where it is put (its bot and weapons off), facing along the heading.
 	static Ship Park(float x, float z, float heading = 180)
@@ -137,16 +139,16 @@ public class PlayerShipTests
 		var terrain = Duel();
 		Input.mousePosition = new Vector3(900, 384, 0);
 		Engine.Run(1f);
-		Assert.Equal(0, terrain.grid[43, 20]);
+		Assert.Equal(0, terrain.grid[36, 27]);
 		Input.SetButton("Fire2", true);
 		Input.SetAxis("Horizontal", 1);
 		Engine.Run(1.5f);
 		Input.SetAxis("Horizontal", 0);
-		Assert.Equal(1, terrain.grid[43, 20]);
-		T_Mesh tile = terrain.GetMBlock(4, 2);
+		Assert.Equal(1, terrain.grid[36, 27]);
+		T_Mesh tile = terrain.GetMBlock(3, 2);
 		Vector3 corner = tile.GetPos();
-		Assert.Equal(-2f, tile.GetComponent<MeshFilter>().mesh.vertices[11 * (43 - (int)corner.x) + 20 - (int)corner.z].y);
-		Assert.True(Player.transform.position.x > 43f, "the ship moved into the dug rock");
+		Assert.Equal(-2f, tile.GetComponent<MeshFilter>().mesh.vertices[11 * (36 - (int)corner.x) + 27 - (int)corner.z].y);
+		Assert.True(Player.transform.position.x > 36f, "the ship moved into the dug rock");
 		int energy = PlayerShip.energy;
 		Engine.Run(1f);
 		Assert.InRange(energy - PlayerShip.energy, 500, 530);
@@ -163,7 +165,7 @@ public class PlayerShipTests
 	public void GatlingFiresTenBulletsASecondThatHitTheComputerShip()
 	{
 		Duel();
-		var computer = Park(36, 28);
+		var computer = Park(29, 35);
 		Engine.Frame();
 		float shield = computer.shield;
 		Input.SetButton("Fire1", true);
@@ -184,7 +186,7 @@ public class PlayerShipTests
 	public void OneRocketAPressFromAlternateSidesThatExplodesOnTheComputerShip()
 	{
 		Duel();
-		var computer = Park(36, 25.5f);
+		var computer = Park(29.3f, 32.5f);
 		Press("2");
 		Input.SetButton("Fire1", true);
 		Engine.Run(0.2f);
@@ -213,20 +215,20 @@ public class PlayerShipTests
 	{
 		Duel();
 		OffThePad();
-		var computer = Park(36, 32);
+		var computer = Park(29, 39);
 		Press("3");
 		Click();
 		var mine = All<T_Mine>().Single();
-		Assert.InRange(mine.transform.position.z, 24.8f, 25.2f);
+		Assert.InRange(mine.transform.position.z, 31.8f, 32.2f);
 		var xs = new List<float>();
-		foreach (var (strafe, seconds) in new[] { (-1f, 0.6f), (1f, 1f), (-1f, 0.8f) }) {
+		foreach (var (strafe, seconds) in new[] { (1f, 0.6f), (-1f, 1f), (1f, 0.8f) }) {
 			Input.SetAxis("Horizontal", strafe);
 			Engine.Run(seconds);
 			xs.Add(Player.transform.position.x);
 		}
 		Input.SetAxis("Horizontal", 0);
 		Engine.Run(0.5f);
-		Assert.True(xs[0] < 34.5f && xs[1] > 35.5f && Player.transform.position.x < 34f, "off the mine, back over it, off again");
+		Assert.True(xs[0] > 30.5f && xs[1] < 29.5f && Player.transform.position.x > 31f, "off the mine, back over it, off again");
 		Assert.False(mine.destroyed, "its dropper never sets it off");
 		float structure = PlayerShip.structure, shield = PlayerShip.shield;
 
@@ -244,7 +246,7 @@ public class PlayerShipTests
 	public void TheLaserCosts2000AShotEvery15SecondsAndHitsTheFirstShipAhead()
 	{
 		Duel();
-		var computer = Park(36, 28);
+		var computer = Park(29, 35);
 		Press("4");
 		int energy = PlayerShip.energy;
 		Input.SetButton("Fire1", true);
@@ -261,7 +263,7 @@ public class PlayerShipTests
 	{
 		Duel();
 		OffThePad();
-		var computer = Park(36, 34);
+		var computer = Park(29, 41);
 		Press("5");
 		int energy = PlayerShip.energy;
 		Input.SetButton("Fire1", true);
@@ -303,7 +305,7 @@ public class PlayerShipTests
 	public void DamageFromComputerShipsToThePlayerFollowsTheDifficulty(int difficulty, string number)
 	{
 		Duel("--difficulty", difficulty.ToString());
-		var computer = Park(36, 27);
+		var computer = Park(29, 34);
 		var guns = computer.GetComponent<T_Weaponry>();
 		int ammo = guns.GetAmmo("gatling");
 		Vector3 camera = GameObject.Find("Main Camera").transform.localPosition;
@@ -372,7 +374,7 @@ public class PlayerShipTests
 	public void GatlingDamageRisesAQuarterALevel()
 	{
 		Duel();
-		Park(36, 28);
+		Park(29, 35);
 		Weaponry.GatlingLevelUp();
 		Weaponry.GatlingLevelUp();
 		Click(0.05f);
@@ -396,7 +398,7 @@ public class PlayerShipTests
 	{
 		Duel();
 		OffThePad();
-		Park(36, 28.5f);
+		Park(29, 35.5f);
 		for (int i = 0; i < 3; i++) Weaponry.RocketLevelUp();
 		Press("2");
 		float shield = PlayerShip.shield;
@@ -472,7 +474,7 @@ public class PlayerShipTests
 	public void AHitTakesTheShieldFirstAndTheRestFromTheStructure()
 	{
 		Duel();
-		var computer = Park(36, 28);
+		var computer = Park(29, 35);
 		Engine.Frame();
 		computer.shield = 3;
 		float structure = computer.structure;
