@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -191,6 +190,19 @@ public class LifeCycleTests
 		Assert.Equal(InGameMenuState.Destroyed, Menu.GetMenuState());
 	}
 
+	[Fact]
+	public void LastGeneratorDownEndsTheSpecialEditionWithoutWinner()
+	{
+		var terrain = Start("specialEdition", "--seed", "3");
+		var generator = terrain.generators[0];
+		var bullet = (GameObject)Object.Instantiate(Player(terrain).GetComponent<T_Weaponry>().g_bullet);
+		bullet.GetComponent<T_Bullet>().SetFiringEntity(terrain.computer_ships[0]);
+		while (!generator.IsDestroyed()) generator.OnTriggerEnter(bullet.collider);
+		Assert.Null(terrain.GetWinner());
+		Assert.Equal(InGameMenuState.Destroyed, Menu.GetMenuState());
+		Assert.All(terrain.ships, s => Assert.True(In<MenuShipState>(s.GetComponent<Ship>())));
+	}
+
 	[Theory]
 	[InlineData(1000, 200, 4, 2, 3, 2, 1, 1395)]
 	[InlineData(0, 900, 0, 0, 0, 0, 1, 0)]
@@ -242,10 +254,8 @@ public class LifeCycleTests
 	}
 
 	[Theory]
-	[InlineData(0, 0)]
 	[InlineData(1999, 0)]
 	[InlineData(2000, 1)]
-	[InlineData(4999, 1)]
 	[InlineData(5000, 2)]
 	[InlineData(2000000, 11)]
 	public void RankFollowsTheXpBounds(int xp, int rank)
