@@ -136,8 +136,6 @@ namespace UnityEngine
 			invokes.Add(new Invocation { target = target, method = method, at = Time.time + time, rate = rate });
 		internal static void CancelInvoke(MonoBehaviour target, string method) =>
 			invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-		internal static bool IsInvoking(MonoBehaviour target, string method) =>
-			invokes.Any(i => i.target == (object)target && (method == null || i.method == method));
 
 		static void RunInvokes()
 		{
@@ -160,15 +158,6 @@ namespace UnityEngine
 			coroutines.Add(co);
 			Advance(co);
 			return co;
-		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, string method)
-		{
-			foreach (var co in coroutines.Where(c => c.owner == (object)owner && (method == null || c.routine.GetType().Name.Contains("<" + method + ">"))).ToList())
-			{
-				co.done = true;
-				coroutines.Remove(co);
-			}
 		}
 
 		static void Advance(Coroutine co)

@@ -2,7 +2,6 @@
 // mouse are state that the host sets (SetKey, SetButton, SetAxis, SetMouseButton, mousePosition);
 // the Down/Up queries are true in the frame the state changed.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -86,7 +85,5 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => now.Contains("mouse:" + button);
 		public static bool GetMouseButtonDown(int button) => Down("mouse:" + button);
 		public static bool GetMouseButtonUp(int button) => Up("mouse:" + button);
-		public static bool anyKey => now.Any();
-		public static bool anyKeyDown => now.Any(id => !before.Contains(id));
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public static void SetName(int layer, string name) => names[layer] = name;
 		public static int NameToLayer(string name) => Array.IndexOf(names, name);
-		public static string LayerToName(int layer) => names[layer];
 	}
 
 	public class AudioListener : Behaviour { }

@@ -43,7 +43,6 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			if (typeof(GameObject).IsAssignableFrom(type)) return GameObject.live.Where(g => g.activeInHierarchy).ToArray();

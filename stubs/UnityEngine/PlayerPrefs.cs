@@ -33,7 +33,6 @@ namespace UnityEngine
 				File.WriteAllText(file, JsonSerializer.Serialize(values));
 		}
 
-		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void DeleteKey(string key) { values.Remove(key); Save(); }
 		public static void DeleteAll() { values.Clear(); Save(); }
 		public static void SetInt(string key, int value) => Set(key, value.ToString(CultureInfo.InvariantCulture));

@@ -169,8 +169,6 @@ namespace UnityEngine
 		public float maxEnergy = 1f;
 		public float minEmission = 10f;
 		public float maxEmission = 10f;
-		public void Emit() { }
-		public void ClearParticles() { }
 	}
 
 	public class ParticleAnimator : Component

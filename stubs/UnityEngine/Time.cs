@@ -9,18 +9,15 @@ namespace UnityEngine
 		public static float time { get; private set; }
 		public static float fixedTime { get; internal set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup => unscaledTime;
 		public static float timeSinceLevelLoad => time - levelLoadTime;
 		internal static float levelLoadTime;
 		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
 		public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
-		public static float unscaledDeltaTime { get; private set; }
 
 		internal static void BeginFrame(float realDelta)
 		{
-			unscaledDeltaTime = realDelta;
 			unscaledTime += realDelta;
 			frameDelta = realDelta * timeScale;
 			time += frameDelta;

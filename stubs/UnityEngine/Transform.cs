@@ -45,8 +45,6 @@ namespace UnityEngine
 			return null;
 		}
 		public Transform FindChild(string name) => Find(name);
-		public bool IsChildOf(Transform other) => this == other || parentValue != null && parentValue.IsChildOf(other);
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.parent = null; }
 
 		public Vector3 position
 		{
@@ -96,12 +94,6 @@ namespace UnityEngine
 		}
 		/// <summary>Unity 3's RotateAroundLocal: the angle is in radians, about a local axis.</summary>
 		public void RotateAroundLocal(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			var q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
