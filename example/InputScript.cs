@@ -5,6 +5,8 @@
 //   <seconds> axis <name> <value>     an axis such as Vertical or "Mouse X", kept until set again
 //   <seconds> mouse <x> <y>           move the mouse to a screen point (pixels, y from the top)
 //   <seconds> click <x> <y>           move there and press the left button for one frame
+//   <seconds> aim <object>|off        keep the mouse on a ship's (or object's) screen point (Camera.main)
+//                                     until off, mouse or click, as a player aims
 // Times are unscaled seconds since the start, so a paused game still gets its input.
 using System;
 using System.Collections.Generic;
@@ -17,6 +19,7 @@ public class InputScript
 {
 	List<(float time, string line)> events = new List<(float, string)>();
 	readonly List<Action> releases = new List<Action>();
+	string aimed;
 	int next;
 
 	public InputScript(string path)
@@ -38,6 +41,10 @@ public class InputScript
 			Console.WriteLine(FormattableString.Invariant($"t={Time.time:0.00} input: {events[next].line}"));
 			Do(events[next].line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 		}
+		var terr = (T_Terrain)UnityEngine.Object.FindObjectsOfType(typeof(T_Terrain)).FirstOrDefault();
+		GameObject target = aimed == null || terr == null ? null
+			: terr.computer_ships.FirstOrDefault(s => Program.ShipName(terr, s) == aimed) ?? GameObject.Find(aimed);
+		if (target && Camera.main) Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
 	}
 
 	void Do(string[] w)
@@ -55,11 +62,13 @@ public class InputScript
 			case "axis": Input.SetAxis(Name(1), Number(w[w.Length - 1])); break;
 			case "mouse":
 			case "click":
+				aimed = null;
 				Input.mousePosition = new Vector3(Number(w[2]), Screen.height - Number(w[3]), 0);
 				if (w[1] == "mouse") break;
 				Input.SetMouseButton(0, true);
 				releases.Add(() => Input.SetMouseButton(0, false));
 				break;
+			case "aim": aimed = Name(0); break;
 			default: throw new FormatException("unknown input event: " + string.Join(" ", w));
 		}
 	}

@@ -107,7 +107,33 @@ namespace UnityEngine {
 					normal = ox < oz ? new Vector3(box.center.x >= x ? 1f : -1f, 0f, 0f) : new Vector3(0f, 0f, box.center.z >= z ? 1f : -1f);
 					point = new Vector3(Mathf.Clamp(box.center.x, x - 0.5f, x + 0.5f), box.center.y, Mathf.Clamp(box.center.z, z - 0.5f, z + 0.5f));
 				}
+			if (depth <= 0f) return depth;
+			// An overlapping box leaves sideways the shortest way that clears every solid column.
+			depth = float.PositiveInfinity;
+			foreach (Vector3 d in new[] { Vector3.right, Vector3.left, Vector3.forward, Vector3.back }) {
+				float t = Escape(columns, box, d);
+				if (t < depth) { depth = t; normal = d; }
+			}
 			return depth;
+		}
+
+		static float Escape(Dictionary<(int, int), float> columns, Bounds box, Vector3 d) {
+			float t = 0f;
+			for (int step = 0; step < 32; step++) {
+				Vector3 min = box.min + d * t, max = box.max + d * t;
+				float need = 0f;
+				for (int x = Mathf.RoundToInt(min.x); x <= Mathf.RoundToInt(max.x); x++)
+					for (int z = Mathf.RoundToInt(min.z); z <= Mathf.RoundToInt(max.z); z++) {
+						if (!columns.TryGetValue((x, z), out float top) || top <= box.min.y) continue;
+						if (Mathf.Min(max.x, x + 0.5f) - Mathf.Max(min.x, x - 0.5f) <= 1e-4f
+							|| Mathf.Min(max.z, z + 0.5f) - Mathf.Max(min.z, z - 0.5f) <= 1e-4f) continue;
+						need = Mathf.Max(need, d.x > 0f ? x + 0.5f - min.x : d.x < 0f ? max.x - (x - 0.5f)
+							: d.z > 0f ? z + 0.5f - min.z : max.z - (z - 0.5f));
+					}
+				if (need <= 1e-4f) return t;
+				t += need;
+			}
+			return t;
 		}
 
 		// The first point of the ray under the surface, sampled every 0.1 unit.
