@@ -5,8 +5,8 @@
 //   <seconds> axis <name> <value>     an axis such as Vertical or "Mouse X", kept until set again
 //   <seconds> mouse <x> <y>           move the mouse to a screen point (pixels, y from the top)
 //   <seconds> click <x> <y>           move there and press the left button for one frame
-//   <seconds> aim <object>|off        keep the mouse on a ship's (or object's) screen point (Camera.main)
-//                                     until off, mouse or click, as a player aims
+//   <seconds> aim <ship>|off          keep the mouse on a computer ship's screen point (Camera.main), such as
+//                                     Computer1, until off, mouse or click, as a player aims
 // Times are unscaled seconds since the start, so a paused game still gets its input.
 using System;
 using System.Collections.Generic;
@@ -41,10 +41,10 @@ public class InputScript
 			Console.WriteLine(FormattableString.Invariant($"t={Time.time:0.00} input: {events[next].line}"));
 			Do(events[next].line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 		}
+		if (aimed == null || !Camera.main) return;
 		var terr = (T_Terrain)UnityEngine.Object.FindObjectsOfType(typeof(T_Terrain)).FirstOrDefault();
-		GameObject target = aimed == null || terr == null ? null
-			: terr.computer_ships.FirstOrDefault(s => Program.ShipName(terr, s) == aimed) ?? GameObject.Find(aimed);
-		if (target && Camera.main) Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
+		GameObject target = terr?.computer_ships.FirstOrDefault(s => Program.ShipName(terr, s) == aimed);
+		if (target) Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
 	}
 
 	void Do(string[] w)
