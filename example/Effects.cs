@@ -50,7 +50,7 @@ public static class Effects
 			for (int x = 0; x < grid.GetLength(0); x++)
 				for (int z = 0; z < grid.GetLength(1); z++)
 					if (grid[x, z] == 0 && terr.grid[x, z] == 1) dug.Add((x, z));
-			foreach (var near in dug.GroupBy(c => terr.ships.OrderBy(s => Vector2.Distance(new Vector2(c.x, c.z), new Vector2(s.transform.position.x, s.transform.position.z))).First()))
+			foreach (var near in dug.GroupBy(c => GameObject.FindGameObjectsWithTag("Ship").OrderBy(s => Vector2.Distance(new Vector2(c.x, c.z), new Vector2(s.transform.position.x, s.transform.position.z))).First()))
 				Print($"terrain: {near.Count()} rock cells dug near {Program.ShipName(terr, near.Key)}, x {near.Min(c => c.x)}..{near.Max(c => c.x)}, z {near.Min(c => c.z)}..{near.Max(c => c.z)}");
 		}
 		grid = (int[,])terr.grid.Clone();

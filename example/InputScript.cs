@@ -6,7 +6,7 @@
 //   <seconds> mouse <x> <y>           move the mouse to a screen point (pixels, y from the top)
 //   <seconds> click <x> <y>           move there and press the left button for one frame
 //   <seconds> aim <ship>|off          keep the mouse on a computer ship's screen point (Camera.main), such as
-//                                     Computer1, until off, mouse or click, as a player aims
+//                                     Computer1 or scene1's Computer, until off, mouse or click, as a player aims
 // Times are unscaled seconds since the start, so a paused game still gets its input.
 using System;
 using System.Collections.Generic;
@@ -43,7 +43,7 @@ public class InputScript
 		}
 		if (aimed == null || !Camera.main) return;
 		var terr = (T_Terrain)UnityEngine.Object.FindObjectsOfType(typeof(T_Terrain)).FirstOrDefault();
-		GameObject target = terr?.computer_ships.FirstOrDefault(s => Program.ShipName(terr, s) == aimed);
+		GameObject target = terr?.computer_ships.FirstOrDefault(s => Program.ShipName(terr, s) == aimed) ?? GameObject.Find(aimed);
 		if (target) Input.mousePosition = Camera.main.WorldToScreenPoint(target.transform.position);
 	}
 

@@ -33,7 +33,7 @@ public static class Program
 			Start(args);
 		} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is System.IO.IOException) {
 			Console.Error.WriteLine(e.Message);
-			Console.Error.WriteLine("usage: Example [duel|campaign|prepare|specialEdition] [--level N] [--difficulty 0-2] [--camera 0|1] [--seconds S] [--seed N]\n"
+			Console.Error.WriteLine("usage: Example [duel|campaign|prepare|specialEdition|scene1] [--level N] [--difficulty 0-2] [--camera 0|1] [--seconds S] [--seed N]\n"
 				+ "  [--input FILE] [--prefs FILE] [--data DIR] [--map 11|15|21] [--players 1|2] [--enemies 0-3] [--victory 0-3] [--limit 0-3] [--tech 0-2] [--drop 0|1]");
 			return 2;
 		}
@@ -79,7 +79,7 @@ public static class Program
 				default: throw new ArgumentException("unknown option " + option);
 			}
 		}
-		var gameTypes = new Dictionary<string, string> { { "duel", "duel" }, { "campaign", "new" }, { "prepare", "prepare" }, { "specialEdition", "specialEdition" } };
+		var gameTypes = new Dictionary<string, string> { { "duel", "duel" }, { "campaign", "new" }, { "prepare", "prepare" }, { "specialEdition", "specialEdition" }, { "scene1", "duel" } };
 		if (!gameTypes.ContainsKey(mode)) throw new ArgumentException("unknown mode " + mode);
 
 		UnityEngine.Random.seed = seed;
@@ -106,11 +106,12 @@ public static class Program
 			shipStates.Clear();
 			Effects.Reset();
 			lastMenuState = InGameMenuState.Started;
-			if (name != Level.Name) stopped = true;
+			if (name != Level.Name && name != Scene1.Name) stopped = true;
 		};
 		Level.dropItem = drop != 0;
 		Level.Register();
-		Application.LoadLevelNow(Level.Name);
+		Scene1.Register();
+		Application.LoadLevelNow(mode == "scene1" ? Scene1.Name : Level.Name);
 	}
 
 	static void Log(string kind, string message)
@@ -139,6 +140,12 @@ public static class Program
 			lastMenuState = menu.GetMenuState();
 			Console.WriteLine(Invariant($"t={Time.time:0.00} menu: {lastMenuState}, timeScale {Time.timeScale}"));
 		}
+		// What the scene1 computer ship's widget shows, when it changes.
+		foreach (G_Widget widget in UnityEngine.Object.FindObjectsOfType(typeof(G_Widget))) {
+			string text = widget.GetComponentInChildren<TextMesh>().text;
+			if (text != null && (!shown.TryGetValue(widget, out var old) || old != text)) Console.WriteLine(Invariant($"t={Time.time:0.00} Computer widget: {text}"));
+			shown[widget] = text;
+		}
 		// A ship's state is printed when it changes (also while the game is paused).
 		foreach (var ship in terr.ships) {
 			string state = ship.GetComponent<Ship>().GetFSM().CurrentState?.GetType().Name;
@@ -156,6 +163,8 @@ public static class Program
 		if ((int)Time.time > lastSecond) {
 			lastSecond = (int)Time.time;
 			foreach (var ship in terr.ships) Console.WriteLine(ShipLine(terr, ship));
+			var computer = GameObject.Find("Computer");
+			if (computer) Console.WriteLine(ShipLine(terr, computer));
 			var c = cam.transform;
 			Console.WriteLine(Invariant($"t={Time.time:0} Main Camera ({c.position.x,5:0.0}, {c.position.y,5:0.0}, {c.position.z,5:0.0}) pitch {c.eulerAngles.x,3:0} hdg {c.eulerAngles.y,3:0}  ")
 				+ Invariant($"above {(c.parent ? ShipName(terr, c.parent.gameObject) : "none")}, off its pose up to {cameraShake:0.00}"));
@@ -215,13 +224,22 @@ public static class Program
 		var ship = s.GetComponent<Ship>();
 		var weaponry = s.GetComponent<T_Weaponry>();
 		var bot = s.GetComponent<T_EntityControl>();
+		var control = s.GetComponent<T_BotControl>();
 		string weapon = weaponry.GetCurrentWeapon();
 		string ammo = weaponry.ammo.ContainsKey(weapon) ? " " + weaponry.GetAmmo(weapon) : "";
 		var p = s.transform.position;
 		return Invariant($"t={Time.time:0} {ShipName(terr, s),-11} ({p.x,5:0.0}, {p.z,5:0.0}) hdg {s.transform.eulerAngles.y,3:0}  ")
 			+ Invariant($"str {ship.structure:0}/{ship.GetMaxStructure():0} sh {ship.shield}/{ship.GetMaxShield()} en {ship.energy}/{ship.GetMaxEnergy()}  ")
-			+ $"{weapon}{ammo}  {ship.GetFSM().CurrentState.GetType().Name}{(bot != null ? " bot " + bot.GetBotState() + BotDoing(bot) : "")}  "
+			+ $"{weapon}{ammo}  {ship.GetFSM().CurrentState.GetType().Name}{(bot != null ? " bot " + bot.GetBotState() + BotDoing(bot) : "")}{(control != null ? BotControlDoing(control) : "")}  "
 			+ $"frags {ship.GetFrags()} pts {ship.GetPoints()} deaths {ship.GetDeaths()}/{ship.GetLifes()}";
+	}
+
+	// The scene1 computer ship's T_BotControl: its stance, the target it aims at and whether it drills.
+	static string BotControlDoing(T_BotControl bot)
+	{
+		var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+		var target = (GameObject)typeof(T_BotControl).GetField("targetShip", flags).GetValue(bot);
+		return $" stance {(StanceState)(int)typeof(T_BotControl).GetField("stance", flags).GetValue(bot)}{(target ? ", aims at " + target.name : "")}{(bot.drill ? ", drilling" : "")}";
 	}
 
 	// Items that have picked their type: new ones after the set-up and each pickup are printed, and a player

@@ -13,7 +13,7 @@ public class ComputerGameShipState : IState<Ship>
     /// </summary>
     public virtual void Enter(Ship ship) {
         ship.GetComponent<T_Weaponry>().enabled = true;
-        ship.GetComponent<T_EntityControl>().enabled = true;
+        ((Behaviour)ship.GetComponent<T_EntityControl>() ?? ship.GetComponent<T_BotControl>()).enabled = true;
         ship.GetComponent<T_AOE>().enabled = true;
 
         ship.DamageEffect(false);
@@ -47,7 +47,7 @@ public class ComputerGameShipState : IState<Ship>
 
     public virtual void Exit(Ship ship) {
         ship.GetComponent<T_Weaponry>().enabled = false;
-        ship.GetComponent<T_EntityControl>().enabled = false;
+        ((Behaviour)ship.GetComponent<T_EntityControl>() ?? ship.GetComponent<T_BotControl>()).enabled = false;
         ship.GetComponent<T_AOE>().enabled = false;
 
         ship.DisableShield();

@@ -15,9 +15,14 @@ public class G_Widget : MonoBehaviour
   
   public virtual void SetText( int line, string str)
   {
+    components[line].text = str;
   }
   
-  public virtual void Enabled( bool en) {}
+  public virtual void Enabled( bool en)
+  {
+    foreach (TextMesh component in components)
+      component.renderer.enabled = en;
+  }
   
   public virtual void Start()
   {

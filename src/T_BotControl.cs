@@ -1047,9 +1047,10 @@ public class T_BotControl : MonoBehaviour
 	
 	public virtual void FixedUpdate () {
 		// With a switcher, the target is re-read every physics step, so target and targetEntity
-		// can change between frames.
+		// can change between frames. While no target is in play, target is cleared and Update waits.
 		if (targetSwitcher != null) {
-			SetTarget (targetSwitcher.GetTarget());
+			GameObject next = targetSwitcher.GetTarget();
+			if (next) SetTarget (next); else target = null;
 		}
 		float entityRot = 0;
 		if (dustParticle) {

@@ -56,6 +56,16 @@ public class T_Scene_1 : MonoBehaviour
 	
     public virtual void Start()
     {
+		// The computer ship starts at the first entry of the first computer base, its home, knows the
+		// entries of that base and of its target's, and goes for the closest player ship.
+		T_BotControl bot = computer.GetComponent<T_BotControl>();
+		GameObject home = tterr.computerBases[0];
+		computer.transform.position = home.GetComponentInChildren<T_Recharging>().entryPoint_1.position;
+		computer.GetComponent<Ship>().SetHomePosition(computer.transform.position);
+		bot.SetEntryPoints(false, home);
+		bot.SetEntryPoints(true, tterr.player_ships[0].GetComponent<Ship>().homeBase);
+		bot.RegisterTargets(tterr.player_ships);
+		bot.OnStart();
 	}
 	
     public virtual void Update()

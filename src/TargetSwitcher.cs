@@ -22,8 +22,9 @@ public class TargetSwitcher
 		TargetSwitcher t = this;
 
 		// The current target is kept only while it is in PlayerGameShipState, for up to about 500
-		// calls; after that, or once it leaves that state, the closest one is chosen again.
-		if (actualTarget.GetComponent<Ship>().GetFSM().IsInState(typeof(PlayerGameShipState))) {
+		// calls; after that, once it leaves that state or when there was none, the closest one is
+		// chosen again.
+		if (actualTarget && actualTarget.GetComponent<Ship>().GetFSM().IsInState(typeof(PlayerGameShipState))) {
 			if (targetUpdateInterval++  <= 500) {
 				return actualTarget;
 			} 
