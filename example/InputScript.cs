@@ -5,6 +5,8 @@
 //   <seconds> axis <name> <value>     an axis such as Vertical or "Mouse X", kept until set again
 //   <seconds> mouse <x> <y>           move the mouse to a screen point (pixels, y from the top)
 //   <seconds> click <x> <y>           move there and press the left button for one frame
+//   <seconds> tilt <x> <y> <z>        the device's tilt (Input.acceleration), kept until set again
+//   <seconds> touch <x> <y> ...|up    fingers held at screen points (pixels, y from the top) until touch again or up
 //   <seconds> aim <ship>|off          keep the mouse on a computer ship's screen point (Camera.main), such as
 //                                     Computer1 or scene1's Computer, until off, mouse or click, as a player aims
 // Times are unscaled seconds since the start, so a paused game still gets its input.
@@ -67,6 +69,10 @@ public class InputScript
 				if (w[1] == "mouse") break;
 				Input.SetMouseButton(0, true);
 				releases.Add(() => Input.SetMouseButton(0, false));
+				break;
+			case "tilt": Input.acceleration = new Vector3(Number(w[2]), Number(w[3]), Number(w[4])); break;
+			case "touch":
+				Input.SetTouches(Enumerable.Range(0, (w.Length - 2) / 2).Select(i => new Vector2(Number(w[2 + 2 * i]), Screen.height - Number(w[3 + 2 * i]))).ToArray());
 				break;
 			case "aim": aimed = Name(0); break;
 			default: throw new FormatException("unknown input event: " + string.Join(" ", w));

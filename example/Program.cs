@@ -33,7 +33,7 @@ public static class Program
 			Start(args);
 		} catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is System.IO.IOException) {
 			Console.Error.WriteLine(e.Message);
-			Console.Error.WriteLine("usage: Example [duel|campaign|prepare|specialEdition|scene1] [--level N] [--difficulty 0-2] [--camera 0|1] [--seconds S] [--seed N]\n"
+			Console.Error.WriteLine("usage: Example [duel|campaign|prepare|specialEdition|scene1|vehicles] [--level N] [--difficulty 0-2] [--camera 0|1] [--seconds S] [--seed N]\n"
 				+ "  [--input FILE] [--prefs FILE] [--data DIR] [--map 11|15|21] [--players 1|2] [--enemies 0-3] [--victory 0-3] [--limit 0-3] [--tech 0-2] [--drop 0|1]");
 			return 2;
 		}
@@ -79,7 +79,7 @@ public static class Program
 				default: throw new ArgumentException("unknown option " + option);
 			}
 		}
-		var gameTypes = new Dictionary<string, string> { { "duel", "duel" }, { "campaign", "new" }, { "prepare", "prepare" }, { "specialEdition", "specialEdition" }, { "scene1", "duel" } };
+		var gameTypes = new Dictionary<string, string> { { "duel", "duel" }, { "campaign", "new" }, { "prepare", "prepare" }, { "specialEdition", "specialEdition" }, { "scene1", "duel" }, { "vehicles", "duel" } };
 		if (!gameTypes.ContainsKey(mode)) throw new ArgumentException("unknown mode " + mode);
 
 		UnityEngine.Random.seed = seed;
@@ -106,12 +106,13 @@ public static class Program
 			shipStates.Clear();
 			Effects.Reset();
 			lastMenuState = InGameMenuState.Started;
-			if (name != Level.Name && name != Scene1.Name) stopped = true;
+			if (name != Level.Name && name != Scene1.Name && name != Vehicles.Name) stopped = true;
 		};
 		Level.dropItem = drop != 0;
 		Level.Register();
 		Scene1.Register();
-		Application.LoadLevelNow(mode == "scene1" ? Scene1.Name : Level.Name);
+		Vehicles.Register();
+		Application.LoadLevelNow(mode == "scene1" ? Scene1.Name : mode == "vehicles" ? Vehicles.Name : Level.Name);
 	}
 
 	static void Log(string kind, string message)
@@ -125,6 +126,11 @@ public static class Program
 
 	static void Report()
 	{
+		if (Application.loadedLevelName == Vehicles.Name) {
+			ReportGui();
+			Vehicles.Report();
+			return;
+		}
 		var terrObject = GameObject.Find("Terr");
 		var terr = terrObject ? terrObject.GetComponent<T_Terrain>() : null;
 		if (terr == null || terr.ships.Count == 0 || terr.ships[0].GetComponent<Ship>().GetStats() == null) return;

@@ -821,9 +821,25 @@ public class T_Phys : MonoBehaviour
     // Управление
     public virtual void FixedUpdate()
     {
-        // Only the PC control runs in the physics step. Time.deltaTime inside it therefore equals
-        // the fixed step.
-        ControlForPC();
+        // The PC control drives from mouse and keys; while the device reports touches or tilt, the
+        // scheme chosen in OnGUI drives instead, its control method first. Time.deltaTime inside
+        // them therefore equals the fixed step.
+        if (Input.touchCount == 0 && Input.acceleration == Vector3.zero)
+            ControlForPC();
+        else if (preAlfa)
+            MobileControlPreAlfa();
+        else if (alfa)
+            MobileControlAlfa();
+        else if (preBeta)
+        {
+            MobileControlPreBetta();
+            MobilePreBetta();
+        }
+        else if (beta)
+        {
+            MobileControlBeta();
+            MobileBeta();
+        }
     }
 
     public virtual void Fire()
@@ -840,6 +856,9 @@ public class T_Phys : MonoBehaviour
     // Update is called once per frame
     public virtual void Update()
     {
+        if (change)
+            ChangingControl();
+
         if (Input.GetButtonDown("Fire2"))
         {
             // Fires at once and then every 0.1 s until Fire2 is released.

@@ -12,5 +12,5 @@ static class Play
 		return Terrain;
 	}
 
-	public static T_Terrain Terrain => GameObject.Find("Terr").GetComponent<T_Terrain>();
+	public static T_Terrain Terrain => GameObject.Find("Terr")?.GetComponent<T_Terrain>();
 }

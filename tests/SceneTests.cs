@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -47,5 +48,122 @@ public class SceneTests
 		Assert.True(bot.enabled);
 		Assert.True(Vector3.Distance(computer.GetHome(), computer.transform.position) < 1);
 		Assert.Equal(0, Debug.errorCount);
+	}
+}
+
+/// <summary>The vehicles scene: the vehicle and effect scripts that no level holds.</summary>
+[Collection("engine")]
+public class VehiclesTests
+{
+	static GameObject Start(string name)
+	{
+		Play.Start("vehicles");
+		return GameObject.Find(name);
+	}
+
+	[Fact]
+	public void VehicleDrivesToTheCursorAndItsBulletsWearTheTargetDown()
+	{
+		var vehicle = Start("Vehicle");
+		var target = GameObject.Find("Target").GetComponent<T_Hit>();
+		Input.mousePosition = new Vector3(512, 700, 0);
+		Input.SetAxis("Vertical", 1);
+		Engine.Run(1);
+		Assert.True(vehicle.transform.position.z > 1);
+		Assert.NotEqual("0 m/s", vehicle.GetComponent<T_Phys>().gt_speed.text);
+		Input.SetAxis("Vertical", 0);
+		Input.SetButton("Fire2", true);
+		var counts = new List<int>();
+		while (target && Time.time < 4) {
+			Engine.Frame();
+			if (target && (counts.Count == 0 || counts[counts.Count - 1] != target.e_live)) counts.Add(target.e_live);
+		}
+		Assert.False(target);
+		Assert.Equal(new[] { 100, 75 }, counts.Take(2));
+	}
+
+	[Fact]
+	public void ChosenSchemeShowsItsControlsAndDrivesFromTilt()
+	{
+		var phys = Start("Vehicle").GetComponent<T_Phys>();
+		Assert.True(phys.gb_drive.enabled);
+		Input.mousePosition = new Vector3(408, Screen.height - 15, 0);
+		Input.SetMouseButton(0, true);
+		Engine.Frame();
+		Input.SetMouseButton(0, false);
+		Engine.Frame();
+		Assert.Equal((true, false), (phys.gb_forsage.enabled, phys.gb_drive.enabled));
+		Input.acceleration = new Vector3(0, -0.6f, 0);
+		Engine.Run(2);
+		Assert.InRange(phys.transform.eulerAngles.y, 62, 82);
+		Assert.True(phys.transform.position.x > 1);
+	}
+
+	[Fact]
+	public void TiltVehicleTurnsAndDrivesByTilt()
+	{
+		var tilted = Start("TiltVehicle");
+		Input.acceleration = new Vector3(-0.2f, -0.5f, 0);
+		Engine.Run(1);
+		Assert.InRange(tilted.transform.eulerAngles.y, 90, 270);
+		Input.acceleration = new Vector3(0.3f, 0, 0);
+		var from = tilted.transform.position;
+		Engine.Run(1);
+		Assert.True(Vector3.Distance(from, tilted.transform.position) > 1);
+		Assert.NotEqual("0 m/s", GameObject.Find("GUI_SPEED").guiText.text);
+	}
+
+	[Fact]
+	public void ShipTurnsAtMostItsRateAndKeepsToItsSpeedCap()
+	{
+		var ship = Start("Ship");
+		Input.mousePosition = new Vector3(1024, 384, 0);
+		Engine.Run(0.5f);
+		Assert.InRange(ship.transform.eulerAngles.y, 40, 50);
+		Engine.Run(0.5f);
+		Input.SetAxis("Vertical", 1);
+		Engine.Run(2);
+		float x = ship.transform.position.x;
+		Engine.Run(1);
+		Assert.InRange(ship.transform.position.x - x, 14, 15.5f);
+	}
+
+	[Fact]
+	public void SpinnerTurnsAndPushesDownABodyThatHitsIt()
+	{
+		var spinner = Start("Spinner");
+		var body = GameObject.Find("TiltVehicle").rigidbody;
+		float heading = spinner.transform.eulerAngles.y;
+		body.transform.position = new Vector3(10, 1.5f, 7.4f);
+		body.velocity = new Vector3(0, 0, 5);
+		Engine.Run(0.5f);
+		Assert.NotEqual(heading, spinner.transform.eulerAngles.y);
+		Assert.True(body.transform.position.y < 1.4f);
+	}
+
+	[Fact]
+	public void LightKeepsItsRailAndTheVehiclesDepthAndTheCameraLooksAtTheVehicle()
+	{
+		var vehicle = Start("Vehicle");
+		vehicle.transform.position = new Vector3(3, 1.5f, 12);
+		Engine.Frame();
+		Assert.Equal(new Vector3(-5, 8, 12), GameObject.Find("Light").transform.position);
+		var camera = GameObject.Find("Main Camera").transform;
+		Assert.True(Vector3.Angle(camera.forward, vehicle.transform.position - camera.position) < 1);
+	}
+
+	[Fact]
+	public void MusicPlaysOneRandomSongAfterAnotherAndTheWelcomeOnce()
+	{
+		var music = Start("Music").audio;
+		var welcome = GameObject.Find("Welcome").audio;
+		Assert.True(music.isPlaying && welcome.isPlaying);
+		var songs = new HashSet<string>();
+		for (int second = 1; second < 20; second++) {
+			Engine.Run(1);
+			songs.Add(music.clip.name);
+		}
+		Assert.True(songs.Count > 1);
+		Assert.False(welcome.isPlaying);
 	}
 }

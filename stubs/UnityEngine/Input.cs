@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.Input (the Unity engine is not available here): the keys, buttons, axes and
-// mouse are state that the host sets (SetKey, SetButton, SetAxis, SetMouseButton, mousePosition);
-// the Down/Up queries are true in the frame the state changed.
+// Stand-in for UnityEngine.Input (the Unity engine is not available here): the keys, buttons, axes,
+// mouse, touches and tilt are state that the host sets (SetKey, SetButton, SetAxis, SetMouseButton,
+// mousePosition, SetTouches, acceleration); the Down/Up queries are true in the frame the state changed.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -30,8 +30,16 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static Vector3 mousePosition;
 		public static Vector3 acceleration;
-		public static int touchCount => 0;
-		public static Touch GetTouch(int index) => new Touch();
+		static readonly List<Touch> touches = new List<Touch>();
+		public static int touchCount => touches.Count;
+		public static Touch GetTouch(int index) => touches[index];
+
+		/// <summary>Fingers held on the screen at these points (pixels, y up) until set again; none lifts them all.</summary>
+		public static void SetTouches(params Vector2[] positions)
+		{
+			touches.Clear();
+			for (int i = 0; i < positions.Length; i++) touches.Add(new Touch { position = positions[i], fingerId = i, phase = TouchPhase.Stationary });
+		}
 
 		/// <summary>Unity's name of a key, as the string forms of GetKey take it ("left", "right shift", "1", "a").</summary>
 		public static string KeyName(KeyCode key)
@@ -64,8 +72,8 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			held.Clear(); now.Clear(); before.Clear(); axes.Clear();
-			mousePosition = Vector3.zero;
+			held.Clear(); now.Clear(); before.Clear(); axes.Clear(); touches.Clear();
+			mousePosition = acceleration = Vector3.zero;
 		}
 
 		static bool Down(string id) => now.Contains(id) && !before.Contains(id);
