@@ -334,7 +334,7 @@ public static class Level
 		return g;
 	}
 
-	static Rigidbody Body(GameObject g, float mass)
+	internal static Rigidbody Body(GameObject g, float mass)
 	{
 		var body = g.AddComponent<Rigidbody>();
 		body.mass = mass;

@@ -29,7 +29,7 @@ public static class Vehicles
 		shown.Clear();
 		lastSecond = 0;
 		var bullet = new GameObject("Bullet") { isPrefab = true };
-		Body(bullet, 0.5f);
+		Level.Body(bullet, 0.5f);
 		bullet.AddComponent<SphereCollider>().radius = 0.2f;
 		bullet.AddComponent<T_LiveTime>().liveTime = 2;
 
@@ -40,7 +40,7 @@ public static class Vehicles
 		var vehicle = Scene("Vehicle");
 		vehicle.transform.position = new Vector3(0, 1.5f, 0);
 		vehicle.AddComponent<CharacterController>();
-		Body(vehicle, 100);
+		Level.Body(vehicle, 100);
 		var phys = vehicle.AddComponent<T_Phys>();
 		phys.s_enviroment = 1.2f;
 		phys.s_rotate = 4;
@@ -61,7 +61,7 @@ public static class Vehicles
 		var target = Scene("Target");
 		target.transform.position = new Vector3(0, 1.5f, 20);
 		target.AddComponent<BoxCollider>().size = new Vector3(4, 2, 1);
-		Body(target, 10).isKinematic = true;
+		Level.Body(target, 10).isKinematic = true;
 		var hit = target.AddComponent<T_Hit>();
 		hit.e_live = 100;
 		hit.text = Child(target, "Count").AddComponent<TextMesh>();
@@ -90,7 +90,7 @@ public static class Vehicles
 		Text("GUI_SPEED", 0.9f, 0.95f);
 		var tilted = Scene("TiltVehicle");
 		tilted.transform.position = new Vector3(20, 1.5f, 0);
-		Body(tilted, 1);
+		Level.Body(tilted, 1);
 		tilted.AddComponent<BoxCollider>();
 		tilted.AddComponent<TM_Phys>().s_preset = true;
 
@@ -130,14 +130,6 @@ public static class Vehicles
 		g.transform.parent = parent.transform;
 		g.transform.localPosition = Vector3.zero;
 		return g;
-	}
-
-	static Rigidbody Body(GameObject g, float mass)
-	{
-		var body = g.AddComponent<Rigidbody>();
-		body.mass = mass;
-		body.useGravity = false;
-		return body;
 	}
 
 	// A GUIText or GUITexture at a screen point (viewport 0..1); a button is a tenth of the screen wide and high.
