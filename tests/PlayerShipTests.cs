@@ -162,6 +162,30 @@ public class PlayerShipTests
 	}
 
 	[Fact]
+	public void AShipThrustAtRockComesToRestTouchingIt()
+	{
+		Duel("--camera", "1");
+		Player.transform.rotation = Quaternion.Euler(0, 100, 0);
+		Input.SetAxis("Vertical", 1);
+		Engine.Run(3f);
+		Assert.True(Player.rigidbody.velocity.sqrMagnitude < 0.01f, "at rest");
+		Assert.InRange(Player.collider.bounds.max.x, 34.45f, 34.55f);
+		Assert.InRange(Player.transform.position.z, 26f, 26.5f);
+	}
+
+	[Fact]
+	public void ATurnedShipPassesARockCornerItsShapeClears()
+	{
+		Duel();
+		Player.transform.position = new Vector3(32.9f, -0.5f, 25.5f);
+		Input.mousePosition = new Vector3(812, 684, 0);
+		Engine.Run(1f);
+		Input.SetAxis("Vertical", 1);
+		Engine.Run(1f);
+		Assert.True(Player.transform.position.z > 27.2f, "past the corner of the rock at (33.5, 27.5)");
+	}
+
+	[Fact]
 	public void GatlingFiresTenBulletsASecondThatHitTheComputerShip()
 	{
 		Duel();

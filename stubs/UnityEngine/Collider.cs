@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Collider and its shapes (the Unity engine is not available here): each shape
-// gives its world-space axis-aligned bounds, which is what the stand-in's physics tests; a mesh is a height field.
+// gives its world-space axis-aligned bounds, which is what the stand-in's physics tests; a mesh is a height field,
+// which a shape meets by its footprint (a box turned with it).
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -26,6 +27,14 @@ namespace UnityEngine {
 			return true;
 		}
 
+		/// <summary>The shape seen from above, as a rectangle: its centre and two half-axes in the ground plane.</summary>
+		internal virtual void Footprint(out Vector3 center, out Vector3 u, out Vector3 v) {
+			Bounds b = bounds;
+			center = b.center;
+			u = new Vector3(b.extents.x, 0f, 0f);
+			v = new Vector3(0f, 0f, b.extents.z);
+		}
+
 		// A box in local space, as the world bounds of its 8 transformed corners.
 		protected bool Box(Vector3 center, Vector3 size, out Bounds b) {
 			Vector3 e = size * 0.5f;
@@ -48,6 +57,14 @@ namespace UnityEngine {
 		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
 		internal override bool GetBounds(out Bounds b) => Box(center, size, out b);
+
+		// Turned with the box, so a turned box does not reach as far as its bounds do.
+		internal override void Footprint(out Vector3 c, out Vector3 u, out Vector3 v) {
+			c = transform.TransformPoint(center);
+			u = transform.TransformPoint(center + new Vector3(size.x * 0.5f, 0f, 0f)) - c;
+			v = transform.TransformPoint(center + new Vector3(0f, 0f, size.z * 0.5f)) - c;
+			u.y = v.y = 0f;
+		}
 	}
 
 	public class SphereCollider : Collider {
@@ -87,53 +104,52 @@ namespace UnityEngine {
 			return tops;
 		}
 
-		// How far the box reaches into the solid columns sideways (the least horizontal overlap of the deepest
-		// column), with the contact point and the normal pushing the box out.
-		internal float HeightOverlap(Bounds box, Bounds b, out Vector3 point, out Vector3 normal) {
-			float depth = float.NegativeInfinity;
+		// How far the collider's footprint reaches into the solid columns sideways, with the contact point and the
+		// normal pushing it out. The overlaps are taken out deepest first, as a solver does contact by contact: a
+		// box leaves a corner across both walls and slides along a wall past the seams of its columns.
+		internal float HeightOverlap(Collider a, Bounds box, Bounds b, out Vector3 point, out Vector3 normal) {
 			point = box.center;
 			normal = Vector3.up;
 			if (box.min.y >= b.max.y || box.max.x < b.min.x - 0.6f || box.min.x > b.max.x + 0.6f
-				|| box.max.z < b.min.z - 0.6f || box.min.z > b.max.z + 0.6f) return depth;
+				|| box.max.z < b.min.z - 0.6f || box.min.z > b.max.z + 0.6f) return float.NegativeInfinity;
 			var columns = Tops();
-			for (int x = Mathf.RoundToInt(box.min.x) - 1; x <= Mathf.RoundToInt(box.max.x) + 1; x++)
-				for (int z = Mathf.RoundToInt(box.min.z) - 1; z <= Mathf.RoundToInt(box.max.z) + 1; z++) {
-					if (!columns.TryGetValue((x, z), out float top) || top <= box.min.y) continue;
-					float ox = Mathf.Min(box.max.x, x + 0.5f) - Mathf.Max(box.min.x, x - 0.5f);
-					float oz = Mathf.Min(box.max.z, z + 0.5f) - Mathf.Max(box.min.z, z - 0.5f);
-					float d = Mathf.Min(ox, oz);
-					if (d <= depth) continue;
-					depth = d;
-					normal = ox < oz ? new Vector3(box.center.x >= x ? 1f : -1f, 0f, 0f) : new Vector3(0f, 0f, box.center.z >= z ? 1f : -1f);
-					point = new Vector3(Mathf.Clamp(box.center.x, x - 0.5f, x + 0.5f), box.center.y, Mathf.Clamp(box.center.z, z - 0.5f, z + 0.5f));
-				}
-			if (depth <= 0f) return depth;
-			// An overlapping box leaves sideways the shortest way that clears every solid column.
-			depth = float.PositiveInfinity;
-			foreach (Vector3 d in new[] { Vector3.right, Vector3.left, Vector3.forward, Vector3.back }) {
-				float t = Escape(columns, box, d);
-				if (t < depth) { depth = t; normal = d; }
+			a.Footprint(out Vector3 c, out Vector3 u, out Vector3 v);
+			float depth = Deepest(columns, box.min.y, c, u, v, out point, out normal);
+			Vector3 push = Vector3.zero, n = normal;
+			for (int i = 0; i < 8 && depth > 1e-4f; i++) {
+				push += n * depth;
+				depth = Deepest(columns, box.min.y, c + push, u, v, out _, out n);
 			}
-			return depth;
+			if (push.sqrMagnitude == 0f) return depth;
+			normal = push.normalized;
+			return push.magnitude;
 		}
 
-		static float Escape(Dictionary<(int, int), float> columns, Bounds box, Vector3 d) {
-			float t = 0f;
-			for (int step = 0; step < 32; step++) {
-				Vector3 min = box.min + d * t, max = box.max + d * t;
-				float need = 0f;
-				for (int x = Mathf.RoundToInt(min.x); x <= Mathf.RoundToInt(max.x); x++)
-					for (int z = Mathf.RoundToInt(min.z); z <= Mathf.RoundToInt(max.z); z++) {
-						if (!columns.TryGetValue((x, z), out float top) || top <= box.min.y) continue;
-						if (Mathf.Min(max.x, x + 0.5f) - Mathf.Max(min.x, x - 0.5f) <= 1e-4f
-							|| Mathf.Min(max.z, z + 0.5f) - Mathf.Max(min.z, z - 0.5f) <= 1e-4f) continue;
-						need = Mathf.Max(need, d.x > 0f ? x + 0.5f - min.x : d.x < 0f ? max.x - (x - 0.5f)
-							: d.z > 0f ? z + 0.5f - min.z : max.z - (z - 0.5f));
+		// The solid column the rectangle (centre c, half-axes u and v) overlaps most, by the least overlap over the
+		// axes that can part them, or the least gap to one when none overlaps.
+		static float Deepest(Dictionary<(int, int), float> columns, float bottom, Vector3 c, Vector3 u, Vector3 v, out Vector3 point, out Vector3 normal) {
+			float depth = float.NegativeInfinity;
+			point = c;
+			normal = Vector3.up;
+			float rx = Mathf.Abs(u.x) + Mathf.Abs(v.x), rz = Mathf.Abs(u.z) + Mathf.Abs(v.z);
+			Vector3[] axes = { Vector3.right, Vector3.forward, u.normalized, v.normalized };
+			for (int x = Mathf.RoundToInt(c.x - rx) - 1; x <= Mathf.RoundToInt(c.x + rx) + 1; x++)
+				for (int z = Mathf.RoundToInt(c.z - rz) - 1; z <= Mathf.RoundToInt(c.z + rz) + 1; z++) {
+					if (!columns.TryGetValue((x, z), out float top) || top <= bottom) continue;
+					Vector3 d = new Vector3(c.x - x, 0f, c.z - z), across = Vector3.up;
+					float least = float.PositiveInfinity;
+					foreach (Vector3 n in axes) {
+						if (n.sqrMagnitude < 0.5f) continue;
+						float along = Vector3.Dot(d, n);
+						float o = Mathf.Abs(Vector3.Dot(u, n)) + Mathf.Abs(Vector3.Dot(v, n)) + 0.5f * (Mathf.Abs(n.x) + Mathf.Abs(n.z)) - Mathf.Abs(along);
+						if (o < least) { least = o; across = along >= 0f ? n : -n; }
 					}
-				if (need <= 1e-4f) return t;
-				t += need;
-			}
-			return t;
+					if (least <= depth) continue;
+					depth = least;
+					normal = across;
+					point = new Vector3(Mathf.Clamp(c.x, x - 0.5f, x + 0.5f), c.y, Mathf.Clamp(c.z, z - 0.5f, z + 0.5f));
+				}
+			return depth;
 		}
 
 		// The first point of the ray under the surface, sampled every 0.1 unit.

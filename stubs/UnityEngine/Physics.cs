@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's Physics (the Unity engine is not available here). Simulate, run by the frame loop
 // once per fixed step, moves the rigidbodies, finds the colliders whose world bounds overlap (pairs with a
 // rigidbody on at least one side) and raises OnCollision*/OnTrigger* on both sides; a moving body is pushed
-// out of a solid collider along the axis of least penetration. Raycast and OverlapSphere test the same bounds.
+// out of a solid collider along the axis of least penetration and loses its approach speed, and by friction
+// some of its sliding speed. Raycast and OverlapSphere test the same bounds.
 using System.Collections.Generic;
 
 namespace UnityEngine {
@@ -94,7 +95,7 @@ namespace UnityEngine {
 					if (depth < (touching.ContainsKey(key) ? -Skin : 0f) || ignored.ContainsKey(key) || Joined(ra, rb) || Joined(rb, ra)) continue;
 					Contact c = new Contact { a = cols[i], b = cols[j], ra = ra, rb = rb, trigger = cols[i].isTrigger || cols[j].isTrigger,
 						point = point, normal = normal, velocity = Velocity(ra) - Velocity(rb) };
-					if (!c.trigger) PushApart(c);
+					if (!c.trigger) PushApart(c, dt);
 					now[key] = c;
 				}
 
@@ -140,7 +141,7 @@ namespace UnityEngine {
 		}
 
 		static float Depth(Collider a, Bounds ba, Collider b, Bounds bb, out Vector3 point, out Vector3 normal) =>
-			b is MeshCollider m ? m.HeightOverlap(ba, bb, out point, out normal) : Overlap(ba, bb, out point, out normal);
+			b is MeshCollider m ? m.HeightOverlap(a, ba, bb, out point, out normal) : Overlap(ba, bb, out point, out normal);
 
 		static Vector3 FaceNormal(Bounds b, Vector3 p) {
 			Vector3 d = p - b.center, e = b.extents;
@@ -155,7 +156,7 @@ namespace UnityEngine {
 
 		// Moving bodies leave the overlap (shared by mass when both move) and lose their approach speed along
 		// the normal: against a solid collider it drops to the collider's, between two bodies to their common one.
-		static void PushApart(Contact c) {
+		static void PushApart(Contact c, float dt) {
 			bool ma = Moves(c.ra), mb = Moves(c.rb);
 			if (!ma && !mb) return;
 			float depth = Depth(c.a, c.a.bounds, c.b, c.b.bounds, out _, out Vector3 n);
@@ -169,6 +170,13 @@ namespace UnityEngine {
 			float common = ma && mb ? (wa + wb > 0f ? (wa * va + wb * vb) / (wa + wb) : (va + vb) * 0.5f) : ma ? vb : va;
 			if (ma) c.ra.velocity += n * (common - va);
 			if (mb) c.rb.velocity += n * (common - vb);
+			// Friction of Unity's default material (0.6): the sliding speed drops by up to 0.6 times the approach
+			// speed taken, and the step's slide with it, so a body pressed on a collider comes to rest there unless
+			// pushed along it harder.
+			Vector3 rel = Velocity(c.ra) - Velocity(c.rb), slide = rel - n * Vector3.Dot(rel, n);
+			Vector3 cut = slide * (slide.sqrMagnitude > 0f ? Mathf.Min(1f, 0.6f * (vb - va) / slide.magnitude) : 0f);
+			if (ma) { c.ra.velocity -= cut * shareA; c.ra.transform.position -= cut * (shareA * dt); }
+			if (mb) { c.rb.velocity += cut * (1f - shareA); c.rb.transform.position += cut * ((1f - shareA) * dt); }
 		}
 
 		static void Raise(Contact c, string phase) {
