@@ -142,7 +142,7 @@ public class T_EntityControl : MonoBehaviour
 		if (weapon == WeaponState.laser)
 			return botShip.energy < 2000f;
 		if (weapon == WeaponState.plasma)
-			return botShip.energy < 250f;
+			return botShip.energy < 500f;
 		// Ammo is looked up by the weapon's enum name as a string.
 		return weapons.GetAmmo(weapon + String.Empty) <= 0;
 	}

@@ -1124,7 +1124,7 @@ public class T_Weaponry : MonoBehaviour
 	
 	public virtual bool IsPlasmaWithoutAmmo()
 	{
-		return !(havePlasma && sEntity.energy > 250);
+		return !(havePlasma && sEntity.energy >= 500);
 	}
 	
 	public virtual bool IsRocketsWithoutAmmo()

@@ -451,12 +451,16 @@ public class PlayerShipTests
 	[Theory]
 	[InlineData(499, false)]
 	[InlineData(500, true)]
-	public void PlasmaNeeds500EnergyToStartCharging(int energy, bool charges)
+	public void PlasmaNeeds500EnergyToStartChargingAndCountsAsEmptyBelow(int energy, bool charges)
 	{
 		Duel();
 		OffThePad();
 		Weaponry.ChangeWeapon((int)WeaponState.plasma);
 		PlayerShip.energy = energy;
+		Assert.Equal(!charges, Weaponry.IsPlasmaWithoutAmmo());
+		var bot = Play.Terrain.computer_ships[0].GetComponent<T_EntityControl>();
+		bot.GetShip().energy = energy;
+		Assert.Equal(!charges, bot.HasNoAmmo(WeaponState.plasma));
 		Weaponry.PlasmaCharging();
 		Engine.Frame();
 		Assert.Equal(charges, All<T_Plasma>().Any());
