@@ -92,7 +92,8 @@ public static class Level
 		explosion.soundProxy = shipExplosion.GetComponent<SoundProxy>();
 		var generator = Prefab("Generator", PlayerLayer);
 		generator.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
-		generator.AddComponent<Rigidbody>().isKinematic = true;
+		// A heavy body: plasma shots stop on it (they delete bodies of mass 10 or less).
+		Body(generator, 1000).isKinematic = true;
 		var tGenerator = generator.AddComponent<T_Generator>();
 		tGenerator.Explosion = shipExplosion;
 		tGenerator.Model = Render(Child(generator, "Model"));

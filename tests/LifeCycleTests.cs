@@ -203,6 +203,21 @@ public class LifeCycleTests
 		Assert.All(terrain.ships, s => Assert.True(In<MenuShipState>(s.GetComponent<Ship>())));
 	}
 
+	[Fact]
+	public void APlasmaShotStopsOnTheGeneratorAndHurtsIt()
+	{
+		var terrain = Start("specialEdition", "--seed", "3");
+		var generator = terrain.generators[0];
+		float health = generator.Health;
+		var ball = (GameObject)Object.Instantiate(Player(terrain).GetComponent<T_Weaponry>().g_plasma,
+			generator.transform.position + new Vector3(-3, 0, 0), Quaternion.identity);
+		ball.GetComponent<T_Plasma>().SetFiringEntity(terrain.computer_ships[0]);
+		ball.rigidbody.velocity = new Vector3(8, 0, 0);
+		Engine.Run(1f);
+		Assert.True(generator.gameObject, "still there");
+		Assert.Equal(health - 19.2f, generator.Health, 2);
+	}
+
 	[Theory]
 	[InlineData(1000, 200, 4, 2, 3, 2, 1, 1395)]
 	[InlineData(0, 900, 0, 0, 0, 0, 1, 0)]
