@@ -36,10 +36,11 @@ public static class Level
 		LayerMask.SetName(TerrainLayer, "Wall");
 		LayerMask.SetName(BaseLayer, "Spawns");
 		// The project's layer collision matrix: items only meet ships and detectors, the laser passes through
-		// triggers that are not ships, a detector only meets items.
+		// triggers that are not ships, a detector only meets items, a drill only meets rock and ships.
 		for (int layer = BulletLayer; layer <= MineLayer; layer++) Physics.IgnoreLayerCollision(ItemLayer, layer);
 		foreach (int layer in new[] { IgnoreRaycast, ItemLayer, DetectorLayer }) Physics.IgnoreLayerCollision(LaserLayer, layer);
 		for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(DetectorLayer, layer, layer != ItemLayer);
+		for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(DrillLayer, layer, layer != TerrainLayer && layer != PlayerLayer && layer != ComputerLayer);
 
 		// PREFABS
 		soundTemplate = Prefab("SoundTemplate");

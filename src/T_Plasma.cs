@@ -88,7 +88,7 @@ public class T_Plasma : UnityEngine.MonoBehaviour, IFired
     public virtual float DamageAmount(UnityEngine.Collision collision)
     {
         float x = collision.gameObject.transform.localScale.x;
-        // The scale read here is the struck object's, not the shot's. For x = 0.15: 80 * 0.05 = 4,
+        // The scale read is the shot's own: collision is the struck body's. For x = 0.15: 80 * 0.05 = 4,
         // so 4 * 4 * 2 = 32; with no correction, 32 * 0.6 = 19.2, which is under the 80 cap, so it
         // is multiplied by damageMultiplier. At x ≤ 0.1 the square still yields a positive value
         // unless the correction pulls it below zero.

@@ -288,6 +288,7 @@ public class PlayerShipTests
 		Duel();
 		OffThePad();
 		var computer = Park(29, 41);
+		computer.rDrill.GetComponent<T_Drill>().Go(computer.transform.forward); // its drill in the shot's way
 		Press("5");
 		int energy = PlayerShip.energy;
 		Input.SetButton("Fire1", true);
@@ -302,8 +303,9 @@ public class PlayerShipTests
 		Engine.Frame();
 		Assert.True(ball.rigidbody.velocity.z > 5f, "released, it flies ahead");
 		var hits = RunNotingDamage(1.5f);
-		Assert.Single(hits);
+		Assert.Equal("-19", hits.Single().text);
 		Assert.True(computer.shield < 100);
+		Assert.Equal(0, Debug.errorCount);
 	}
 
 	[Fact]
