@@ -36,10 +36,11 @@ public static class Level
 		LayerMask.SetName(TerrainLayer, "Wall");
 		LayerMask.SetName(BaseLayer, "Spawns");
 		// The project's layer collision matrix: items only meet ships and detectors, the laser passes through
-		// triggers that are not ships, a detector only meets items.
+		// triggers that are not ships, a detector only meets items, a drill only meets rock and ships.
 		for (int layer = BulletLayer; layer <= MineLayer; layer++) Physics.IgnoreLayerCollision(ItemLayer, layer);
 		foreach (int layer in new[] { IgnoreRaycast, ItemLayer, DetectorLayer }) Physics.IgnoreLayerCollision(LaserLayer, layer);
 		for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(DetectorLayer, layer, layer != ItemLayer);
+		for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(DrillLayer, layer, layer != TerrainLayer && layer != PlayerLayer && layer != ComputerLayer);
 
 		// PREFABS
 		soundTemplate = Prefab("SoundTemplate");
@@ -92,7 +93,8 @@ public static class Level
 		explosion.soundProxy = shipExplosion.GetComponent<SoundProxy>();
 		var generator = Prefab("Generator", PlayerLayer);
 		generator.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
-		generator.AddComponent<Rigidbody>().isKinematic = true;
+		// A heavy body: plasma shots stop on it (they delete bodies of mass 10 or less).
+		Body(generator, 1000).isKinematic = true;
 		var tGenerator = generator.AddComponent<T_Generator>();
 		tGenerator.Explosion = shipExplosion;
 		tGenerator.Model = Render(Child(generator, "Model"));

@@ -162,6 +162,30 @@ public class PlayerShipTests
 	}
 
 	[Fact]
+	public void AShipThrustAtRockComesToRestTouchingIt()
+	{
+		Duel("--camera", "1");
+		Player.transform.rotation = Quaternion.Euler(0, 100, 0);
+		Input.SetAxis("Vertical", 1);
+		Engine.Run(3f);
+		Assert.True(Player.rigidbody.velocity.sqrMagnitude < 0.01f, "at rest");
+		Assert.InRange(Player.collider.bounds.max.x, 34.45f, 34.55f);
+		Assert.InRange(Player.transform.position.z, 26f, 26.5f);
+	}
+
+	[Fact]
+	public void ATurnedShipPassesARockCornerItsShapeClears()
+	{
+		Duel();
+		Player.transform.position = new Vector3(32.9f, -0.5f, 25.5f);
+		Input.mousePosition = new Vector3(812, 684, 0);
+		Engine.Run(1f);
+		Input.SetAxis("Vertical", 1);
+		Engine.Run(1f);
+		Assert.True(Player.transform.position.z > 27.2f, "past the corner of the rock at (33.5, 27.5)");
+	}
+
+	[Fact]
 	public void GatlingFiresTenBulletsASecondThatHitTheComputerShip()
 	{
 		Duel();
@@ -264,6 +288,7 @@ public class PlayerShipTests
 		Duel();
 		OffThePad();
 		var computer = Park(29, 41);
+		computer.rDrill.GetComponent<T_Drill>().Go(computer.transform.forward); // its drill in the shot's way
 		Press("5");
 		int energy = PlayerShip.energy;
 		Input.SetButton("Fire1", true);
@@ -278,8 +303,9 @@ public class PlayerShipTests
 		Engine.Frame();
 		Assert.True(ball.rigidbody.velocity.z > 5f, "released, it flies ahead");
 		var hits = RunNotingDamage(1.5f);
-		Assert.Single(hits);
+		Assert.Equal("-19", hits.Single().text);
 		Assert.True(computer.shield < 100);
+		Assert.Equal(0, Debug.errorCount);
 	}
 
 	[Fact]
@@ -427,12 +453,16 @@ public class PlayerShipTests
 	[Theory]
 	[InlineData(499, false)]
 	[InlineData(500, true)]
-	public void PlasmaNeeds500EnergyToStartCharging(int energy, bool charges)
+	public void PlasmaNeeds500EnergyToStartChargingAndCountsAsEmptyBelow(int energy, bool charges)
 	{
 		Duel();
 		OffThePad();
 		Weaponry.ChangeWeapon((int)WeaponState.plasma);
 		PlayerShip.energy = energy;
+		Assert.Equal(!charges, Weaponry.IsPlasmaWithoutAmmo());
+		var bot = Play.Terrain.computer_ships[0].GetComponent<T_EntityControl>();
+		bot.GetShip().energy = energy;
+		Assert.Equal(!charges, bot.HasNoAmmo(WeaponState.plasma));
 		Weaponry.PlasmaCharging();
 		Engine.Frame();
 		Assert.Equal(charges, All<T_Plasma>().Any());
