@@ -130,7 +130,7 @@ public sealed class JsonParser {
         IDictionary settings2 = (IDictionary) dictionary2["color"];
         var shipData = new ShipData(num, ParseColor(settings2), MyParseInt($"{dictionary2["texture"]}"));
         var hashtable = (IDictionary) settings["base"];
-        IDictionary settings3 = (IDictionary) dictionary2["color"];
+        IDictionary settings3 = (IDictionary) hashtable["color"];
         var baseData = new BaseData($"{hashtable["name"]}", MyParseInt($"{hashtable["sector"]}"), MyParseInt($"{hashtable["texture"]}"), ParseColor(settings3));
         IDictionary dictionary3 = (IDictionary) settings["terrain"];
         var terrainItem = new StandardData(ParseItem(dictionary3));
