@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using AllEnums;
 using UnityEngine;
 using Xunit;
 
@@ -44,12 +45,13 @@ public class SettingsTests
 	[Fact]
 	public void DuelGameFileInTheDataPathReplacesTheBuiltInTable()
 	{
-		string dir = DataDir(("DuelGame.txt", "{ \"map\": {}, \"player\": [ { \"base\": { \"name\": \"p\", \"sector\": \"4\" } } ],"
+		string dir = DataDir(("DuelGame.txt", "{ \"map\": {}, \"player\": [ { \"base\": { \"name\": \"p\", \"sector\": \"4\", \"color\": { \"r\": 0, \"g\": 0, \"b\": 255 } } } ],"
 			+ " \"computer\": [ { \"base\": { \"name\": \"c\", \"sector\": 1 } }, { \"base\": { \"name\": \"c\", \"sector\": 1 } } ] }"));
 		var terrain = Play.Start("duel", "--data", dir);
 		Engine.Run(0.5f);
 		Vector3 home = terrain.playerBases[0].transform.position;
 		Assert.True(home.x > 75 && home.z > 75, "the player's base is in sector 4: " + home);
+		Assert.Equal(new Color(0, 0, 1), terrain.playerBases[0].transform.Find("base").renderer.material.color);
 		Assert.Equal(2, terrain.computer_ships.Count);
 		Assert.Single(terrain.computerBases);
 		Assert.Equal(0, Debug.errorCount);
@@ -219,6 +221,19 @@ public class SettingsTests
 		Input.SetAxis(axis, 1);
 		var keys = KeyboardLayout.NewInstance(layout);
 		Assert.Equal((forward, multi), (keys.GetForwardAxis(), keys.IsMulti()));
+	}
+
+	[Theory]
+	[InlineData("[+]", WeaponState.rocket)]
+	[InlineData("[-]", WeaponState.mine)]
+	public void KeypadPlusAndMinusCycleTheWeaponsForwardAndBack(string key, WeaponState chosen)
+	{
+		var terrain = Play.Start("duel", "--tech", "0");
+		Engine.Run(0.5f);
+		Input.SetKey(key, true);
+		Engine.Frame();
+		Input.SetKey(key, false);
+		Assert.Equal(chosen, terrain.player_ships[0].GetComponent<T_Weaponry>().selectedWp);
 	}
 
 	[Theory]
