@@ -377,7 +377,7 @@ public class PlayerInformation
                 {
                     if (difficulty == 1 && !level.First)
                     {
-                        Plasma++;
+                        Engine++;
                         level.First = true;
                     }
                     if (difficulty == 2 && !level.Second)
