@@ -362,12 +362,13 @@ public class InGameMenu : MonoBehaviour
                     }
                     else
                     {
-                        MWGUI.EndGroup();
                         option = InGameMenuState.ExitToMainMenu;
                     }
                 }
             }
         }
+
+        MWGUI.EndGroup();
 
         return option;
     }
@@ -935,6 +936,7 @@ public class InGameMenu : MonoBehaviour
                 commonMenuElements.helpBoxIndex--;
                 // Returns straight after changing the page, before the menu button is drawn, so
                 // the new page shows on the next pass.
+                MWGUI.EndGroup();
                 return InGameMenuState.Helps;
             }
             else
@@ -952,6 +954,7 @@ public class InGameMenu : MonoBehaviour
             {
                 clickSound.Play();
                 commonMenuElements.helpBoxIndex++;
+                MWGUI.EndGroup();
                 return InGameMenuState.Helps;
             }
             else
@@ -973,10 +976,10 @@ public class InGameMenu : MonoBehaviour
         {
             ++index;
 
-            MWGUI.EndGroup();
-
             option = InGameMenuState.Helps;
         }
+
+        MWGUI.EndGroup();
 
         return option;
     }
