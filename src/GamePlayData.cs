@@ -22,8 +22,9 @@ public class GamePlayData : IGamePlayData {
 		try {
 			if (!File.Exists(path)) return settings;
 			StreamReader reader = new StreamReader(path);
-			System.Collections.IDictionary data = (System.Collections.IDictionary)((object)JsonFx.Json.JsonReader.Deserialize(reader.ReadToEnd()));
+			string text = reader.ReadToEnd();
 			reader.Close();
+			System.Collections.IDictionary data = (System.Collections.IDictionary)((object)JsonFx.Json.JsonReader.Deserialize(text));
 			if (level > 0) {
 				Boo.Lang.Hash res = new Boo.Lang.Hash((System.Collections.IDictionary)data);
 				// Keys are level numbers as strings, so level 3 looks up "3"; an absent level
