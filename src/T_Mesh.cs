@@ -80,6 +80,7 @@ public class T_Mesh : MonoBehaviour
     public virtual void Initialize()
     {   
         pos = transform.position;
+        tLenght = tterr.GettLenght();
 
         // The grid has num+1 vertices per side, so a tile of num = 10 holds 121 vertices and 100
         // quads.
@@ -758,8 +759,6 @@ public class T_Mesh : MonoBehaviour
         int ret;
         ret = default(int);
         Vector3 normal = Vector3.up;
-        // tLenght is never assigned here, so it stays 0 and both upper-side checks fail unless it
-        // is set elsewhere.
         if (!(verts[id].x + (float)pos.x + 1 >= (float)tLenght) && 
             !(verts[id].z + (float)pos.z + 1 >= (float)tLenght))
         {

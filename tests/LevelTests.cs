@@ -22,4 +22,23 @@ public class LevelTests
 			|| s.GetComponent<Ship>().GetFSM().IsInState(typeof(ComputerGameShipState))));
 		Assert.Equal(0, Debug.errorCount);
 	}
+
+	[Fact]
+	public void DugHoleNormalsLeanAlikeOnBothSides()
+	{
+		var terrain = Play.Start("duel");
+		int n = terrain.GetMBlock(0, 0).num, x = 0, z = 0;
+		for (int cx = 3; cx < terrain.GettLenght() && x == 0; cx += n)
+			for (int cz = 3; cz < terrain.GettLenght() && x == 0; cz += cz % n == n - 3 ? 6 : 1)
+				if (Enumerable.Range(-2, 5).All(i => Enumerable.Range(-2, 5).All(j => terrain.grid[cx + i, cz + j] == 0)))
+					(x, z) = (cx, cz);
+		T_Mesh tile = terrain.GetMBlock(x / n, z / n);
+		tile.MeshUpdate(x, z);
+		tile.UpDateNormals();
+		Vector3[] normals = tile.GetComponent<MeshFilter>().mesh.normals;
+		Vector3 left = normals[(x % n - 1) * (n + 1) + z % n], right = normals[(x % n + 1) * (n + 1) + z % n];
+		Assert.True(right.x < 0);
+		Assert.Equal(-left.x, right.x, 3);
+		Assert.Equal(-left.z, right.z, 3);
+	}
 }
