@@ -16,7 +16,7 @@ public class Tunnels
     Vector2 vectMin;
     Vector2 vectMax;
 
-    readonly Vector2[,] tunnels;
+    readonly Vector2?[,] tunnels;
     readonly IList<Vector2> tunnelsList;
 
     public Tunnels(int count, int minTunnelLength, int maxTunnelLength, Vector2 vectMin, Vector2 vectMax)
@@ -32,11 +32,10 @@ public class Tunnels
         tunnelsList = GenerateTunnelsList();
     }
 
-    private Vector2[,] GenerateTunnels(int count, int minTunnelLength, int maxTunnelLength)
+    private Vector2?[,] GenerateTunnels(int count, int minTunnelLength, int maxTunnelLength)
     {
-        // Rows are sized for the longest walk; slots past a walk's own length keep the default
-        // (0,0).
-        Vector2[,] generatedArray = new Vector2[count, maxTunnelLength];
+        // Rows are sized for the longest walk; slots past a walk's own length stay null.
+        Vector2?[,] generatedArray = new Vector2?[count, maxTunnelLength];
 
         for (int c = 0; c < count; c++)
         {
@@ -99,11 +98,10 @@ public class Tunnels
 
         for (int c = 0; c < count; c++ )
         {
-            // Reads every slot up to maxTunnelLength, so unused slots also enter the list as (0,0)
-            // points.
+            // Reads every slot up to maxTunnelLength; unused slots are null and left out.
             for (int i = 0; i < maxTunnelLength; i++)
             {
-                if (tunnels[c, i] != null) generatedTunnel.Add(tunnels[c, i]);
+                if (tunnels[c, i] != null) generatedTunnel.Add(tunnels[c, i].Value);
             }
         }
 

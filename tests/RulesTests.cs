@@ -15,4 +15,12 @@ public class RulesTests
 		Assert.Equal(8, ships[0].energy.data["level"]);
 		Assert.Equal(4, GameMgr.Instance.NumLevels);
 	}
+
+	[Fact]
+	public void TunnelsHoldOnlyTheirWalksInsideTheArea()
+	{
+		var points = new Tunnels(5, 30, 50, new Vector2(20, 20), new Vector2(130, 130)).GetTunnelsList();
+		Assert.InRange(points.Count, 5 * 30, 5 * 49);
+		Assert.All(points, p => Assert.True(p.x >= 20 && p.x <= 130 && p.y >= 20 && p.y <= 130));
+	}
 }
