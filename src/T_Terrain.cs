@@ -918,10 +918,11 @@ public class T_Terrain : MonoBehaviour
                     hasMyShip = true;
             }
 
-            // When no surviving ship is a player's, the first survivor wins.
+            // When no surviving ship is a player's, the first survivor wins; with no survivor at
+            // all there is no winner.
             if (!hasMyShip)    // none of them is a player
             {
-                EndGame(exints[0]);
+                EndGame(exints.Count > 0 ? exints[0] : null);
                 return true;
             }
 

@@ -23,4 +23,16 @@ public class RulesTests
 		Assert.InRange(points.Count, 5 * 30, 5 * 49);
 		Assert.All(points, p => Assert.True(p.x >= 20 && p.x <= 130 && p.y >= 20 && p.y <= 130));
 	}
+
+	[Fact]
+	public void LastShipRuleWithNoSurvivorEndsWithoutWinner()
+	{
+		PlayerPrefs.DeleteAll();
+		var terrain = Play.Start("duel", "--enemies", "0", "--victory", "0", "--limit", "0");
+		Engine.Run(2f);
+		terrain.player_ships[0].GetComponent<Ship>().energy = 0;
+		Engine.Run(0.1f);
+		Assert.Null(terrain.GetWinner());
+		Assert.Equal(InGameMenuState.Destroyed, GameObject.Find("Main Camera").GetComponent<InGameMenu>().GetMenuState());
+	}
 }
