@@ -600,7 +600,7 @@ public class T_Mesh : MonoBehaviour
             if ((id + 1) % (num + 1) == 0)
                 Debug.Log("Top:" + (id - num));
             //Right
-            if (id > (num + 1) * (num + 1) - (num))
+            if (id >= (num + 1) * (num + 1) - (num + 1))
                 Debug.Log("Right:" + (id - ((num + 1) * (num + 1) - (num + 1))));
             //Bottom
             if (id % (num + 1) == 0)
