@@ -440,8 +440,7 @@ public class T_Terrain : MonoBehaviour
         for (int i = 0; i < usedComputerBases.Length; i++)
         {
             int iBase = spMgrComputer.GetBaseIndex(usedComputerBases[i]);
-            // Computer bots use the BoB behaviour in specialEdition and the Defensive behaviour in
-            // every other mode.
+            // Computer bots are Destroyers in specialEdition and Defenders in every other mode.
             BotTypeEnum botType = GameMgr.Instance.GameType == "specialEdition" ? BotTypeEnum.Destroyer : BotTypeEnum.Defender;
             computer_ships[i].GetComponent<T_EntityControl>().Init(botType,computerBases[iBase]);
             computerBases[iBase].GetComponentInChildren<T_Recharging>().homeShip = computer_ships[i];
