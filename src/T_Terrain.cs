@@ -806,7 +806,7 @@ public class T_Terrain : MonoBehaviour
         if (!GameMgr.Instance.GameInitialized)
             return;
 
-        if (dropItem)
+        if (dropItem && computer_ships.Count > 0)
             RainingItems();
 
         // The time-limit check runs only while the menu is in the Started state and a positive

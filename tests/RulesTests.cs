@@ -35,4 +35,12 @@ public class RulesTests
 		Assert.Null(terrain.GetWinner());
 		Assert.Equal(InGameMenuState.Destroyed, GameObject.Find("Main Camera").GetComponent<InGameMenu>().GetMenuState());
 	}
+
+	[Fact]
+	public void AirdropsWithNoComputerShipKeepTheGameRunning()
+	{
+		Play.Start("duel", "--players", "2", "--enemies", "0", "--drop", "1");
+		Engine.Run(1f);
+		Assert.Equal(0, Debug.errorCount);
+	}
 }
