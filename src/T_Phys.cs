@@ -500,6 +500,10 @@ public class T_Phys : MonoBehaviour
         c.x = width / 2;
         c.y = height / 2;
         //calc of input
+        Vector3 v = Input.acceleration;
+        x = -v.y;
+        y = v.x + 0.2f;
+        z = v.z;
         absX = Mathf.Abs(x);
         absY = Mathf.Abs(y);
         absZ = Mathf.Abs(z);

@@ -100,6 +100,38 @@ public class VehiclesTests
 	}
 
 	[Fact]
+	public void BettaChosenAfterPreBettaRanTiltedBackDrivesForwardOnceTheDeviceIsLevel()
+	{
+		var phys = Start("Vehicle").GetComponent<T_Phys>();
+		Input.acceleration = new Vector3(-0.6f, 0, -0.8f);
+		Input.mousePosition = new Vector3(664, Screen.height - 15, 0);
+		Input.SetMouseButton(0, true);
+		Engine.Frame();
+		Input.SetMouseButton(0, false);
+		Engine.Run(1);
+		float z = phys.transform.position.z;
+		Assert.True(z < -0.5f);
+		Input.mousePosition = new Vector3(920, Screen.height - 15, 0);
+		Input.SetMouseButton(0, true);
+		Engine.Frame();
+		Input.SetMouseButton(0, false);
+		Input.acceleration = new Vector3(0, 0, -1);
+		Input.SetTouches(new Vector2(100, 118));
+		Engine.Run(1.5f);
+		Assert.True(phys.transform.position.z > z + 0.5f);
+	}
+
+	[Fact]
+	public void TargetSetOnTheGroundKeepsItsCount()
+	{
+		var target = Start("Target");
+		target.transform.position = new Vector3(0, 0.9f, 20);
+		Engine.Run(0.5f);
+		Assert.Equal(0, Debug.errorCount);
+		Assert.Equal("100", target.GetComponent<T_Hit>().text.text);
+	}
+
+	[Fact]
 	public void TiltVehicleTurnsAndDrivesByTilt()
 	{
 		var tilted = Start("TiltVehicle");
