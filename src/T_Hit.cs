@@ -25,8 +25,9 @@ public class T_Hit : MonoBehaviour
 			Debug.DrawRay(contactPoint.point, contactPoint.normal, Color.blue);
 		}
 		// Truncating to int drops fractions. collision.rigidbody is null against static colliders,
-		// so this needs a body on the other side.
-		e_live = (int)(e_live - collision.relativeVelocity.magnitude * collision.rigidbody.mass);
+		// which have no mass and so do no damage.
+		if (collision.rigidbody != null)
+			e_live = (int)(e_live - collision.relativeVelocity.magnitude * collision.rigidbody.mass);
 		text.text = e_live.ToString();
 		if (e_live <= 0)
 		{
