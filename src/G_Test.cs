@@ -39,13 +39,15 @@ public class G_Test : MonoBehaviour
   public virtual void OnCollisionEnter(Collision collision)
   {
     // Pushes a colliding body down with an impulse of 5000 on contact, then 500 each physics step
-    // while touching.
-    collision.rigidbody.AddForce(new Vector3(0, -5000, 0), ForceMode.Impulse);
+    // while touching; a collider without a body is left alone.
+    if (collision.rigidbody != null)
+      collision.rigidbody.AddForce(new Vector3(0, -5000, 0), ForceMode.Impulse);
   }
 
   public virtual void OnCollisionStay(Collision collision)
   {
-    collision.rigidbody.AddForce(new Vector3(0, -500, 0), ForceMode.Impulse);
+    if (collision.rigidbody != null)
+      collision.rigidbody.AddForce(new Vector3(0, -500, 0), ForceMode.Impulse);
   }
 		
 	public virtual void Update() {}

@@ -24,9 +24,8 @@ public class RandomMusic : MonoBehaviour
 	
 	private void  ChooseNextSong ()
 	{
-		// Rounding makes the first and last clips half as likely as the others; with 3 clips, 0
-		// gets 25%, 1 gets 50% and 2 gets 25%. An empty array throws.
-		int showSong = (int) Mathf.Round(UnityEngine.Random.value * (this.clips.Length - 1));
+		// Each clip is equally likely. An empty array throws.
+		int showSong = UnityEngine.Random.Range(0, this.clips.Length);
 		this.audio.clip = clips[showSong];
 		this.audio.Play();
 	}

@@ -92,10 +92,10 @@ public class TM_Phys : MonoBehaviour
 			// during boost the drag is left as it was.
 			if(forsage<=0){
 				this.GetComponent<Rigidbody>().drag=s_enviroment;
-				K= speedGraf.Evaluate( -speed)*s_force;
+				K= speedGraf.Evaluate( Mathf.Sign(move.x)*speed)*s_force;
 			}
 			else{
-				K= forsageGraf.Evaluate( -speed)*s_force;
+				K= forsageGraf.Evaluate( Mathf.Sign(move.x)*speed)*s_force;
 				
 			}
 			// Past 0.2 tilt full thrust is applied by sign only; between 0.15 and 0.2 thrust

@@ -247,10 +247,10 @@ public class T_Phys : MonoBehaviour
             if (forsage <= 0)
             {
                 rigidbody.drag = s_enviroment;
-                acс = s_speedGraf.Evaluate(-spd) * s_force;
+                acс = s_speedGraf.Evaluate(Mathf.Sign(x) * spd) * s_force;
             }
             else
-                acс = s_forsageGraf.Evaluate(-spd) * s_force;
+                acс = s_forsageGraf.Evaluate(Mathf.Sign(x) * spd) * s_force;
             // Above 0.2 tilt the push has a fixed size in the direction of the tilt. Between 0.15
             // and 0.2 it scales with the tilt, for example 0.18 * 5 = 0.9 of full.
             if (absX > 0.2f)
