@@ -440,8 +440,7 @@ public class T_Terrain : MonoBehaviour
         for (int i = 0; i < usedComputerBases.Length; i++)
         {
             int iBase = spMgrComputer.GetBaseIndex(usedComputerBases[i]);
-            // Computer bots use the BoB behaviour in specialEdition and the Defensive behaviour in
-            // every other mode.
+            // Computer bots are Destroyers in specialEdition and Defenders in every other mode.
             BotTypeEnum botType = GameMgr.Instance.GameType == "specialEdition" ? BotTypeEnum.Destroyer : BotTypeEnum.Defender;
             computer_ships[i].GetComponent<T_EntityControl>().Init(botType,computerBases[iBase]);
             computerBases[iBase].GetComponentInChildren<T_Recharging>().homeShip = computer_ships[i];
@@ -807,7 +806,7 @@ public class T_Terrain : MonoBehaviour
         if (!GameMgr.Instance.GameInitialized)
             return;
 
-        if (dropItem)
+        if (dropItem && computer_ships.Count > 0)
             RainingItems();
 
         // The time-limit check runs only while the menu is in the Started state and a positive
@@ -918,10 +917,11 @@ public class T_Terrain : MonoBehaviour
                     hasMyShip = true;
             }
 
-            // When no surviving ship is a player's, the first survivor wins.
+            // When no surviving ship is a player's, the first survivor wins; with no survivor at
+            // all there is no winner.
             if (!hasMyShip)    // none of them is a player
             {
-                EndGame(exints[0]);
+                EndGame(exints.Count > 0 ? exints[0] : null);
                 return true;
             }
 
