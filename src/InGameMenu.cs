@@ -380,9 +380,9 @@ public class InGameMenu : MonoBehaviour
 
         T_Terrain terrain = GameObject.Find("Terr").GetComponent<T_Terrain>();
         List<GameObject> winners = terrain.GetSortedWinnersList();
-        // Selects the results background by field size: 2 ships gives index 0, 3 gives 1, and 4 or
+        // Selects the results background by field size: 1 or 2 ships give index 0, 3 gives 1, and 4 or
         // more are clamped to 2.
-        int backgroundIndex = winners.Count - 2;
+        int backgroundIndex = Mathf.Max(winners.Count - 2, 0);
         if (backgroundIndex > 2)
         {
             backgroundIndex = 2;

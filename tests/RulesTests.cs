@@ -34,6 +34,8 @@ public class RulesTests
 		Engine.Run(0.1f);
 		Assert.Null(terrain.GetWinner());
 		Assert.Equal(InGameMenuState.Destroyed, GameObject.Find("Main Camera").GetComponent<InGameMenu>().GetMenuState());
+		Engine.Run(0.1f);
+		Assert.Equal(0, Debug.errorCount);
 	}
 
 	[Fact]
