@@ -131,7 +131,7 @@ public class T_Rocket : MonoBehaviour, IFired
         {
             // A weak hit that does not explode sets after without resetting afterTime, so the
             // rocket is removed once the inspector's afterTime has elapsed.
-            if (collision.relativeVelocity.magnitude * collision.rigidbody.mass > 2) Explode();
+            if (collision.rigidbody == null || collision.relativeVelocity.magnitude * collision.rigidbody.mass > 2) Explode();
             else after = true;
         }
     }
