@@ -39,7 +39,7 @@ public class T_AOE : MonoBehaviour
 				var distance=dir.sqrMagnitude;
 				// Force falls off with squared distance: at half the radius 1 - 0.25 = 0.75 of
 				// power, at the edge zero.
-				var mForce=1-distance/(radius*radius);
+				var mForce=Mathf.Max(0, 1-distance/(radius*radius));
 				
 				
 				mForce*=power;
@@ -48,11 +48,11 @@ public class T_AOE : MonoBehaviour
 				RaycastHit raycastHit;
 				
 				if(col.gameObject.layer == 11){
-					// If the first thing hit along the line is on layer 23 or 29 the whole blast
-					// stops here, not just this target.
+					// If the first thing hit along the line is on layer 23 or 29 this target is
+					// shielded and skipped.
 					if(Physics.Raycast ( this.transform.position, dir, out raycastHit, Mathf.Infinity ))
 						if(raycastHit.collider.gameObject.layer ==  23 
-							|| raycastHit.collider.gameObject.layer ==  29) return;
+							|| raycastHit.collider.gameObject.layer ==  29) continue;
 					
 					if (!col.transform.GetComponent<T_Rocket>().destroyed){
 						// Strong blasts set the rocket to detonate after 0.05 s instead of pushing
@@ -71,7 +71,7 @@ public class T_AOE : MonoBehaviour
 					if(col.gameObject.layer == 14){
 						if(Physics.Raycast ( this.transform.position, dir, out raycastHit, Mathf.Infinity ))
 							if(raycastHit.collider.gameObject.layer ==  23 
-								|| raycastHit.collider.gameObject.layer ==  29) return;
+								|| raycastHit.collider.gameObject.layer ==  29) continue;
 						
 						T_Mine mine = col.transform.GetComponentInChildren<T_Mine>();
 						if (!mine.destroyed){
@@ -92,7 +92,7 @@ public class T_AOE : MonoBehaviour
 						if(ship){
 							if(Physics.Raycast ( this.transform.position, dir, out raycastHit, Mathf.Infinity ))
 								if(raycastHit.collider.gameObject.layer ==  23 
-								|| raycastHit.collider.gameObject.layer ==  29) return;
+								|| raycastHit.collider.gameObject.layer ==  29) continue;
 							
 							
 							dir.Normalize();
