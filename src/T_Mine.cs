@@ -72,6 +72,7 @@ public class T_Mine : MonoBehaviour, IFired
 
     public virtual void Explode()
     {
+        if (destroyed) return;
         destroyed = true;
         GameObject tmp = (GameObject)Instantiate(particle, transform.position, transform.rotation);
         tmp.GetComponent<SoundProxy>().PlayProxy(tmp.GetComponent<AudioSource>(), tmp.transform);
