@@ -199,9 +199,8 @@ public class T_Laser : MonoBehaviour, IFired
 					{
 						return;
 					}
-					// The whole accumulated amount is charged, but only 5 is deducted from
-					// needEnergy.
-					sEntity.UpdateEnergy((float)(-needEnergy), 1);
+					// One 5-unit chunk is charged and deducted from needEnergy.
+					sEntity.UpdateEnergy((float)(-5), 1);
 					needEnergy -= 5;
 				}
 				// Length grows at 50 units/s. The centre is set half a length ahead of one unit in
