@@ -76,7 +76,7 @@ public class T_Detecting : MonoBehaviour
     {
         T_Items item = other.gameObject.GetComponent<T_Items>();
         // The player ignores style 2 items, so they never get the arrow.
-        if (isPlayer && item.GetStyle() == 2) return;
+        if (item == null || isPlayer && item.GetStyle() == 2) return;
 
         if (!nonWalkableItems.Contains(item))
             detectedItems.Add(item);
