@@ -57,9 +57,7 @@ public class T_Detecting : MonoBehaviour
 
         float dist1 = (item1.transform.position - center.position).magnitude;
         float dist2 = (item2.transform.position - center.position).magnitude;
-        // The cast truncates, so items less than one unit apart compare equal: 3.9 minus 3.2 gives
-        // 0.
-        return (int)(dist1-dist2);
+        return dist1.CompareTo(dist2);
     }
 
     public virtual void Awake()
