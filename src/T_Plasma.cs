@@ -62,7 +62,7 @@ public class T_Plasma : UnityEngine.MonoBehaviour, IFired
     public virtual void SetDirectionOnFire(UnityEngine.Transform t)
     {
         transform.forward = t.transform.forward;
-        transform.right = t.transform.forward;
+        transform.right = t.transform.right;
         transform.up = t.transform.up;
     }
 
