@@ -290,18 +290,20 @@ public class Ship : MonoBehaviour, IRechargable {
 	public virtual void SetForce (int point) {
 		s_force = point;
 
+		current_force_percentage = 0;
 		RefreshForce(1);
 	}
 
 	public virtual void UpdateForce (int point) {
 		s_force += point;
 		
+		current_force_percentage = 0;
 		RefreshForce(1);
 	}
 	
 	/// <summary>
 	/// A repeated percentage returns early, so particle sizes are rewritten only when the scale
-	/// changes. SetForce and UpdateForce pass 1 and are skipped if the last scale was already 1.
+	/// changes. SetForce and UpdateForce clear the last scale first, so a new force is always drawn.
 	/// </summary>
 	public virtual void RefreshForce (float percentage) {
 		if (percentage == current_force_percentage)
@@ -310,15 +312,15 @@ public class Ship : MonoBehaviour, IRechargable {
 		foreach( ParticleEmitter p in gameObject.GetComponentsInChildren<ParticleEmitter>() ) {
 			switch(p.tag) {
 				case "MotorLightRot":
-					p.minSize = percentage * Mathf.Clamp(0.1f, 0.8f, 0.5f * (s_force/20000.0f) * (s_force/20000.0f));
+					p.minSize = percentage * Mathf.Clamp(0.5f * (s_force/20000.0f) * (s_force/20000.0f), 0.1f, 0.8f);
 					p.maxSize = p.minSize;
 					break;
 				case "MotorLight":
-					p.minSize = percentage * Mathf.Clamp(0.1f, 0.7f, 0.4f * (s_force/20000.0f) * (s_force/20000.0f));
+					p.minSize = percentage * Mathf.Clamp(0.4f * (s_force/20000.0f) * (s_force/20000.0f), 0.1f, 0.7f);
 					p.maxSize = p.minSize;
 					break;
 				case "MotorStopa":
-					p.minSize = percentage * Mathf.Clamp(0.1f, 0.2f, 0.15f* (s_force/20000.0f) * (s_force/20000.0f));
+					p.minSize = percentage * Mathf.Clamp(0.15f* (s_force/20000.0f) * (s_force/20000.0f), 0.1f, 0.2f);
 					p.maxSize = p.minSize;
 					break;
 				default:
@@ -690,7 +692,7 @@ public class Ship : MonoBehaviour, IRechargable {
 	public virtual void Explode () {
 		ion_storm_warning = false;
 		Ship enemySht = null;
-		if ( lastEnemyAttacker )
+		if ( lastEnemyAttacker && lastEnemyAttacker.GetComponent<Ship>() )
 		{
 			enemySht = lastEnemyAttacker.GetComponent<Ship>();
 			if(computerDefaultStats.Team == 0 || computerDefaultStats.Team != enemySht.computerDefaultStats.Team)
@@ -700,7 +702,7 @@ public class Ship : MonoBehaviour, IRechargable {
 		
 		if ( ship )
 			if ( ! myShip ) {
-				if(lastEnemyAttacker && enemySht.myShip) {
+				if(enemySht && enemySht.myShip) {
 					if(computerDefaultStats.Team == 0 || computerDefaultStats.Team != enemySht.computerDefaultStats.Team)
 					{
 						soundHit.transform.position = lastEnemyAttacker.transform.position;
@@ -850,7 +852,7 @@ public class Ship : MonoBehaviour, IRechargable {
 			// ShakeCamera	
 			ShakeCamera(Mathf.Max (15,Mathf.Abs (points) * 2));
 		}
-		if ( lastEnemyAttacker )
+		if ( lastEnemyAttacker && lastEnemyAttacker.GetComponent<Ship>() )
 			points *= lastEnemyAttacker.GetComponent<Ship>().multiDmg;
 		
 		float pozp = points;
@@ -893,7 +895,7 @@ public class Ship : MonoBehaviour, IRechargable {
 			if( structure < 0 )
 				structure = 0;
 		} else {			
-			if(!soundHits[soundPlaying].isPlaying) { }
+			if(ship && !soundHits[soundPlaying].isPlaying) { }
 		}
 		
 	}
@@ -920,7 +922,7 @@ public class Ship : MonoBehaviour, IRechargable {
 			lastEnemyAttacker = firedEntity.GetFiringEntity();
 			lastEnemyAttackTime = Time.fixedTime;
 			float modifier = 1;
-			if (myShip && !lastEnemyAttacker.GetComponent<Ship>().myShip)
+			if (myShip && lastEnemyAttacker.GetComponent<Ship>() && !lastEnemyAttacker.GetComponent<Ship>().myShip)
 			{
 				switch(difficulty)
 				{
@@ -931,11 +933,12 @@ public class Ship : MonoBehaviour, IRechargable {
 			}
 			
 			float damage = modifier * firedEntity.DamageAmount(collision);
+			float health = this.structure+this.shield;
 			
 			UpdatePoints(damage * -1.0f);
 			
 			// STATS
-			float acceptedDamage = Mathf.Min(damage, this.structure+this.shield);
+			float acceptedDamage = Mathf.Min(damage, health);
 			stats.IncreaseDamageTaken(acceptedDamage);
 			
 			Ship enemyShip = lastEnemyAttacker.GetComponent<Ship>();
@@ -1563,7 +1566,8 @@ public class Ship : MonoBehaviour, IRechargable {
 	
 	
 	private void SetIndestructibleEffect() {
-		respawnShield.renderer.enabled = true;
+		if(respawnShield != null)
+			respawnShield.renderer.enabled = true;
 	}
 
 	
