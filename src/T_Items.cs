@@ -115,7 +115,7 @@ public class T_Items : MonoBehaviour
 		if (!tTopCamera.GetRotated())
 		{
 			model.transform.Rotate((float)90, (float)0, (float)0);
-			pgTexture.transform.Rotate((float)0, (float)0, (float)90);
+			pgTexture.transform.localEulerAngles = new Vector3((float)0, (float)0, (float)90);
 		}
 	}
 
@@ -250,9 +250,7 @@ public class T_Items : MonoBehaviour
 					case 2:
 						type = (int)(20f + UnityEngine.Random.value * 1.99f);
 						break;
-					// Case 11 here sits between cases 1 and 2, so levels 3 to 10 fall through to
-					// the widest range, 20..28.
-					case 11:
+					case 3:
 						type = (int)(20f + UnityEngine.Random.value * 4.99f);
 						break;
 					default:
