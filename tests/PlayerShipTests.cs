@@ -28,10 +28,10 @@ public class PlayerShipTests
 	// Off the base's recharging pad, so energy spent stays spent.
 	static void OffThePad() => Player.transform.position = new Vector3(29, -0.5f, 33);
 
-	// The computer ship held where it is put (its bot and weapons off), facing along the heading.
-	static Ship Park(float x, float z, float heading = 180)
+	// A computer ship held where it is put (its bot and weapons off), facing along the heading.
+	static Ship Park(float x, float z, float heading = 180, int which = 0)
 	{
-		var computer = Play.Terrain.computer_ships[0];
+		var computer = Play.Terrain.computer_ships[which];
 		computer.GetComponent<T_EntityControl>().enabled = false;
 		computer.GetComponent<T_Weaponry>().GatlingOff();
 		computer.GetComponent<Ship>().EndDrill();
@@ -267,6 +267,70 @@ public class PlayerShipTests
 	}
 
 	[Fact]
+	public void AMineGoesOffOnceWhenTwoShipsEnterItTogether()
+	{
+		Duel("--enemies", "2");
+		Player.transform.position = new Vector3(38, -0.5f, 36);
+		var left = Park(35.5f, 35, 90);
+		var right = Park(40.5f, 35, 270, 1);
+		Press("3");
+		Click();
+		Assert.InRange(All<T_Mine>().Single().transform.position.z, 34.8f, 35.2f);
+		Player.transform.position = new Vector3(34, -0.5f, 38);
+		Engine.Frame();
+		left.transform.position = new Vector3(37, -0.5f, 35);
+		right.transform.position = new Vector3(39, -0.5f, 35);
+		Assert.Equal(1, RunCounting<T_MineExplosion>(0.3f));
+	}
+
+	[Fact]
+	public void AMineBlastPassesOverAMineBehindRockAndHitsTheShipThatSetItOff()
+	{
+		Duel();
+		Press("3");
+		// A mine south-east of the rock at (42-44, 35), dropped facing south; then one west of the rock.
+		Input.mousePosition = new Vector3(512, 0, 0);
+		Player.transform.position = new Vector3(44, -0.5f, 33);
+		Player.transform.rotation = Quaternion.Euler(0, 180, 0);
+		Engine.Run(0.2f);
+		Click();
+		var behindRock = All<T_Mine>().Single();
+		Input.mousePosition = new Vector3(512, 768, 0);
+		Player.transform.position = new Vector3(41, -0.5f, 36);
+		Player.transform.rotation = Quaternion.identity;
+		Engine.Run(0.2f);
+		Click();
+		var mine = All<T_Mine>().Single(m => m != behindRock);
+		Assert.Equal(new Vector2(41, 35), new Vector2(Mathf.Round(mine.transform.position.x), Mathf.Round(mine.transform.position.z)));
+		Player.transform.position = new Vector3(34, -0.5f, 38);
+		var computer = Park(38.5f, 35, 90);
+		for (int i = 0; i < 60 && !mine.destroyed; i++) {
+			computer.rigidbody.velocity = new Vector3(4, 0, 0);
+			Engine.Frame();
+		}
+		Engine.Frame();
+		Assert.True(mine.destroyed);
+		Assert.False(behindRock.destroyed, "the rock shields it");
+		Assert.True(computer.shield < 100, "the blast damages the ship that set it off");
+	}
+
+	[Fact]
+	public void ARocketExplodesOnAnObstacleWithoutABody()
+	{
+		Duel();
+		OffThePad();
+		var obstacle = new GameObject("Obstacle");
+		obstacle.AddComponent<BoxCollider>().size = new Vector3(2, 2, 1);
+		obstacle.transform.position = new Vector3(29, -0.5f, 36);
+		Press("2");
+		Click(0.05f);
+		var rocket = All<T_Rocket>().Single();
+		Engine.Run(1f);
+		Assert.True(rocket.destroyed, "it exploded on the obstacle");
+		Assert.Equal(0, Debug.errorCount);
+	}
+
+	[Fact]
 	public void TheLaserCosts2000AShotEvery15SecondsAndHitsTheFirstShipAhead()
 	{
 		Duel();
@@ -448,6 +512,20 @@ public class PlayerShipTests
 		Weaponry.LaserFire();
 		Assert.Equal(energy - cost, PlayerShip.energy);
 		Assert.Equal(cost > 0, All<T_Laser>().Any());
+	}
+
+	[Fact]
+	public void AGrowingBeamChargesFiveEnergyAtATimeAfterTheEnergyWasShort()
+	{
+		Duel();
+		OffThePad();
+		Weaponry.ChangeWeapon((int)WeaponState.laser);
+		Weaponry.LaserFire();
+		PlayerShip.energy = 0;
+		Engine.Run(0.4f);
+		PlayerShip.energy = 10000;
+		Engine.Frame();
+		Assert.Equal(10000 - 5, PlayerShip.energy);
 	}
 
 	[Theory]
