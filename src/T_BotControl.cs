@@ -527,7 +527,7 @@ public class T_BotControl : MonoBehaviour
 		switch (direction) {
 			case 1:
 				dir = transform.forward;
-				if (Physics.Raycast(transform.position, dir, out hit, 50, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer)) {
 					freeWay = false;
 					return hit.distance;
 				}	else {
@@ -545,43 +545,43 @@ public class T_BotControl : MonoBehaviour
 			// contributes 0.
 			case 4:
 				dir = transform.forward + transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 50, layer<<layer))
+				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer))
 					gl = hit.distance;
 				dir = transform.forward - transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 50, layer<<layer))
+				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer))
 					gl -= hit.distance;
 				return gl;
 			case 5:
 				dir = -transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) { //MaxDistance - hledani prekazek
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) { //MaxDistance - hledani prekazek
 					return hit.distance;
 				}	else
 					return 0;
 			case 3:
 				dir = -transform.forward;
-				if (Physics.Raycast(transform.position, dir, out hit, 500, layer<<layer)) { //MaxDistance, Interface layer - walls
+				if (Physics.Raycast(transform.position, dir, out hit, 500, 1<<layer)) { //MaxDistance, Interface layer - walls
 					return hit.distance;
 				}	else
 					return 0;
 			// Casts in all six directions but always returns 0.
 			case 0:
 				dir = transform.forward;
-				if (Physics.Raycast(transform.position, transform.forward, out hit, 150, layer<<layer)) { //MaxDistance - hledani prekazek
+				if (Physics.Raycast(transform.position, transform.forward, out hit, 150, 1<<layer)) { //MaxDistance - hledani prekazek
 				}
 				dir = transform.forward + transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 				}
 				dir = transform.forward - transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 				}
 				dir = -transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 				}
 				dir = transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 				}
 				dir = -transform.forward;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 				}
 				return 0;
 		}

@@ -643,7 +643,7 @@ public class T_EntityControl : MonoBehaviour
 			float distance = -1;
 			// The forward probe reaches 50 units; the next probe is due after distance/10 seconds,
 			// so an obstacle 20 units ahead is checked again in 2 seconds.
-			if(Physics.Raycast(transform.position,transform.forward,out hit, 50, 192937984))
+			if(Physics.Raycast(transform.position,transform.forward,out hit, 50, 8388608))
 			{
 				distance = hit.distance;
 			}

@@ -256,6 +256,50 @@ public class BotTests
 		Assert.Equal(Flat(center), Flat(Way(bot).GetWayPoints()[0]), new ApproxVector());
 	}
 
+	// ---- the first scene's bot (T_BotControl) ----
+
+	static T_BotControl SceneBot() => GameObject.Find("Computer").GetComponent<T_BotControl>();
+
+	static T_Recharging SceneBotBase(T_Terrain terrain) => terrain.computerBases[0].GetComponentInChildren<T_Recharging>();
+
+	/// <summary>The scene's bot put down at a point of its base, still, facing the heading given, with its goal cleared, recharging.</summary>
+	static T_BotControl Dock(Vector3 at, float heading)
+	{
+		var bot = SceneBot();
+		bot.transform.position = at;
+		bot.transform.rotation = Quaternion.Euler(0, heading, 0);
+		bot.rigidbody.velocity = bot.rigidbody.angularVelocity = Vector3.zero;
+		bot.SetStance(StanceState.recharging);
+		bot.enabled = false;
+		bot.enabled = true;
+		return bot;
+	}
+
+	[Fact]
+	public void SceneBotFiresAtAPlayerWhoseDrillRunsBetweenThem()
+	{
+		var terrain = Play.Start("scene1", "--map", "15", "--seed", "4", "--enemies", "1");
+		Vector3 center = SceneBotBase(terrain).centerPoint.position;
+		var player = terrain.player_ships[0];
+		player.transform.position = center + new Vector3(-4, 0, 0);
+		player.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		var bot = Dock(center + new Vector3(4, 0, 0), 270);
+		bot.rigidbody.isKinematic = true;
+		player.rigidbody.isKinematic = true;
+		// The player's drill runs before the bot looks.
+		bot.enabled = false;
+		Input.SetButton("Fire2", true);
+		Engine.Run(0.1f);
+		Assert.True(player.GetComponent<Ship>().rDrill.collider.enabled, "the player drills");
+		bot.enabled = true;
+		bool fired = false;
+		for (int i = 0; i < 30 && !fired; i++) {
+			Engine.Frame();
+			fired = Object.FindObjectsOfType(typeof(T_Laser)).Cast<T_Laser>().Any(l => l.GetFiringEntity() == bot.gameObject);
+		}
+		Assert.True(fired);
+	}
+
 	class ApproxVector : IEqualityComparer<Vector3>
 	{
 		public bool Equals(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 0.01f;
