@@ -179,16 +179,18 @@ public class T_BotControl : MonoBehaviour
 		entityAngle = 360 - entityAngle;	
 		var entityYRotate = transform.rotation.eulerAngles.y;
 		var angleToGo = entityAngle - entityYRotate;
+		// The error is taken the shorter way round, so 359 against 1 is 2 degrees.
+		var angleError = Mathf.Abs(Mathf.DeltaAngle(entityYRotate, entityAngle));
 		float force;
 		// Error bands: under 5 degrees the heading counts as reached, with heavy angular drag and
 		// a tenth of the force; under 20 degrees a third of the force is used; otherwise full
 		// force with low drag.
-		if (Mathf.Abs(angleToGo) < 5) {
+		if (angleError < 5) {
 			x = 0;
 			y = 0;
 			rigidbody.angularDrag = sEntity.s_rotate + sEntity.s_break;
 			force = sEntity.s_force / 10;
-		} else if (Mathf.Abs(angleToGo) < 20) {
+		} else if (angleError < 20) {
 			rigidbody.angularDrag = sEntity.s_break;
 			force = sEntity.s_force / 3;
 		}
@@ -211,9 +213,9 @@ public class T_BotControl : MonoBehaviour
 			} else
 				rigidbody.AddTorque(sEntity.transform.up * Time.deltaTime * force);
 		}
-		// Returns the absolute raw difference, which can exceed 180; FixedUpdate compares it
-		// against 10 and 60.
-		return Mathf.Abs(angleToGo);
+		// Returns the error the shorter way round, at most 180; FixedUpdate compares it against 10
+		// and 60.
+		return angleError;
 	}
 	
 	public virtual void EntityMove(){
@@ -607,7 +609,7 @@ public class T_BotControl : MonoBehaviour
 				else
 					goto_ = entryPointEB_1;
 			}
-			moveToDir = transform.position - goto_;
+			moveToDir = goto_ - transform.position;
 			x = moveToDir.x;
 			y = moveToDir.z;
 			moveToDir.Normalize();

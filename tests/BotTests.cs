@@ -275,6 +275,23 @@ public class BotTests
 		return bot;
 	}
 
+	[Theory]
+	[InlineData(0.5f, 0.5f, 90f, true)]
+	[InlineData(-0.3f, -3f, 350f, false)]
+	public void SceneBotLeavingItsBaseTurnsToItsExitGoal(float dx, float dz, float heading, bool toEntry)
+	{
+		var terrain = Play.Start("scene1", "--map", "15", "--seed", "4", "--enemies", "1");
+		var pad = SceneBotBase(terrain);
+		Vector3 at = pad.centerPoint.position + new Vector3(dx, 0, dz);
+		// Within about 2.2 units of the centre it makes for its first entry, farther out for the centre.
+		Vector3 goal = toEntry ? pad.entryPoint_1.position : pad.centerPoint.position;
+		var bot = Dock(at, heading);
+		Engine.Run(1);
+		float wanted = Quaternion.LookRotation(Flat(goal - at)).eulerAngles.y;
+		Assert.InRange(Mathf.DeltaAngle(bot.transform.eulerAngles.y, wanted), -5, 5);
+		Assert.True(Distance(bot.gameObject, goal) < Vector3.Distance(Flat(at), Flat(goal)) - 1, "it drives toward it");
+	}
+
 	[Fact]
 	public void SceneBotFiresAtAPlayerWhoseDrillRunsBetweenThem()
 	{
