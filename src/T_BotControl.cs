@@ -1206,15 +1206,15 @@ public class T_BotControl : MonoBehaviour
 			return false;
 		} else {
 			// In recharge stance, after 2 s without motion the ship is placed at the x and z of
-			// the base centre that is farther from it. The timer is reset to -2.3, so the next
-			// move can come no sooner than 4.3 s later.
+			// the base centre nearer to it, the base it stands in. The timer is reset to -2.3, so
+			// the next move can come no sooner than 4.3 s later.
 			if (speed <= 0.1f) {
 				stackTime+=Time.deltaTime;
 				if (stackTime>2f) { //Jsem v zakladne
 					stack = true;
 					Debug.Log("Stack inside the Base");
 					Vector3 pos = transform.position;
-					if ((centerPointMB - transform.position).sqrMagnitude <= (centerPointEB - transform.position).sqrMagnitude) {
+					if ((centerPointMB - transform.position).sqrMagnitude > (centerPointEB - transform.position).sqrMagnitude) {
 						pos.x = centerPointEB.x;
 						pos.z = centerPointEB.z;
 					} else {
@@ -1466,11 +1466,11 @@ public class T_BotControl : MonoBehaviour
 				enemyIsInMyBase = false;
 		} else 
 			enemyIsCloseMainBase = false;
-		// Low power is below 2500 energy. It is recomputed every frame, while HaveShipFullPower
-		// keeps the bot docked until fully restored.
+		// Low power is below 2500 energy. It is recomputed every frame outside recharge stance;
+		// while docked only HaveShipFullPower clears it, so the bot stays until fully restored.
 		if (sEntity.energy < 2500)
 			lowPower = true;
-		else 
+		else if (stance != 3)
 			lowPower = false;
 	}
 	

@@ -293,6 +293,21 @@ public class BotTests
 	}
 
 	[Fact]
+	public void SceneBotBackHomeLowOnEnergyStaysAtItsStationUntilRestored()
+	{
+		var terrain = Play.Start("scene1", "--map", "15", "--seed", "4", "--enemies", "1");
+		Vector3 station = SceneBotBase(terrain).centerPoint.position;
+		var ship = SceneBot().GetComponent<Ship>();
+		Engine.Run(0.5f);
+		var bot = Dock(station, 0);
+		ship.energy = 1000;
+		ship.structure = 50;
+		Engine.Run(4);
+		Assert.True(ship.energy > 2500 && ship.structure < ship.GetMaxStructure(), "recharged past low power, not yet mended");
+		Assert.True(Distance(bot.gameObject, station) < 1, "still at its station");
+	}
+
+	[Fact]
 	public void SceneBotFiresAtAPlayerWhoseDrillRunsBetweenThem()
 	{
 		var terrain = Play.Start("scene1", "--map", "15", "--seed", "4", "--enemies", "1");
