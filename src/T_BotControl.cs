@@ -969,12 +969,12 @@ public class T_BotControl : MonoBehaviour
 		} else { 	
 			int k;
 			if (fwd) {
-				for (k = (routeWp-1); k < (wlength-1); k++) {
+				for (k = (wlength-1); k >= (routeWp-1); k--) {
 					way.RemoveAt(k);
 					wlength -= 1;
 				}
 			} else if (!fwd) {
-				for (k = 0; k < routeWp; k++) {
+				for (k = (routeWp-1); k >= 0; k--) {
 					way.RemoveAt(k);
 					routeWp -= 1;
 				}
@@ -1257,29 +1257,33 @@ public class T_BotControl : MonoBehaviour
 	public virtual void SearchWayToBase(bool enemyBase) {
 		if (entrySet) 
 			return;
-		int st = (int)(entryPointEB_1 - transform.position).sqrMagnitude;
-		int sk = (int)(entryPointEB_2 - transform.position).sqrMagnitude;
-		int ss = (int)(entryPointEB_3 - transform.position).sqrMagnitude;
-		int su = (int)(entryPointEB_4 - transform.position).sqrMagnitude;
+		Vector3 entry_1 = enemyBase ? entryPointEB_1 : entryPointMB_1;
+		Vector3 entry_2 = enemyBase ? entryPointEB_2 : entryPointMB_2;
+		Vector3 entry_3 = enemyBase ? entryPointEB_3 : entryPointMB_3;
+		Vector3 entry_4 = enemyBase ? entryPointEB_4 : entryPointMB_4;
+		int st = (int)(entry_1 - transform.position).sqrMagnitude;
+		int sk = (int)(entry_2 - transform.position).sqrMagnitude;
+		int ss = (int)(entry_3 - transform.position).sqrMagnitude;
+		int su = (int)(entry_4 - transform.position).sqrMagnitude;
 		if (st<sk) { // 1. Je blizsi 1 od 2
 			if (st<ss) { // 1. je blizsi od 3
 				if (st<su) // 1. je nejblizsi
-					goto_ = entryPointEB_1;
+					goto_ = entry_1;
 				else // 1., ale 4. je stejne dalko jako 1.
-					goto_ = entryPointEB_4;				
+					goto_ = entry_4;				
 			} else if (ss<su) // 3. je bliz nez 4. ale 1. je nejdal
-				goto_ = entryPointEB_3;	
+				goto_ = entry_3;	
 			else // 4.je stejne dalko jako 1 ale 3. je nejdal
-				goto_ = entryPointEB_4;	
+				goto_ = entry_4;	
 		} else if (sk<ss) { // 1. je dalko od 2, 2. je blizko 3.
 			if (sk<su) // 2. je blizko 4.
-				goto_ = entryPointEB_2;
+				goto_ = entry_2;
 			else // 4. je stejne dalko jako 2.
-				goto_ = entryPointEB_4;	
+				goto_ = entry_4;	
 		} else if (ss<su) // 3 je nejbliz
-			goto_ = entryPointEB_3;
+			goto_ = entry_3;
 		else 
-			goto_ = entryPointEB_4;
+			goto_ = entry_4;
 		if (enemyBase)
 			entrySet = true;
 		else {

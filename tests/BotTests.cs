@@ -260,6 +260,9 @@ public class BotTests
 
 	static T_BotControl SceneBot() => GameObject.Find("Computer").GetComponent<T_BotControl>();
 
+	static object Field(T_BotControl bot, string name) =>
+		typeof(T_BotControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bot);
+
 	static T_Recharging SceneBotBase(T_Terrain terrain) => terrain.computerBases[0].GetComponentInChildren<T_Recharging>();
 
 	/// <summary>The scene's bot put down at a point of its base, still, facing the heading given, with its goal cleared, recharging.</summary>
@@ -305,6 +308,29 @@ public class BotTests
 		Engine.Run(4);
 		Assert.True(ship.energy > 2500 && ship.structure < ship.GetMaxStructure(), "recharged past low power, not yet mended");
 		Assert.True(Distance(bot.gameObject, station) < 1, "still at its station");
+	}
+
+	[Fact]
+	public void SceneBotNearHomeCutsTheRestOfItsRouteAndMakesForItsOwnBaseEntry()
+	{
+		var terrain = Play.Start("scene1", "--map", "15", "--seed", "4", "--enemies", "1");
+		var bot = SceneBot();
+		var pad = SceneBotBase(terrain);
+		// It drills out and records its route; a goal at the map's edge turns it back along that route, and once near home
+		// it drops the rest of the way and makes for the nearest entry.
+		var before = new List<object>();
+		int wp = 0;
+		while (!(bool)Field(bot, "entrySet") && Time.time < 45) {
+			before = ((UnityScript.Lang.Array)Field(bot, "way")).Cast<object>().ToList();
+			wp = (int)Field(bot, "routeWp");
+			Engine.Frame();
+		}
+		var way = ((UnityScript.Lang.Array)Field(bot, "way")).Cast<object>().ToList();
+		Assert.Equal(1, (int)Field(bot, "stance"));
+		Assert.True(Distance(pad.gameObject, (Vector3)way[0]) < 5.5f, "an entry of its own base");
+		Assert.Equal(before.Skip(wp + 1), way.Skip(1));
+		for (float end = Time.time + 5; (int)Field(bot, "stance") != 3 && Time.time < end; ) Engine.Frame();
+		Assert.True(Distance(bot.gameObject, pad.centerPoint.position) < 8, "home");
 	}
 
 	[Fact]
