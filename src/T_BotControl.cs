@@ -148,7 +148,7 @@ public class T_BotControl : MonoBehaviour
 		goto_ = Vector3.zero;
 		// A turret with no assigned target defaults to the first player ship.
 		if (isTurret && target == null)
-			target = tterr.player_ships[0].transform;
+			SetTarget (tterr.player_ships[0]);
 	}
 		
 	public virtual void EntityRotateAround (int around) {
@@ -830,6 +830,8 @@ public class T_BotControl : MonoBehaviour
 	/// </summary>
 	public virtual void Drilling() {
 		if (drill) {
+		if (!haveDrill)
+			return;
 			drillTime -= Time.deltaTime;
 			if (drillTime <= 0) {
 				sDrill.End();
