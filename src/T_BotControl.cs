@@ -677,7 +677,8 @@ public class T_BotControl : MonoBehaviour
 	/// <summary>
 	/// Probes a point 4 units ahead toward goto_, or 1 unit when stuck. While the probe area is not
 	/// open (grid values 1 or 0), the direction is bent sideways by the perpendicular to the goal
-	/// direction and probed again. The loop exits only on an open probe.
+	/// direction and probed again. The loop exits on an open probe, or once the growing bent probe
+	/// leaves the grid.
 	/// </summary>
 	public virtual void Navigation () {
 		moveToDir = goto_ - transform.position;
@@ -691,7 +692,7 @@ public class T_BotControl : MonoBehaviour
 					else
 						navyPoint = transform.position + (moveToDir);	
 				}
-				if (SearchAroundNavyInGrid(1,0))
+				if (navyPoint.x < 1 || navyPoint.z < 1 || navyPoint.x >= tterr.GettLenght() || navyPoint.z >= tterr.GettLenght() || SearchAroundNavyInGrid(1,0))
 					break;
 				changeDirection = true;
 				Vector3 rotatePiate;
