@@ -830,9 +830,9 @@ public class T_BotControl : MonoBehaviour
 	/// Drives the drill from a forward probe against layer 23.
 	/// </summary>
 	public virtual void Drilling() {
-		if (drill) {
 		if (!haveDrill)
 			return;
+		if (drill) {
 			drillTime -= Time.deltaTime;
 			if (drillTime <= 0) {
 				sDrill.End();
@@ -1105,9 +1105,9 @@ public class T_BotControl : MonoBehaviour
 			targetX = (int)transform.position.x; //Create temp params (for math)
 			targetY = (int)transform.position.z;
 			while(true) {
-				targetX = (int)(targetX + moveToDir.x); // Add direction
-				targetY = (int)(targetY + moveToDir.z);
-				if (tterr.grid[(int)transform.position.x, (int)transform.position.z] == 0 || tterr.grid[(int)transform.position.x, (int)transform.position.z] == 1) {
+				targetX = Mathf.RoundToInt(targetX + moveToDir.x); // Add direction
+				targetY = Mathf.RoundToInt(targetY + moveToDir.z);
+				if (tterr.grid[targetX, targetY] == 0 || tterr.grid[targetX, targetY] == 1) {
 					newGoPos.x = targetX;
 					newGoPos.z = targetY;
 					newGoPos.y = transform.position.y;
@@ -1131,6 +1131,8 @@ public class T_BotControl : MonoBehaviour
 			} else {
 			{
 				bool tr = false;
+				targetX = (int)actGoPos.x;
+				targetY = (int)actGoPos.z;
 				do {
 					if (tr) {
 						targetX = (int)(targetX + freePos.x);
@@ -1138,7 +1140,7 @@ public class T_BotControl : MonoBehaviour
 					} else {
 						if (newGoPos.x > actGoPos.x) 
 							targetX += 1;
-						else targetY += 1; // Create temp params (for math) 
+						else targetX -= 1; // Create temp params (for math) 
 						if (newGoPos.z > actGoPos.z)
 							targetY += 1; // Add direction to destination point
 						else targetY -= 1;
