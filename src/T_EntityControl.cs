@@ -482,9 +482,8 @@ public class T_EntityControl : MonoBehaviour
 		
 		while (!hasPosition) 
 		{
-			// Both components are non-negative, so explored points always lie in the +x/+z
-			// quadrant from the centre.
-			var randomUnitVector = new Vector2(UnityEngine.Random.value, UnityEngine.Random.value);
+			// Both components run from -1 to 1, so explored points lie all round the centre.
+			var randomUnitVector = new Vector2(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
 			randomUnitVector.Normalize();
 			var distance = UnityEngine.Random.Range(rangeFrom, rangeTo);
 			var randomPosition2d = new Vector2(positionToExplore.x, positionToExplore.z) + randomUnitVector * distance;

@@ -256,6 +256,20 @@ public class BotTests
 		Assert.Equal(Flat(center), Flat(Way(bot).GetWayPoints()[0]), new ApproxVector());
 	}
 
+	[Fact]
+	public void ExploringBotPicksGoalsAllRoundIt()
+	{
+		var terrain = Play.Start("duel", "--seed", "3", "--enemies", "1");
+		var bot = Bot(terrain);
+		Vector3 at = bot.transform.position;
+		var sides = new HashSet<(bool, bool)>();
+		for (int i = 0; i < 40; i++) {
+			bot.Explore();
+			if (bot.HasPositionToMove()) sides.Add((Way(bot).GetWayPoints()[0].x > at.x, Way(bot).GetWayPoints()[0].z > at.z));
+		}
+		Assert.Equal(4, sides.Count);
+	}
+
 	// ---- the first scene's bot (T_BotControl) ----
 
 	static T_BotControl SceneBot() => GameObject.Find("Computer").GetComponent<T_BotControl>();
