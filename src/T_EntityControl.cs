@@ -439,6 +439,9 @@ public class T_EntityControl : MonoBehaviour
 	private void CheckAndAddToPossiblePositions(Vector3 position3d, Array possiblePositions, int checkValue) {
 		// Grid cells are whole world units on the x and z axes.
 		Vector2 cellCoords = new Vector2 ((int)Mathf.FloorToInt(position3d.x), (int)Mathf.FloorToInt(position3d.z));
+		// A block that reaches past the grid's edge rejects the candidate.
+		if (cellCoords.x < 2 || cellCoords.y < 2 || cellCoords.x > terrainMap.GettLenght() - 2 || cellCoords.y > terrainMap.GettLenght() - 2)
+			return;
 		// The 5x5 block of cells around the point must all hold checkValue; a single different
 		// cell rejects the candidate.
 		for (int i = -2; i <= 2; i++) {

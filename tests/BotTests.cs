@@ -270,6 +270,15 @@ public class BotTests
 		Assert.Equal(4, sides.Count);
 	}
 
+	[Fact]
+	public void BotBesideTheMapsEdgeLooksForAnAttackMoveWithinTheGrid()
+	{
+		var terrain = Play.Start("duel", "--seed", "3", "--enemies", "1");
+		var bot = Bot(terrain);
+		bot.transform.position = new Vector3(2.5f, bot.transform.position.y, terrain.GettLenght() / 2);
+		Assert.Null(Record.Exception(() => bot.AttackMove()));
+	}
+
 	// ---- the first scene's bot (T_BotControl) ----
 
 	static T_BotControl SceneBot() => GameObject.Find("Computer").GetComponent<T_BotControl>();
