@@ -423,7 +423,7 @@ public class T_EntityControl : MonoBehaviour
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 1);
 		position3d = GetPosition() + transform.forward * UnityEngine.Random.Range(1f, 2f);
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 1);
-		position3d = GetPosition() + transform.forward * UnityEngine.Random.Range(1f, 2f);
+		position3d = GetPosition() - transform.forward * UnityEngine.Random.Range(1f, 2f);
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 1);
 		
 		if (possiblePositions.length > 0) {
@@ -465,7 +465,7 @@ public class T_EntityControl : MonoBehaviour
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 5);
 		position3d = GetPosition() + transform.forward * UnityEngine.Random.Range(1f, 2f);
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 5);
-		position3d = GetPosition() + transform.forward * UnityEngine.Random.Range(1f, 2f);
+		position3d = GetPosition() - transform.forward * UnityEngine.Random.Range(1f, 2f);
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 5);
 		
 		if (possiblePositions.length > 0) {
