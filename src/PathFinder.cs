@@ -94,6 +94,10 @@ public class PathFinder {
 		
 		MapNode currentNode = null;
 		
+		// What a search that threw left behind (open list, areas, waypoints, search id) is
+		// cleared first.
+		Clear();
+		
 		// Areas are added to the shared list and cleared at the end of the search, so they apply
 		// to this call only.
 		if(prohibitedAreas != null) {

@@ -279,6 +279,17 @@ public class BotTests
 		Assert.Null(Record.Exception(() => bot.AttackMove()));
 	}
 
+	[Fact]
+	public void SearchThatFailsAtTheGridsEdgeLeavesNothingToTheNext()
+	{
+		// A tunnel along the grid's edge, inside the border, and a goal in the border that no way reaches.
+		var terrain = Terrain(9);
+		for (int y = 2; y < 7; y++) terrain.grid[1, y] = 1;
+		var areas = new List<ProhibitedArea> { new ProhibitedArea(new Vector2(5, 4), 0.5f, 50) };
+		Record.Exception(() => PathFinder.GetInstance().FindPath(terrain, new Vector3(4, 0, 4), new Vector3(0, 0, 0), PathFindingTypeEnum.TimeCost, areas));
+		Assert.Equal(10, PathFinder.GetInstance().FindPath(terrain, new Vector3(4, 0, 4), new Vector3(5, 0, 4), PathFindingTypeEnum.TimeCost).GetGValue());
+	}
+
 	// ---- the first scene's bot (T_BotControl) ----
 
 	static T_BotControl SceneBot() => GameObject.Find("Computer").GetComponent<T_BotControl>();
