@@ -133,6 +133,8 @@ public class BotBehaviorRetreat : IBotBehavior
         }
         else
         {
+            // With no enemy in sight the attack is over, so the next one may drop its mines again.
+            minesDroppedCount = 0;
             if (!isGoingToBase && !bot.IsInBase())
             {
                 RetreatToBase(PathFindingTypeEnum.EnergyCost);
