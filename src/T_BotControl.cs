@@ -148,7 +148,7 @@ public class T_BotControl : MonoBehaviour
 		goto_ = Vector3.zero;
 		// A turret with no assigned target defaults to the first player ship.
 		if (isTurret && target == null)
-			target = tterr.player_ships[0].transform;
+			SetTarget (tterr.player_ships[0]);
 	}
 		
 	public virtual void EntityRotateAround (int around) {
@@ -179,16 +179,18 @@ public class T_BotControl : MonoBehaviour
 		entityAngle = 360 - entityAngle;	
 		var entityYRotate = transform.rotation.eulerAngles.y;
 		var angleToGo = entityAngle - entityYRotate;
+		// The error is taken the shorter way round, so 359 against 1 is 2 degrees.
+		var angleError = Mathf.Abs(Mathf.DeltaAngle(entityYRotate, entityAngle));
 		float force;
 		// Error bands: under 5 degrees the heading counts as reached, with heavy angular drag and
 		// a tenth of the force; under 20 degrees a third of the force is used; otherwise full
 		// force with low drag.
-		if (Mathf.Abs(angleToGo) < 5) {
+		if (angleError < 5) {
 			x = 0;
 			y = 0;
 			rigidbody.angularDrag = sEntity.s_rotate + sEntity.s_break;
 			force = sEntity.s_force / 10;
-		} else if (Mathf.Abs(angleToGo) < 20) {
+		} else if (angleError < 20) {
 			rigidbody.angularDrag = sEntity.s_break;
 			force = sEntity.s_force / 3;
 		}
@@ -211,9 +213,9 @@ public class T_BotControl : MonoBehaviour
 			} else
 				rigidbody.AddTorque(sEntity.transform.up * Time.deltaTime * force);
 		}
-		// Returns the absolute raw difference, which can exceed 180; FixedUpdate compares it
-		// against 10 and 60.
-		return Mathf.Abs(angleToGo);
+		// Returns the error the shorter way round, at most 180; FixedUpdate compares it against 10
+		// and 60.
+		return angleError;
 	}
 	
 	public virtual void EntityMove(){
@@ -527,7 +529,7 @@ public class T_BotControl : MonoBehaviour
 		switch (direction) {
 			case 1:
 				dir = transform.forward;
-				if (Physics.Raycast(transform.position, dir, out hit, 50, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer)) {
 					freeWay = false;
 					return hit.distance;
 				}	else {
@@ -545,43 +547,43 @@ public class T_BotControl : MonoBehaviour
 			// contributes 0.
 			case 4:
 				dir = transform.forward + transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 50, layer<<layer))
+				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer))
 					gl = hit.distance;
 				dir = transform.forward - transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 50, layer<<layer))
+				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer))
 					gl -= hit.distance;
 				return gl;
 			case 5:
 				dir = -transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) { //MaxDistance - hledani prekazek
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) { //MaxDistance - hledani prekazek
 					return hit.distance;
 				}	else
 					return 0;
 			case 3:
 				dir = -transform.forward;
-				if (Physics.Raycast(transform.position, dir, out hit, 500, layer<<layer)) { //MaxDistance, Interface layer - walls
+				if (Physics.Raycast(transform.position, dir, out hit, 500, 1<<layer)) { //MaxDistance, Interface layer - walls
 					return hit.distance;
 				}	else
 					return 0;
 			// Casts in all six directions but always returns 0.
 			case 0:
 				dir = transform.forward;
-				if (Physics.Raycast(transform.position, transform.forward, out hit, 150, layer<<layer)) { //MaxDistance - hledani prekazek
+				if (Physics.Raycast(transform.position, transform.forward, out hit, 150, 1<<layer)) { //MaxDistance - hledani prekazek
 				}
 				dir = transform.forward + transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 				}
 				dir = transform.forward - transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 				}
 				dir = -transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 				}
 				dir = transform.right;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 				}
 				dir = -transform.forward;
-				if (Physics.Raycast(transform.position, dir, out hit, 150, layer<<layer)) {
+				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 				}
 				return 0;
 		}
@@ -607,7 +609,7 @@ public class T_BotControl : MonoBehaviour
 				else
 					goto_ = entryPointEB_1;
 			}
-			moveToDir = transform.position - goto_;
+			moveToDir = goto_ - transform.position;
 			x = moveToDir.x;
 			y = moveToDir.z;
 			moveToDir.Normalize();
@@ -675,7 +677,8 @@ public class T_BotControl : MonoBehaviour
 	/// <summary>
 	/// Probes a point 4 units ahead toward goto_, or 1 unit when stuck. While the probe area is not
 	/// open (grid values 1 or 0), the direction is bent sideways by the perpendicular to the goal
-	/// direction and probed again. The loop exits only on an open probe.
+	/// direction and probed again. The loop exits on an open probe, or once the growing bent probe
+	/// leaves the grid.
 	/// </summary>
 	public virtual void Navigation () {
 		moveToDir = goto_ - transform.position;
@@ -689,7 +692,7 @@ public class T_BotControl : MonoBehaviour
 					else
 						navyPoint = transform.position + (moveToDir);	
 				}
-				if (SearchAroundNavyInGrid(1,0))
+				if (navyPoint.x < 1 || navyPoint.z < 1 || navyPoint.x >= tterr.GettLenght() || navyPoint.z >= tterr.GettLenght() || SearchAroundNavyInGrid(1,0))
 					break;
 				changeDirection = true;
 				Vector3 rotatePiate;
@@ -827,6 +830,8 @@ public class T_BotControl : MonoBehaviour
 	/// Drives the drill from a forward probe against layer 23.
 	/// </summary>
 	public virtual void Drilling() {
+		if (!haveDrill)
+			return;
 		if (drill) {
 			drillTime -= Time.deltaTime;
 			if (drillTime <= 0) {
@@ -967,12 +972,12 @@ public class T_BotControl : MonoBehaviour
 		} else { 	
 			int k;
 			if (fwd) {
-				for (k = (routeWp-1); k < (wlength-1); k++) {
+				for (k = (wlength-1); k >= (routeWp-1); k--) {
 					way.RemoveAt(k);
 					wlength -= 1;
 				}
 			} else if (!fwd) {
-				for (k = 0; k < routeWp; k++) {
+				for (k = (routeWp-1); k >= 0; k--) {
 					way.RemoveAt(k);
 					routeWp -= 1;
 				}
@@ -1100,9 +1105,9 @@ public class T_BotControl : MonoBehaviour
 			targetX = (int)transform.position.x; //Create temp params (for math)
 			targetY = (int)transform.position.z;
 			while(true) {
-				targetX = (int)(targetX + moveToDir.x); // Add direction
-				targetY = (int)(targetY + moveToDir.z);
-				if (tterr.grid[(int)transform.position.x, (int)transform.position.z] == 0 || tterr.grid[(int)transform.position.x, (int)transform.position.z] == 1) {
+				targetX = Mathf.RoundToInt(targetX + moveToDir.x); // Add direction
+				targetY = Mathf.RoundToInt(targetY + moveToDir.z);
+				if (tterr.grid[targetX, targetY] == 0 || tterr.grid[targetX, targetY] == 1) {
 					newGoPos.x = targetX;
 					newGoPos.z = targetY;
 					newGoPos.y = transform.position.y;
@@ -1126,6 +1131,8 @@ public class T_BotControl : MonoBehaviour
 			} else {
 			{
 				bool tr = false;
+				targetX = (int)actGoPos.x;
+				targetY = (int)actGoPos.z;
 				do {
 					if (tr) {
 						targetX = (int)(targetX + freePos.x);
@@ -1133,7 +1140,7 @@ public class T_BotControl : MonoBehaviour
 					} else {
 						if (newGoPos.x > actGoPos.x) 
 							targetX += 1;
-						else targetY += 1; // Create temp params (for math) 
+						else targetX -= 1; // Create temp params (for math) 
 						if (newGoPos.z > actGoPos.z)
 							targetY += 1; // Add direction to destination point
 						else targetY -= 1;
@@ -1204,15 +1211,15 @@ public class T_BotControl : MonoBehaviour
 			return false;
 		} else {
 			// In recharge stance, after 2 s without motion the ship is placed at the x and z of
-			// the base centre that is farther from it. The timer is reset to -2.3, so the next
-			// move can come no sooner than 4.3 s later.
+			// the base centre nearer to it, the base it stands in. The timer is reset to -2.3, so
+			// the next move can come no sooner than 4.3 s later.
 			if (speed <= 0.1f) {
 				stackTime+=Time.deltaTime;
 				if (stackTime>2f) { //Jsem v zakladne
 					stack = true;
 					Debug.Log("Stack inside the Base");
 					Vector3 pos = transform.position;
-					if ((centerPointMB - transform.position).sqrMagnitude <= (centerPointEB - transform.position).sqrMagnitude) {
+					if ((centerPointMB - transform.position).sqrMagnitude > (centerPointEB - transform.position).sqrMagnitude) {
 						pos.x = centerPointEB.x;
 						pos.z = centerPointEB.z;
 					} else {
@@ -1255,29 +1262,33 @@ public class T_BotControl : MonoBehaviour
 	public virtual void SearchWayToBase(bool enemyBase) {
 		if (entrySet) 
 			return;
-		int st = (int)(entryPointEB_1 - transform.position).sqrMagnitude;
-		int sk = (int)(entryPointEB_2 - transform.position).sqrMagnitude;
-		int ss = (int)(entryPointEB_3 - transform.position).sqrMagnitude;
-		int su = (int)(entryPointEB_4 - transform.position).sqrMagnitude;
+		Vector3 entry_1 = enemyBase ? entryPointEB_1 : entryPointMB_1;
+		Vector3 entry_2 = enemyBase ? entryPointEB_2 : entryPointMB_2;
+		Vector3 entry_3 = enemyBase ? entryPointEB_3 : entryPointMB_3;
+		Vector3 entry_4 = enemyBase ? entryPointEB_4 : entryPointMB_4;
+		int st = (int)(entry_1 - transform.position).sqrMagnitude;
+		int sk = (int)(entry_2 - transform.position).sqrMagnitude;
+		int ss = (int)(entry_3 - transform.position).sqrMagnitude;
+		int su = (int)(entry_4 - transform.position).sqrMagnitude;
 		if (st<sk) { // 1. Je blizsi 1 od 2
 			if (st<ss) { // 1. je blizsi od 3
 				if (st<su) // 1. je nejblizsi
-					goto_ = entryPointEB_1;
+					goto_ = entry_1;
 				else // 1., ale 4. je stejne dalko jako 1.
-					goto_ = entryPointEB_4;				
+					goto_ = entry_4;				
 			} else if (ss<su) // 3. je bliz nez 4. ale 1. je nejdal
-				goto_ = entryPointEB_3;	
+				goto_ = entry_3;	
 			else // 4.je stejne dalko jako 1 ale 3. je nejdal
-				goto_ = entryPointEB_4;	
+				goto_ = entry_4;	
 		} else if (sk<ss) { // 1. je dalko od 2, 2. je blizko 3.
 			if (sk<su) // 2. je blizko 4.
-				goto_ = entryPointEB_2;
+				goto_ = entry_2;
 			else // 4. je stejne dalko jako 2.
-				goto_ = entryPointEB_4;	
+				goto_ = entry_4;	
 		} else if (ss<su) // 3 je nejbliz
-			goto_ = entryPointEB_3;
+			goto_ = entry_3;
 		else 
-			goto_ = entryPointEB_4;
+			goto_ = entry_4;
 		if (enemyBase)
 			entrySet = true;
 		else {
@@ -1464,11 +1475,11 @@ public class T_BotControl : MonoBehaviour
 				enemyIsInMyBase = false;
 		} else 
 			enemyIsCloseMainBase = false;
-		// Low power is below 2500 energy. It is recomputed every frame, while HaveShipFullPower
-		// keeps the bot docked until fully restored.
+		// Low power is below 2500 energy. It is recomputed every frame outside recharge stance;
+		// while docked only HaveShipFullPower clears it, so the bot stays until fully restored.
 		if (sEntity.energy < 2500)
 			lowPower = true;
-		else 
+		else if (stance != 3)
 			lowPower = false;
 	}
 	

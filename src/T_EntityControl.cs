@@ -423,7 +423,7 @@ public class T_EntityControl : MonoBehaviour
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 1);
 		position3d = GetPosition() + transform.forward * UnityEngine.Random.Range(1f, 2f);
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 1);
-		position3d = GetPosition() + transform.forward * UnityEngine.Random.Range(1f, 2f);
+		position3d = GetPosition() - transform.forward * UnityEngine.Random.Range(1f, 2f);
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 1);
 		
 		if (possiblePositions.length > 0) {
@@ -439,6 +439,9 @@ public class T_EntityControl : MonoBehaviour
 	private void CheckAndAddToPossiblePositions(Vector3 position3d, Array possiblePositions, int checkValue) {
 		// Grid cells are whole world units on the x and z axes.
 		Vector2 cellCoords = new Vector2 ((int)Mathf.FloorToInt(position3d.x), (int)Mathf.FloorToInt(position3d.z));
+		// A block that reaches past the grid's edge rejects the candidate.
+		if (cellCoords.x < 2 || cellCoords.y < 2 || cellCoords.x > terrainMap.GettLenght() - 2 || cellCoords.y > terrainMap.GettLenght() - 2)
+			return;
 		// The 5x5 block of cells around the point must all hold checkValue; a single different
 		// cell rejects the candidate.
 		for (int i = -2; i <= 2; i++) {
@@ -462,7 +465,7 @@ public class T_EntityControl : MonoBehaviour
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 5);
 		position3d = GetPosition() + transform.forward * UnityEngine.Random.Range(1f, 2f);
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 5);
-		position3d = GetPosition() + transform.forward * UnityEngine.Random.Range(1f, 2f);
+		position3d = GetPosition() - transform.forward * UnityEngine.Random.Range(1f, 2f);
 		CheckAndAddToPossiblePositions (position3d, possiblePositions, 5);
 		
 		if (possiblePositions.length > 0) {
@@ -482,9 +485,8 @@ public class T_EntityControl : MonoBehaviour
 		
 		while (!hasPosition) 
 		{
-			// Both components are non-negative, so explored points always lie in the +x/+z
-			// quadrant from the centre.
-			var randomUnitVector = new Vector2(UnityEngine.Random.value, UnityEngine.Random.value);
+			// Both components run from -1 to 1, so explored points lie all round the centre.
+			var randomUnitVector = new Vector2(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f));
 			randomUnitVector.Normalize();
 			var distance = UnityEngine.Random.Range(rangeFrom, rangeTo);
 			var randomPosition2d = new Vector2(positionToExplore.x, positionToExplore.z) + randomUnitVector * distance;
@@ -643,7 +645,7 @@ public class T_EntityControl : MonoBehaviour
 			float distance = -1;
 			// The forward probe reaches 50 units; the next probe is due after distance/10 seconds,
 			// so an obstacle 20 units ahead is checked again in 2 seconds.
-			if(Physics.Raycast(transform.position,transform.forward,out hit, 50, 192937984))
+			if(Physics.Raycast(transform.position,transform.forward,out hit, 50, 8388608))
 			{
 				distance = hit.distance;
 			}

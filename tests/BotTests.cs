@@ -256,6 +256,142 @@ public class BotTests
 		Assert.Equal(Flat(center), Flat(Way(bot).GetWayPoints()[0]), new ApproxVector());
 	}
 
+	[Fact]
+	public void ExploringBotPicksGoalsAllRoundIt()
+	{
+		var terrain = Play.Start("duel", "--seed", "3", "--enemies", "1");
+		var bot = Bot(terrain);
+		Vector3 at = bot.transform.position;
+		var sides = new HashSet<(bool, bool)>();
+		for (int i = 0; i < 40; i++) {
+			bot.Explore();
+			if (bot.HasPositionToMove()) sides.Add((Way(bot).GetWayPoints()[0].x > at.x, Way(bot).GetWayPoints()[0].z > at.z));
+		}
+		Assert.Equal(4, sides.Count);
+	}
+
+	[Fact]
+	public void BotBesideTheMapsEdgeLooksForAnAttackMoveWithinTheGrid()
+	{
+		var terrain = Play.Start("duel", "--seed", "3", "--enemies", "1");
+		var bot = Bot(terrain);
+		bot.transform.position = new Vector3(2.5f, bot.transform.position.y, terrain.GettLenght() / 2);
+		Assert.Null(Record.Exception(() => bot.AttackMove()));
+	}
+
+	[Fact]
+	public void SearchThatFailsAtTheGridsEdgeLeavesNothingToTheNext()
+	{
+		// A tunnel along the grid's edge, inside the border, and a goal in the border that no way reaches.
+		var terrain = Terrain(9);
+		for (int y = 2; y < 7; y++) terrain.grid[1, y] = 1;
+		var areas = new List<ProhibitedArea> { new ProhibitedArea(new Vector2(5, 4), 0.5f, 50) };
+		Record.Exception(() => PathFinder.GetInstance().FindPath(terrain, new Vector3(4, 0, 4), new Vector3(0, 0, 0), PathFindingTypeEnum.TimeCost, areas));
+		Assert.Equal(10, PathFinder.GetInstance().FindPath(terrain, new Vector3(4, 0, 4), new Vector3(5, 0, 4), PathFindingTypeEnum.TimeCost).GetGValue());
+	}
+
+	// ---- the first scene's bot (T_BotControl) ----
+
+	static T_BotControl SceneBot() => GameObject.Find("Computer").GetComponent<T_BotControl>();
+
+	static object Field(T_BotControl bot, string name) =>
+		typeof(T_BotControl).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bot);
+
+	static T_Recharging SceneBotBase(T_Terrain terrain) => terrain.computerBases[0].GetComponentInChildren<T_Recharging>();
+
+	/// <summary>The scene's bot put down at a point of its base, still, facing the heading given, with its goal cleared, recharging.</summary>
+	static T_BotControl Dock(Vector3 at, float heading)
+	{
+		var bot = SceneBot();
+		bot.transform.position = at;
+		bot.transform.rotation = Quaternion.Euler(0, heading, 0);
+		bot.rigidbody.velocity = bot.rigidbody.angularVelocity = Vector3.zero;
+		bot.SetStance(StanceState.recharging);
+		bot.enabled = false;
+		bot.enabled = true;
+		return bot;
+	}
+
+	[Theory]
+	[InlineData(0.5f, 0.5f, 90f, true)]
+	[InlineData(-0.3f, -3f, 350f, false)]
+	public void SceneBotLeavingItsBaseTurnsToItsExitGoal(float dx, float dz, float heading, bool toEntry)
+	{
+		var terrain = Play.Start("scene1", "--map", "15", "--seed", "4", "--enemies", "1");
+		var pad = SceneBotBase(terrain);
+		Vector3 at = pad.centerPoint.position + new Vector3(dx, 0, dz);
+		// Within about 2.2 units of the centre it makes for its first entry, farther out for the centre.
+		Vector3 goal = toEntry ? pad.entryPoint_1.position : pad.centerPoint.position;
+		var bot = Dock(at, heading);
+		Engine.Run(1);
+		float wanted = Quaternion.LookRotation(Flat(goal - at)).eulerAngles.y;
+		Assert.InRange(Mathf.DeltaAngle(bot.transform.eulerAngles.y, wanted), -5, 5);
+		Assert.True(Distance(bot.gameObject, goal) < Vector3.Distance(Flat(at), Flat(goal)) - 1, "it drives toward it");
+	}
+
+	[Fact]
+	public void SceneBotBackHomeLowOnEnergyStaysAtItsStationUntilRestored()
+	{
+		var terrain = Play.Start("scene1", "--map", "15", "--seed", "4", "--enemies", "1");
+		Vector3 station = SceneBotBase(terrain).centerPoint.position;
+		var ship = SceneBot().GetComponent<Ship>();
+		Engine.Run(0.5f);
+		var bot = Dock(station, 0);
+		ship.energy = 1000;
+		ship.structure = 50;
+		Engine.Run(4);
+		Assert.True(ship.energy > 2500 && ship.structure < ship.GetMaxStructure(), "recharged past low power, not yet mended");
+		Assert.True(Distance(bot.gameObject, station) < 1, "still at its station");
+	}
+
+	[Fact]
+	public void SceneBotNearHomeCutsTheRestOfItsRouteAndMakesForItsOwnBaseEntry()
+	{
+		var terrain = Play.Start("scene1", "--map", "15", "--seed", "4", "--enemies", "1");
+		var bot = SceneBot();
+		var pad = SceneBotBase(terrain);
+		// It drills out and records its route; a goal at the map's edge turns it back along that route, and once near home
+		// it drops the rest of the way and makes for the nearest entry.
+		var before = new List<object>();
+		int wp = 0;
+		while (!(bool)Field(bot, "entrySet") && Time.time < 45) {
+			before = ((UnityScript.Lang.Array)Field(bot, "way")).Cast<object>().ToList();
+			wp = (int)Field(bot, "routeWp");
+			Engine.Frame();
+		}
+		var way = ((UnityScript.Lang.Array)Field(bot, "way")).Cast<object>().ToList();
+		Assert.Equal(1, (int)Field(bot, "stance"));
+		Assert.True(Distance(pad.gameObject, (Vector3)way[0]) < 5.5f, "an entry of its own base");
+		Assert.Equal(before.Skip(wp + 1), way.Skip(1));
+		for (float end = Time.time + 5; (int)Field(bot, "stance") != 3 && Time.time < end; ) Engine.Frame();
+		Assert.True(Distance(bot.gameObject, pad.centerPoint.position) < 8, "home");
+	}
+
+	[Fact]
+	public void SceneBotFiresAtAPlayerWhoseDrillRunsBetweenThem()
+	{
+		var terrain = Play.Start("scene1", "--map", "15", "--seed", "4", "--enemies", "1");
+		Vector3 center = SceneBotBase(terrain).centerPoint.position;
+		var player = terrain.player_ships[0];
+		player.transform.position = center + new Vector3(-4, 0, 0);
+		player.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		var bot = Dock(center + new Vector3(4, 0, 0), 270);
+		bot.rigidbody.isKinematic = true;
+		player.rigidbody.isKinematic = true;
+		// The player's drill runs before the bot looks.
+		bot.enabled = false;
+		Input.SetButton("Fire2", true);
+		Engine.Run(0.1f);
+		Assert.True(player.GetComponent<Ship>().rDrill.collider.enabled, "the player drills");
+		bot.enabled = true;
+		bool fired = false;
+		for (int i = 0; i < 30 && !fired; i++) {
+			Engine.Frame();
+			fired = Object.FindObjectsOfType(typeof(T_Laser)).Cast<T_Laser>().Any(l => l.GetFiringEntity() == bot.gameObject);
+		}
+		Assert.True(fired);
+	}
+
 	class ApproxVector : IEqualityComparer<Vector3>
 	{
 		public bool Equals(Vector3 a, Vector3 b) => Vector3.Distance(a, b) < 0.01f;
