@@ -285,7 +285,7 @@ public class T_PlayerControl : MonoBehaviour
 			float dist = 0.0f;
 			// Forward probe up to 50 units against the layers in this mask; freeWay is only ever
 			// cleared here, never set.
-			if (Physics.Raycast (transform.position, transform.forward, out hit, 50.0f, 192937984))
+			if (Physics.Raycast (transform.position, transform.forward, out hit, 50.0f, 8388608))
 			{
 				dist = hit.distance;
 				freeWay = false;
