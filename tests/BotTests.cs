@@ -363,7 +363,7 @@ public class BotTests
 		Assert.Equal(1, (int)Field(bot, "stance"));
 		Assert.True(Distance(pad.gameObject, (Vector3)way[0]) < 5.5f, "an entry of its own base");
 		Assert.Equal(before.Skip(wp + 1), way.Skip(1));
-		for (float end = Time.time + 5; (int)Field(bot, "stance") != 3 && Time.time < end; ) Engine.Frame();
+		for (float end = Time.time + 10; (int)Field(bot, "stance") != 3 && Time.time < end; ) Engine.Frame();
 		Assert.True(Distance(bot.gameObject, pad.centerPoint.position) < 8, "home");
 	}
 

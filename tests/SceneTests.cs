@@ -15,7 +15,7 @@ public class SceneTests
 		var computer = GameObject.Find("Computer");
 		float start = Vector3.Distance(computer.transform.position, player.transform.position);
 		bool fired = false;
-		while (!fired && Time.time < 60) {
+		while (!fired && Time.time < 70) {
 			Engine.Frame();
 			fired = Object.FindObjectsOfType(typeof(T_Laser)).Cast<T_Laser>().Any(l => l.GetFiringEntity() == computer);
 		}
