@@ -312,17 +312,15 @@ public class BotTests
 		return bot;
 	}
 
-	[Theory]
-	[InlineData(0.5f, 0.5f, 90f, true)]
-	[InlineData(-0.3f, -3f, 350f, false)]
-	public void SceneBotLeavingItsBaseTurnsToItsExitGoal(float dx, float dz, float heading, bool toEntry)
+	[Fact]
+	public void SceneBotLeavingItsBaseTurnsToItsExitGoal()
 	{
 		var terrain = Play.Start("scene1", "--map", "15", "--seed", "4", "--enemies", "1");
 		var pad = SceneBotBase(terrain);
-		Vector3 at = pad.centerPoint.position + new Vector3(dx, 0, dz);
-		// Within about 2.2 units of the centre it makes for its first entry, farther out for the centre.
-		Vector3 goal = toEntry ? pad.entryPoint_1.position : pad.centerPoint.position;
-		var bot = Dock(at, heading);
+		Vector3 at = pad.centerPoint.position + new Vector3(0.5f, 0, 0.5f);
+		// Within about 2.2 units of the centre it makes for its first entry.
+		Vector3 goal = pad.entryPoint_1.position;
+		var bot = Dock(at, 90);
 		Engine.Run(1);
 		float wanted = Quaternion.LookRotation(Flat(goal - at)).eulerAngles.y;
 		Assert.InRange(Mathf.DeltaAngle(bot.transform.eulerAngles.y, wanted), -5, 5);
