@@ -81,8 +81,8 @@ public class T_BotControl : MonoBehaviour
 	public Vector2 freePos = Vector2.zero;
 	public float distacking = 0f;
 	private bool resend;
-	private bool stack;
-	private float stackTime;
+	private bool stuck;
+	private float stuckTime;
 	private Vector2 vect;
 	private float xtime;
 	private Vector3 entryPointMB_1;
@@ -97,7 +97,7 @@ public class T_BotControl : MonoBehaviour
 	private Vector3 centerPointEB;
 	private bool entrySet;
 	private bool lowPower;
-	private bool isStacked;
+	private bool isStuck;
 	private int stance = 3;
 	private int value;
 	private Vector3 itemPos;
@@ -687,7 +687,7 @@ public class T_BotControl : MonoBehaviour
 		if (!changeDirection) {
 			while (true) {
 				if (!changeDirection) {
-					if (!isStacked)
+					if (!isStuck)
 						navyPoint = transform.position + (moveToDir * 4);
 					else
 						navyPoint = transform.position + (moveToDir);	
@@ -1084,10 +1084,10 @@ public class T_BotControl : MonoBehaviour
 				// While stuck and still more than 10 degrees off heading, the method returns
 				// before lastPosition is refreshed, so the next speed sample spans the whole
 				// stalled interval.
-				if (stack && entityRot>10)
+				if (stuck && entityRot>10)
 					return;
 				else
-					stack = false;
+					stuck = false;
 			}
 			// Thrust is applied only when the heading error is under 60 degrees, so the ship turns
 			// roughly toward the goal before it accelerates.
@@ -1164,30 +1164,30 @@ public class T_BotControl : MonoBehaviour
 	/// <summary>
 	/// Detects being stuck.
 	/// </summary>
-	public virtual bool IsStack() {
+	public virtual bool IsStuck() {
 		if (stance != 3) {
-			if (stack) {
-				// The isStacked state is cleared again after 11.4 s of accumulated stuck time,
+			if (stuck) {
+				// The isStuck state is cleared again after 11.4 s of accumulated stuck time,
 				// which also resets SearchAroundInGrid's skip memory.
 				xtime += Time.deltaTime;
 				if (xtime > 11.4f) { //EndSendToFreeNode
 					xtime = 0;
 					returnVect = Vector2.zero;
-					isStacked = false;
+					isStuck = false;
 				} else
-					isStacked = true;
+					isStuck = true;
 			}
 			
 			// Outside the base: after 0.3 s without motion, a nearby open cell (values 0 or 1) is
-			// chosen. The ship drives toward it until 0.6 s and then coasts. At 2.3 s isStacked is
+			// chosen. The ship drives toward it until 0.6 s and then coasts. At 2.3 s isStuck is
 			// set, which shortens Navigation's probe to 1 unit.
 			if (speed <= 0.1f) {
-				stackTime+=Time.deltaTime;
-				if (stackTime>0.3f) { //Jsem v tunelu
-					if (!stack)
+				stuckTime+=Time.deltaTime;
+				if (stuckTime>0.3f) { //Jsem v tunelu
+					if (!stuck)
 						vect = SearchAroundInGrid(0,1);
 						
-					if (stackTime<=0.6f) {
+					if (stuckTime<=0.6f) {
 						forward = true;
 						backward = false;
 					} else {
@@ -1198,11 +1198,11 @@ public class T_BotControl : MonoBehaviour
 					x = vect.x;
 					y = vect.y;
 					
-					stack = true;
-					if (stackTime > 2.3f) {
-						isStacked = true;
-						stack = false;
-						stackTime = 0;
+					stuck = true;
+					if (stuckTime > 2.3f) {
+						isStuck = true;
+						stuck = false;
+						stuckTime = 0;
 						return false;
 					} else
 						return true;
@@ -1214,9 +1214,9 @@ public class T_BotControl : MonoBehaviour
 			// the base centre nearer to it, the base it stands in. The timer is reset to -2.3, so
 			// the next move can come no sooner than 4.3 s later.
 			if (speed <= 0.1f) {
-				stackTime+=Time.deltaTime;
-				if (stackTime>2f) { //Jsem v zakladne
-					stack = true;
+				stuckTime+=Time.deltaTime;
+				if (stuckTime>2f) { //Jsem v zakladne
+					stuck = true;
 					Debug.Log("Stack inside the Base");
 					Vector3 pos = transform.position;
 					if ((centerPointMB - transform.position).sqrMagnitude > (centerPointEB - transform.position).sqrMagnitude) {
@@ -1228,7 +1228,7 @@ public class T_BotControl : MonoBehaviour
 					}
 					transform.position = pos;
 
-					stackTime = -2.3f;
+					stuckTime = -2.3f;
 				}
 			}
 			return false;
@@ -1320,7 +1320,7 @@ public class T_BotControl : MonoBehaviour
 	/// recharging, 4 going to an item, 5 hunting. Stance 6 is handled by Watching.
 	/// </summary>
 	public virtual void CreateTunnels() {
-		if (IsStack()) {
+		if (IsStuck()) {
  			tmpWidget.SetText(0, "stc: STACK!");
  			Drilling();
 		} else {
@@ -1328,7 +1328,7 @@ public class T_BotControl : MonoBehaviour
 
 			// Being stuck while on a cell valued 2 ends the current goal and switches to
 			// recharging.
-			if (stack) {
+			if (stuck) {
 				if (value == 2) {
 					goto_ = Vector3.zero;
 					stance = 3;
