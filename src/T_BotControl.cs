@@ -60,7 +60,7 @@ public class T_BotControl : MonoBehaviour
 	private bool change;
 	private float changeTime;
 	private bool itemIsClose;
-	private bool itemIsVerryClose;
+	private bool itemIsVeryClose;
 	private Vector3 moveToDir;
 	private int step;
 	private bool barrier;
@@ -105,7 +105,7 @@ public class T_BotControl : MonoBehaviour
 	private int distToMainBase;
 	private int distToEnemyBase;
 	private bool enemyIsCloseMainBase;
-	private bool enemyIsVerryCloseMainBase;
+	private bool enemyIsVeryCloseMainBase;
 	private bool enemyIsInMyBase;
 	private bool start;
 	
@@ -223,7 +223,7 @@ public class T_BotControl : MonoBehaviour
 		// Speed caps: no thrust while drilling above 20, while very close to an item in stance 4
 		// above 10, or while in stance 3 above 30. lastPosition is still refreshed here so the
 		// next speed sample stays per-step.
-		if ((drill && speed>20) || (itemIsVerryClose && speed>10 && stance==4) || ((stance==3) && speed>30)) {
+		if ((drill && speed>20) || (itemIsVeryClose && speed>10 && stance==4) || ((stance==3) && speed>30)) {
 			lastPosition = rigidbody.position;
 			return;
 		} else if (!forward && !backward && Mathf.Abs(strafe)<0.1) {
@@ -631,8 +631,6 @@ public class T_BotControl : MonoBehaviour
 	}
 	
 	public virtual void GoOn() {
-		var px = transform.position.x;
-		var pz = transform.position.z;
 		Vector3 posOfEnemBase = targetEntity.GetHome();
 		Vector3 posOfBase = sEntity.GetHome();
 		if ((transform.position-posOfEnemBase).sqrMagnitude < (transform.position - posOfBase).sqrMagnitude) {
@@ -651,22 +649,22 @@ public class T_BotControl : MonoBehaviour
 		return;
 	}
 	
-	public virtual void GetRandomVectFromSegmets() {
+	public virtual void GetRandomVectFromSegments() {
 	}
 	
 	/// <summary>
-	/// Returns a zero vector with probability 1 - ppst. Otherwise returns a normalized blend
+	/// Returns a zero vector with chance 1 - probability. Otherwise returns a normalized blend
 	/// between baseVect and its reverse.
 	/// </summary>
-	public virtual Vector3 GetRandomVect (Vector3 baseVect, float ppst, float angleMin, float angleMax) {
-		var radius = angleMax-angleMin; //Agle constants
+	public virtual Vector3 GetRandomVect (Vector3 baseVect, float probability, float angleMin, float angleMax) {
+		var angleRange = angleMax-angleMin; //Angle constants
 		var tmpVect = new Vector3(0,0,0);
 		Vector3 tmpResult;
-		if (Random.value <= ppst) {	
+		if (Random.value <= probability) {	
 			if (Random.value > 0.5f)
-				tmpVect = Vector3.Slerp(baseVect, -baseVect, Mathf.Clamp((angleMin+Random.value * radius), angleMin, angleMax));
+				tmpVect = Vector3.Slerp(baseVect, -baseVect, Mathf.Clamp((angleMin+Random.value * angleRange), angleMin, angleMax));
 			else
-				tmpVect = Vector3.Slerp(-baseVect, baseVect, Mathf.Clamp((angleMax+Random.value * radius), 1-angleMax, angleMax-angleMin));
+				tmpVect = Vector3.Slerp(-baseVect, baseVect, Mathf.Clamp((angleMax+Random.value * angleRange), 1-angleMax, angleMax-angleMin));
 			tmpVect.Normalize();
 			tmpResult = tmpVect;
 		} else 
@@ -695,15 +693,15 @@ public class T_BotControl : MonoBehaviour
 				if (navyPoint.x < 1 || navyPoint.z < 1 || navyPoint.x >= tterr.GettLenght() || navyPoint.z >= tterr.GettLenght() || SearchAroundNavyInGrid(1,0))
 					break;
 				changeDirection = true;
-				Vector3 rotatePiate;
-				rotatePiate = Vector3.Cross(moveToDir, Vector3.up);
-				rotatePiate.Normalize();
+				Vector3 sideways;
+				sideways = Vector3.Cross(moveToDir, Vector3.up);
+				sideways.Normalize();
 				// The side chosen for bending is re-rolled at random after about 2.3 s of
 				// accumulated detours, so the ship does not always slide the same way around rock.
 				if (change) {
-					moveToDir += rotatePiate;
+					moveToDir += sideways;
 				} else {
-					moveToDir -= rotatePiate;
+					moveToDir -= sideways;
 				}
 				navyPoint = transform.position + moveToDir;
 				x = navyPoint.x - transform.position.x;
@@ -733,14 +731,14 @@ public class T_BotControl : MonoBehaviour
 	
 	public virtual void GoToItem() {
 		if (goto_==itemPos) {
-			var fluidity = itemPos - transform.position;
-			var dst = fluidity.sqrMagnitude;
+			var toItem = itemPos - transform.position;
+			var dst = toItem.sqrMagnitude;
 			if (dst < 100) {
 				itemIsClose = true;
 				if (dst < 20) {
-					itemIsVerryClose = true;
+					itemIsVeryClose = true;
 				} else {
-					itemIsVerryClose = false;
+					itemIsVeryClose = false;
 				}
 			} else {
 				itemIsClose = false;
@@ -750,7 +748,7 @@ public class T_BotControl : MonoBehaviour
 		else {
 			goto_ = itemPos;
 			itemIsClose = false;
-			itemIsVerryClose = false;
+			itemIsVeryClose = false;
 			moveToDir = transform.position - goto_;
 		}
 	}
@@ -1466,9 +1464,9 @@ public class T_BotControl : MonoBehaviour
 		if (enemyDistance < 1000) {
 			enemyIsCloseMainBase = true;
 			if (enemyDistance < 150)
-				enemyIsVerryCloseMainBase = true;
+				enemyIsVeryCloseMainBase = true;
 			else
-				enemyIsVerryCloseMainBase = false;
+				enemyIsVeryCloseMainBase = false;
 			if (enemyDistance < 50)
 				enemyIsInMyBase = true;
 			else
