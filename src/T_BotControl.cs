@@ -98,7 +98,7 @@ public class T_BotControl : MonoBehaviour
 	private bool entrySet;
 	private bool lowPower;
 	private bool isStuck;
-	private int stance = 3;
+	private int stance = (int)StanceState.recharging;
 	private int value;
 	private Vector3 itemPos;
 	private bool bombDropping;
@@ -223,7 +223,7 @@ public class T_BotControl : MonoBehaviour
 		// Speed caps: no thrust while drilling above 20, while very close to an item in stance 4
 		// above 10, or while in stance 3 above 30. lastPosition is still refreshed here so the
 		// next speed sample stays per-step.
-		if ((drill && speed>20) || (itemIsVeryClose && speed>10 && stance==4) || ((stance==3) && speed>30)) {
+		if ((drill && speed>20) || (itemIsVeryClose && speed>10 && stance==(int)StanceState.gotoItem) || ((stance==(int)StanceState.recharging) && speed>30)) {
 			lastPosition = rigidbody.position;
 			return;
 		} else if (!forward && !backward && Mathf.Abs(strafe)<0.1) {
@@ -796,7 +796,7 @@ public class T_BotControl : MonoBehaviour
 		if (cls<50) {
 			step+=1;
 			if (barrier) {
-				stance = 1;
+				stance = (int)StanceState.returning;
 				goto_ = Vector3.zero;
 				barrierReach = true;
 			} else {
@@ -876,18 +876,18 @@ public class T_BotControl : MonoBehaviour
 		
 		var t = target.position - transform.position;
 		
-		if (stance == 5 ) {
+		if (stance == (int)StanceState.hunting ) {
 			Debug.Log("Hunting");
 			forward = true;
 			backward = false;
 			x = t.x ;
 			y = t.z;
-		} else if (stance == 3) {
+		} else if (stance == (int)StanceState.recharging) {
 			forward = false;
 			backward = false;
 			x = t.x;
 			y = t.z;
-		} else if (stance == 6 ) {
+		} else if (stance == (int)StanceState.fighting ) {
 			if (targetDistance < (50+Random.value*20)) { //Pokud je hrac blizko, tak zacni kroužit
 				if (Senzoring(3, 23)>5) {
 					tmpWidget.SetText(0, "stc: watching: verry close, ale narazim");
@@ -1163,7 +1163,7 @@ public class T_BotControl : MonoBehaviour
 	/// Detects being stuck.
 	/// </summary>
 	public virtual bool IsStuck() {
-		if (stance != 3) {
+		if (stance != (int)StanceState.recharging) {
 			if (stuck) {
 				// The isStuck state is cleared again after 11.4 s of accumulated stuck time,
 				// which also resets SearchAroundInGrid's skip memory.
@@ -1329,12 +1329,12 @@ public class T_BotControl : MonoBehaviour
 			if (stuck) {
 				if (value == 2) {
 					goto_ = Vector3.zero;
-					stance = 3;
+					stance = (int)StanceState.recharging;
 				}
 				
 			}
 			switch (stance) {
-				case 4:
+				case (int)StanceState.gotoItem:
 					tmpWidget.SetText(0, "stc: gotoItem");
 					GoToItem();
 					Navigation();
@@ -1346,23 +1346,23 @@ public class T_BotControl : MonoBehaviour
 						
 						goto_ = Vector3.zero;
 						Debug.Log("Mam malo energie a predmet je jeste daleko, navracim se!");
-	 					stance = 1; //Setup R.set 
+	 					stance = (int)StanceState.returning; //Setup R.set 
 						startToRoute = true;
 					}
 					break;
-				case 0:
+				case (int)StanceState.drilling:
 					tmpWidget.SetText(0, "stc: drilling");
 					SetBaseDirection();
 					Navigation();
 					Drilling();
 					CreatePath();
 					break;	
-				case 1:
+				case (int)StanceState.returning:
 					tmpWidget.SetText(0, "stc: returning");
 	 				// Cells valued 2 or 3 count as base, so reaching one ends the return.
 	 				if (value == 2 || value == 3) {
 	 					entrySet = false;
-	 					stance = 3;
+	 					stance = (int)StanceState.recharging;
 	 					bombDropping = false;
 	 					routeWp = 0;
 	 				} else {
@@ -1383,25 +1383,25 @@ public class T_BotControl : MonoBehaviour
 					Drilling();
 					break;
 					
-				case 2:
+				case (int)StanceState.backing:
 					tmpWidget.SetText(0, "stc: backing");
 					Drilling();
 					if (!FollowRoute(true)) {
-						stance = 0;
+						stance = (int)StanceState.drilling;
 						changeDirection = false;
 						goto_ = Vector3.zero;
 					} 
 					Navigation();
 					break;
 						
-				case 5:
+				case (int)StanceState.hunting:
 					tmpWidget.SetText(0, "stc: hunting");
 					Watching();
 					CreatePath();
 					EntityFiring();
 					break;		
 									
-				case 3:
+				case (int)StanceState.recharging:
 					tmpWidget.SetText(0, "stc: recharging");
 					entrySet = false;
 					value = tterr.grid[(int)transform.position.x, (int)transform.position.z];
@@ -1430,10 +1430,10 @@ public class T_BotControl : MonoBehaviour
 						if (way.length == 0) {
 							goto_ = Vector3.zero;
 							changeDirection = false;
-							stance = 0;
+							stance = (int)StanceState.drilling;
 							
 						} else  
-						stance = 2;
+						stance = (int)StanceState.backing;
 					}
 					break;
 			}
@@ -1445,7 +1445,7 @@ public class T_BotControl : MonoBehaviour
 	}
 	
 	public virtual void OnStart() {
-		stance = 3;
+		stance = (int)StanceState.recharging;
 		start = true;
 	}
 	
@@ -1477,7 +1477,7 @@ public class T_BotControl : MonoBehaviour
 		// while docked only HaveShipFullPower clears it, so the bot stays until fully restored.
 		if (sEntity.energy < 2500)
 			lowPower = true;
-		else if (stance != 3)
+		else if (stance != (int)StanceState.recharging)
 			lowPower = false;
 	}
 	
@@ -1489,7 +1489,7 @@ public class T_BotControl : MonoBehaviour
 	public virtual void  Update () { 
 		// Until OnStart runs, the bot is held in recharge stance and does nothing else.
 		if (!start) { //Do not start AI
-			stance = 3;
+			stance = (int)StanceState.recharging;
 			return;
 		}	
 		if (targetIsClose)
@@ -1505,9 +1505,9 @@ public class T_BotControl : MonoBehaviour
 				// target is in the base. Mines are armed only when the chaser is at 5 units or
 				// more behind.
 				if (sEntity.IsDamaged() && !targetEntity.IsDamaged() || enemyIsInMyBase ) { // Pokud je dost zpackany,a nepritel neni, nebo je u me v baze, rozhodne se o ukryt v bazi 0_o
-					if (stance!=3 && stance!=1) { //pokud se chci ukrit, spust alg pro navrat
+					if (stance!=(int)StanceState.recharging && stance!=(int)StanceState.returning) { //pokud se chci ukrit, spust alg pro navrat
 						startToRoute = true;
-						stance = 1;
+						stance = (int)StanceState.returning;
 					}
 					if (mineDropNum<=0) { //Pokud zrovna nejakou pokladam, nepridavej, haze se radeji druha vlna
 						RaycastHit hit;
@@ -1528,7 +1528,7 @@ public class T_BotControl : MonoBehaviour
 					}		
 					EntityFiring();
 				} else { //Je hrac blizko a nejsem dost zpackanej => 6na6
-					stance = 6;
+					stance = (int)StanceState.fighting;
 					Watching();
 					EntityFiring();
 					Drilling();
@@ -1537,10 +1537,10 @@ public class T_BotControl : MonoBehaviour
 			} else if ( enemyIsInMyBase && distToMainBase<100 ) { // Nepritel je ve me baze
 				// With the target in the base and the bot near home: outside recharge stance it
 				// heads home, and when already docked it fights in place.
-				if (stance != 3) { //Pokud jsem mimo bazi (reloading), jdi zpet. Pokud jsem ve me baze, citim se posilnen s mojima korejsma kamaradama
-					if (stance != 1) { //Pokud nejsem na ceste vratit se, spust cestu
+				if (stance != (int)StanceState.recharging) { //Pokud jsem mimo bazi (reloading), jdi zpet. Pokud jsem ve me baze, citim se posilnen s mojima korejsma kamaradama
+					if (stance != (int)StanceState.returning) { //Pokud nejsem na ceste vratit se, spust cestu
 						startToRoute = true;
-						stance = 1;
+						stance = (int)StanceState.returning;
 					}
 					EntityFiring();
 				} else {
@@ -1552,13 +1552,13 @@ public class T_BotControl : MonoBehaviour
 				// At full power it flees only when structure is under 150 and the target still has
 				// over 100 shield. Otherwise it fights in stance 6.
 				if (sEntity.structure<150 && (targetEntity.shield > 100)) { // Kdyz jsem skoro odpovorec, a nepritel ma stit, zberam se 
-					if (stance != 3 && stance != 1) {//Pokud nejsem u me ve bazi a na ceste sem, spust cestu
+					if (stance != (int)StanceState.recharging && stance != (int)StanceState.returning) {//Pokud nejsem u me ve bazi a na ceste sem, spust cestu
 						Debug.Log("zdrham, navracim se");
 						startToRoute = true;
-						stance = 1;
+						stance = (int)StanceState.returning;
 					}
 				} else { //Neutecu chcipneme oba spolu
-					stance = 6;
+					stance = (int)StanceState.fighting;
 					Watching();
 					EntityFiring();
 					Drilling();
@@ -1566,10 +1566,10 @@ public class T_BotControl : MonoBehaviour
 				return;
 			}	
 			//Hack
-			if (stance == 3) { // Pokud je hrac blizko, nepouzivej kamen mudrosti 
+			if (stance == (int)StanceState.recharging) { // Pokud je hrac blizko, nepouzivej kamen mudrosti 
 				if (sEntity.IsVerryDamaged()) { // Pokud mohu umrit, tak stancu na hunting
 					Debug.Log("Hunting");
-					stance = 5;
+					stance = (int)StanceState.hunting;
 					way.Clear();
 				}
 				if (isHunted) {
@@ -1580,12 +1580,12 @@ public class T_BotControl : MonoBehaviour
 		} else { // Je hrac daleko
 			// With the target close to the base, the bot heads home regardless of what it was
 			// doing, unless it is already returning.
-			if (enemyIsCloseMainBase && (stance != 1)) { //Uzavrena cesta
+			if (enemyIsCloseMainBase && (stance != (int)StanceState.returning)) { //Uzavrena cesta
 				startToRoute = true;
-				stance = 1;
+				stance = (int)StanceState.returning;
 			}
 			if (haveDetector) {
-				if (stance != 3 && stance != 1) {//Pokud nejsem u me ve bazi a na ceste sem, spust cestu
+				if (stance != (int)StanceState.recharging && stance != (int)StanceState.returning) {//Pokud nejsem u me ve bazi a na ceste sem, spust cestu
 					var tmp = sDetect.GetNearestItem();
 					if (tmp != null) {
 						itemPos = tmp.transform.position;
@@ -1593,28 +1593,28 @@ public class T_BotControl : MonoBehaviour
 						itemPos = Vector3.zero;
 					}
 					if (itemPos != Vector3.zero) { // Mam item kde chci
-						if (stance != 4) {
+						if (stance != (int)StanceState.gotoItem) {
 							// Switching from the outbound route to an item first trims the route.
-							if (stance == 2) {
+							if (stance == (int)StanceState.backing) {
 								Debug.Log("Item CutRoute");
 								CutRoute(true);
 							}
-							stance = 4;	//PredmetVDosazo
+							stance = (int)StanceState.gotoItem;	//PredmetVDosazo
 						}
 					} else {
 						itemIsClose = false;
-						if (stance == 4) {
+						if (stance == (int)StanceState.gotoItem) {
 							changeDirection = false;
 							goto_ = Vector3.zero;
-							stance = 0;
+							stance = (int)StanceState.drilling;
 						}
 					}
 				}
 			}	
 			// Hunting ends once the target is no longer close.
-			if (stance==5) { //Pokud nemam hracovu pozici, ukonci hon
+			if (stance==(int)StanceState.hunting) { //Pokud nemam hracovu pozici, ukonci hon
 				Debug.Log("konec hunteni");
-				stance = 1;
+				stance = (int)StanceState.returning;
 			}
 			
 			if (isHunted) {
