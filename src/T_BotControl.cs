@@ -282,10 +282,10 @@ public class T_BotControl : MonoBehaviour
 			// the hit.
 			if (Physics.Raycast(transform.position, transform.forward, out rch, Mathf.Infinity, 1<<8)) { //MaxDistance, Player
 				tmpDist = rch.distance;
-				far = Senzoring(1,23);
+				far = Senzoring((int)SenzorState.forward,23);
 				if ((far != -1) && (tmpDist > far)) return;
 				
-				far = Senzoring(1,29); // barrier
+				far = Senzoring((int)SenzorState.forward,29); // barrier
 				if ((far != -1) && (tmpDist > far)) return;
 				
 				// The shoot flag keeps the gatling from being re-armed every frame while it is in
@@ -527,7 +527,7 @@ public class T_BotControl : MonoBehaviour
 		float dist;
 		
 		switch (direction) {
-			case 1:
+			case (int)SenzorState.forward:
 				dir = transform.forward;
 				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer)) {
 					freeWay = false;
@@ -536,7 +536,7 @@ public class T_BotControl : MonoBehaviour
 					freeWay = true;
 					return -1;
 				}
-			case 2:
+			case (int)SenzorState.rights:
 				dir = transform.right;
 				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 					Logger.Info(hit.distance);
@@ -545,7 +545,7 @@ public class T_BotControl : MonoBehaviour
 					return 0;
 			// Result is the right-diagonal hit distance minus the left one. A miss on either side
 			// contributes 0.
-			case 4:
+			case (int)SenzorState.forwardlr:
 				dir = transform.forward + transform.right;
 				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer))
 					gl = hit.distance;
@@ -553,20 +553,20 @@ public class T_BotControl : MonoBehaviour
 				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer))
 					gl -= hit.distance;
 				return gl;
-			case 5:
+			case (int)SenzorState.lefts:
 				dir = -transform.right;
 				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) { //MaxDistance - hledani prekazek
 					return hit.distance;
 				}	else
 					return 0;
-			case 3:
+			case (int)SenzorState.backward:
 				dir = -transform.forward;
 				if (Physics.Raycast(transform.position, dir, out hit, 500, 1<<layer)) { //MaxDistance, Interface layer - walls
 					return hit.distance;
 				}	else
 					return 0;
 			// Casts in all six directions but always returns 0.
-			case 0:
+			case (int)SenzorState.all:
 				dir = transform.forward;
 				if (Physics.Raycast(transform.position, transform.forward, out hit, 150, 1<<layer)) { //MaxDistance - hledani prekazek
 				}
@@ -840,7 +840,7 @@ public class T_BotControl : MonoBehaviour
 		}		
 		timeToNextSenz -= Time.deltaTime;
 		if (timeToNextSenz <= 0) { //Jestli je tunel pred
-			var dst = Senzoring(1,23);
+			var dst = Senzoring((int)SenzorState.forward,23);
 			if (dst != -1) { // Pokud je tunel, aktivuj vrtani 
 				// The next probe waits in proportion to the distance. A tunnel 20 units ahead is
 				// probed again in 2 s; with nothing ahead the wait is 3 s.
@@ -889,7 +889,7 @@ public class T_BotControl : MonoBehaviour
 			y = t.z;
 		} else if (stance == (int)StanceState.fighting ) {
 			if (targetDistance < (50+Random.value*20)) { //Pokud je hrac blizko, tak zacni kroužit
-				if (Senzoring(3, 23)>5) {
+				if (Senzoring((int)SenzorState.backward, 23)>5) {
 					tmpWidget.SetText(0, "stc: watching: verry close, ale narazim");
 					backward = false;
 					forward = false;
