@@ -57,7 +57,7 @@ public class T_EntityControl : MonoBehaviour
 	public float angleDegrees = 0.0f;
 	
 	private GameObject targetEnemy = null;
-	private Vector3 targetPredicatedPosition;
+	private Vector3 targetPredictedPosition;
 	private bool isTargetLocked = false;
 	private List<GameObject> enemiesInVisibleRange = new List<GameObject>();
 	private List<GameObject> seeEnemies = new List<GameObject>();
@@ -262,7 +262,7 @@ public class T_EntityControl : MonoBehaviour
 		{
 			// Locking uses the predicted position from HandleMoving, so it must run after
 			// HandleMoving in the same frame.
-			var angle = Vector3.Angle (transform.forward, targetPredicatedPosition - GetPosition());
+			var angle = Vector3.Angle (transform.forward, targetPredictedPosition - GetPosition());
 			if (Mathf.Abs(angle) <= this.angleToLockTarget) 
 			{
 				isTargetLocked = true;
@@ -404,8 +404,7 @@ public class T_EntityControl : MonoBehaviour
 	
 	public virtual void MoveToPosition (Vector3 newPosition, PathFindingTypeEnum pathFindingType, List<ProhibitedArea> prohibitedAreas) 
 	{
-		FoundedPath way = PathFinder.GetInstance().FindPath (terrainMap, GetPosition (), newPosition, pathFindingType, prohibitedAreas);
-		currentWay = way;
+		currentWay = PathFinder.GetInstance().FindPath (terrainMap, GetPosition (), newPosition, pathFindingType, prohibitedAreas);
 	}
 	
 	public virtual void MoveToPosition (Vector3 newPosition, PathFindingTypeEnum pathFindingType) 
@@ -438,7 +437,7 @@ public class T_EntityControl : MonoBehaviour
 	
 	private void CheckAndAddToPossiblePositions(Vector3 position3d, Array possiblePositions, int checkValue) {
 		// Grid cells are whole world units on the x and z axes.
-		Vector2 cellCoords = new Vector2 ((int)Mathf.FloorToInt(position3d.x), (int)Mathf.FloorToInt(position3d.z));
+		Vector2 cellCoords = new Vector2 (Mathf.FloorToInt(position3d.x), Mathf.FloorToInt(position3d.z));
 		// A block that reaches past the grid's edge rejects the candidate.
 		if (cellCoords.x < 2 || cellCoords.y < 2 || cellCoords.x > terrainMap.GettLenght() - 2 || cellCoords.y > terrainMap.GettLenght() - 2)
 			return;
@@ -617,8 +616,8 @@ public class T_EntityControl : MonoBehaviour
 			var distance = Vector3.Distance(GetPosition(), targetEnemy.transform.position);
 			// The lead grows with distance: at 20 units the target's velocity is added with a
 			// factor of 1 times EnemyMovePredicate.
-			targetPredicatedPosition = targetEnemy.transform.position + targetEnemy.rigidbody.velocity * (distance / 20f) * botAttackSettings.EnemyMovePredicate;
-			forwardDirection = targetPredicatedPosition - GetPosition ();
+			targetPredictedPosition = targetEnemy.transform.position + targetEnemy.rigidbody.velocity * (distance / 20f) * botAttackSettings.EnemyMovePredicate;
+			forwardDirection = targetPredictedPosition - GetPosition ();
 		} 
 		else if (hasPosition && Vector3.Distance(GetPosition(), goTo) > 0.01f)
 		{
@@ -913,28 +912,25 @@ public class T_EntityControl : MonoBehaviour
 		// roll the target speed is -0.25*20 = -5.
 		if(strafe == 0 && angleDegrees == 0)
 		{
-			float porownanie = 0;
-			float stopien = transform.Find("model").gameObject.transform.eulerAngles.z;
-			if(stopien>180)
-				porownanie = ((360-stopien)/(360));
+			float rollCorrection = 0;
+			float roll = transform.Find("model").gameObject.transform.eulerAngles.z;
+			if(roll>180)
+				rollCorrection = ((360-roll)/(360));
 			else 
-				porownanie = -((stopien)/(360));
+				rollCorrection = -((roll)/(360));
 			Vector3 spin = transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().targetAngularVelocity;
 			
-			JointDriveMode tempMode = JointDriveMode.Velocity;
 			JointDrive temp = transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive;
-			temp.mode = tempMode;
+			temp.mode = JointDriveMode.Velocity;
 			transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive = temp;
 			
-			transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().targetAngularVelocity = new Vector3(spin.x, spin.y, porownanie*20);
+			transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().targetAngularVelocity = new Vector3(spin.x, spin.y, rollCorrection*20);
 		}
 		else
 		{
-			JointDriveMode tempMode;
 			JointDrive temp;
-			tempMode = JointDriveMode.None;
 			temp = transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive;
-			temp.mode = tempMode;
+			temp.mode = JointDriveMode.None;
 			transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive = temp;
 		}
 		
@@ -942,31 +938,27 @@ public class T_EntityControl : MonoBehaviour
 		// way; while thrusting the drive is left free.
 		if(!forward)
 		{
-			float porownanie2 = 0;
-			float stopien2 = transform.Find("model").gameObject.transform.eulerAngles.x;
+			float pitchCorrection = 0;
+			float pitch = transform.Find("model").gameObject.transform.eulerAngles.x;
 			Vector3 spin = transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().targetAngularVelocity;
 			
-			if(stopien2>180)
-				porownanie2 = ((360-stopien2)/(360));
+			if(pitch>180)
+				pitchCorrection = ((360-pitch)/(360));
 			else 
-				porownanie2 = -((stopien2)/(360));
+				pitchCorrection = -((pitch)/(360));
 			
-			JointDriveMode tempMode;
 			JointDrive temp;
-			tempMode = JointDriveMode.Velocity;
 			temp = transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive;
-			temp.mode = tempMode;
+			temp.mode = JointDriveMode.Velocity;
 			transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive = temp;
 			
-			transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().targetAngularVelocity = new Vector3(porownanie2*20, spin.y, spin.z);
+			transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().targetAngularVelocity = new Vector3(pitchCorrection*20, spin.y, spin.z);
 		}
 		else
 		{
-			JointDriveMode tempMode;
 			JointDrive temp;
-			tempMode = JointDriveMode.None;
 			temp = transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive;
-			temp.mode = tempMode;
+			temp.mode = JointDriveMode.None;
 			transform.Find("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive = temp;
 		}
 	}
