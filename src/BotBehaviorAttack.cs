@@ -68,18 +68,18 @@ public class BotBehaviorAttack : IBotBehavior
         GameObject result = null;
         if (enemies.Count > 0)
         {
-            var num = 9999f;
+            var minDistance = 9999f;
             IEnumerator enumerator =
                 UnityRuntimeServices.GetEnumerator(enemies);
             while (enumerator.MoveNext())
             {
                 var gameObject = (GameObject)enumerator.Current;
-                float a = (gameObject.transform.position - bot.transform.position)
+                float distance = (gameObject.transform.position - bot.transform.position)
                     .sqrMagnitude;
                 UnityRuntimeServices.Update(enumerator, gameObject);
-                if (a < num)
+                if (distance < minDistance)
                 {
-                    num = a;
+                    minDistance = distance;
                     result = gameObject;
                     UnityRuntimeServices.Update(enumerator, gameObject);
                 }
@@ -158,10 +158,10 @@ public class BotBehaviorAttack : IBotBehavior
                 IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(bot.GetFoundedBases());
                 while (enumerator.MoveNext())
                 {
-                    var gameObject = (T_Recharging)enumerator.Current;
-                    if (!gameObject.GetHomeShipComponent().IsDestroyed())
+                    var enemyBase = (T_Recharging)enumerator.Current;
+                    if (!enemyBase.GetHomeShipComponent().IsDestroyed())
                     {
-                        bot.MoveToPosition(gameObject.centerPoint.position, PathFindingTypeEnum.EnergyCost);
+                        bot.MoveToPosition(enemyBase.centerPoint.position, PathFindingTypeEnum.EnergyCost);
                         break;
                     }
                 }
@@ -206,8 +206,8 @@ public class BotBehaviorAttack : IBotBehavior
     {
         // Jitters the interval by up to one second either way so attack moves do not happen at a
         // fixed rhythm.
-        var num = bot.GetAttackSettings().AttackMoveInterval + UnityEngine.Random.Range(-1f, 1f);
-        return Time.fixedTime - lastAttackMove >= num;
+        var interval = bot.GetAttackSettings().AttackMoveInterval + UnityEngine.Random.Range(-1f, 1f);
+        return Time.fixedTime - lastAttackMove >= interval;
     }
 
     public virtual string GetStateDescription() => " eta " + (enemyToAttack != null);

@@ -62,10 +62,10 @@ public class BotBehaviorDestroy : IBotBehavior
                 IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(bot.GetFoundedBases());
                 while (enumerator.MoveNext())
                 {
-                    var gameObject = (T_Recharging)enumerator.Current;
-                    if (!gameObject.GetHomeShipComponent().IsDestroyed())
+                    var enemyBase = (T_Recharging)enumerator.Current;
+                    if (!enemyBase.GetHomeShipComponent().IsDestroyed())
                     {
-                        bot.MoveToPosition(gameObject.centerPoint.position, PathFindingTypeEnum.EnergyCost);
+                        bot.MoveToPosition(enemyBase.centerPoint.position, PathFindingTypeEnum.EnergyCost);
                         break;
                     }
                 }
@@ -148,8 +148,8 @@ public class BotBehaviorDestroy : IBotBehavior
 
         RaycastHit raycastHit;
         RaycastHit raycastHit2;
-        var num = Vector3.Distance(target.transform.position, attacker.transform.position);
-        var a = target.transform.position - attacker.transform.position;
-        return Physics.Raycast(attacker.transform.position, a, out raycastHit, num, attackerLayer) && !Physics.Raycast(attacker.transform.position, a, out raycastHit2, num, layerMask);
+        var distance = Vector3.Distance(target.transform.position, attacker.transform.position);
+        var direction = target.transform.position - attacker.transform.position;
+        return Physics.Raycast(attacker.transform.position, direction, out raycastHit, distance, attackerLayer) && !Physics.Raycast(attacker.transform.position, direction, out raycastHit2, distance, layerMask);
     }
 }

@@ -30,17 +30,17 @@ public class BotBehaviorFindItem : IBotBehavior
         }
         else
         {
-            var list = new System.Collections.Generic.List<ProhibitedArea>();
-            var list2 = bot.GetEnemiesInVisibleRange();
-            IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(list2);
+            var prohibitedAreas = new System.Collections.Generic.List<ProhibitedArea>();
+            var enemies = bot.GetEnemiesInVisibleRange();
+            IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(enemies);
             while (enumerator.MoveNext())
             {
                 var gameObject = (GameObject)enumerator.Current;
-                list.Add(new ProhibitedArea(new Vector2(gameObject.transform.position.x, gameObject.transform.position.z), 10f, 50));
+                prohibitedAreas.Add(new ProhibitedArea(new Vector2(gameObject.transform.position.x, gameObject.transform.position.z), 10f, 50));
                 UnityRuntimeServices.Update(enumerator, gameObject);
             }
 
-            bot.MoveToPosition(item.transform.position, PathFindingTypeEnum.TimeCost, list);
+            bot.MoveToPosition(item.transform.position, PathFindingTypeEnum.TimeCost, prohibitedAreas);
         }
 
         if (bot.HasPositionToMove())
@@ -76,10 +76,10 @@ public class BotBehaviorFindItem : IBotBehavior
         bot.StopAttacking();
         if (itemToFind == null)
         {
-            var t = bot.GetItemsDetector().GetNearestItem();
-            if (t != null)
+            var nearestItem = bot.GetItemsDetector().GetNearestItem();
+            if (nearestItem != null)
             {
-                GoToItem(t);
+                GoToItem(nearestItem);
                 return;
             }
 

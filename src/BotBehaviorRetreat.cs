@@ -36,17 +36,17 @@ public class BotBehaviorRetreat : IBotBehavior
     private void RetreatToBase(PathFindingTypeEnum pathFindingType)
     {
         var position = bot.GetBotBase().centerPoint.position;
-        var list = new System.Collections.Generic.List<ProhibitedArea>();
-        var list2 = bot.GetEnemiesInVisibleRange();
-        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(list2);
+        var prohibitedAreas = new System.Collections.Generic.List<ProhibitedArea>();
+        var enemies = bot.GetEnemiesInVisibleRange();
+        IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(enemies);
         while (enumerator.MoveNext())
         {
             var gameObject = (GameObject)enumerator.Current;
-            list.Add(new ProhibitedArea(new Vector2(gameObject.transform.position.x, gameObject.transform.position.z), 10f, 50));
+            prohibitedAreas.Add(new ProhibitedArea(new Vector2(gameObject.transform.position.x, gameObject.transform.position.z), 10f, 50));
             UnityRuntimeServices.Update(enumerator, gameObject);
         }
 
-        if (bot.GoToBase(pathFindingType, list))
+        if (bot.GoToBase(pathFindingType, prohibitedAreas))
         {
             isGoingToBase = true;
         }
@@ -156,21 +156,21 @@ public class BotBehaviorRetreat : IBotBehavior
 
     private GameObject GetEnemyToAttack(bool forward)
     {
-        var num = (!forward) ? -1 : 1;
+        var sign = (!forward) ? -1 : 1;
         var list = bot.GetSeeEnemies();
         IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(list);
         while (enumerator.MoveNext())
         {
             var gameObject = (GameObject)enumerator.Current;
-            var num2 = Vector3.Angle(
-                num * bot.transform.forward,
+            var angle = Vector3.Angle(
+                sign * bot.transform.forward,
                 gameObject.transform.position - bot.transform.position);
             UnityRuntimeServices.Update(enumerator, gameObject);
-            var num3 = Vector3.Distance(gameObject.transform.position, bot.transform.position);
+            var distance = Vector3.Distance(gameObject.transform.position, bot.transform.position);
             UnityRuntimeServices.Update(enumerator, gameObject);
             // Enemies within 30 degrees count as ahead up to 14 units away, but only up to 7 units
             // when behind.
-            if (Mathf.Abs(num2) < attackAngle && num3 < attackDistance * ((!forward) ? 1f : 2f))
+            if (Mathf.Abs(angle) < attackAngle && distance < attackDistance * ((!forward) ? 1f : 2f))
             {
                 return gameObject;
             }
