@@ -19,23 +19,22 @@ public class BinaryHeap
 	/// at position 1.
 	/// </summary>
 	public virtual void  InsertItem (IBinaryHeapItem item) {
-		BinaryHeap t = this;
 		this.heapArray.Add(item);
 		// The new item starts at the last position and moves up while its parent has a larger
 		// value.
 		int itemPos = heapArray.length;
 		int parentPos = 0;
-		IBinaryHeapItem parent = ((IBinaryHeapItem) null);
-		bool done = (bool) false;
+		IBinaryHeapItem parent = null;
+		bool done = false;
 		while (!done && itemPos > 1) {
 			// Integer division: positions 6 and 7 both map to parent 3.
-			parentPos = (int) (itemPos / 2);
-			parent = t.GetItemAtPosition(parentPos);
+			parentPos = itemPos / 2;
+			parent = GetItemAtPosition(parentPos);
 			if (parent.GetValue() > item.GetValue()) {
-				t.SwapItems(parentPos, parent, itemPos, item);
-				itemPos = (int) parentPos;
+				SwapItems(parentPos, parent, itemPos, item);
+				itemPos = parentPos;
 			} else {
-				done = (bool) true;
+				done = true;
 			}
 		}
 	}
@@ -46,13 +45,12 @@ public class BinaryHeap
 	/// does in InsertItem.
 	/// </summary>
 	public virtual void  UpdateItem (IBinaryHeapItem item) {
-		BinaryHeap t = this;
 		int itemPos = heapArray.IndexOf(item) + 1;
 		int parentPos = 0;
-		while (itemPos > 1 && t.GetItemAtPosition((int) (itemPos / 2)).GetValue() > item.GetValue()) {
-			parentPos = (int) (itemPos / 2);
-			t.SwapItems(parentPos, t.GetItemAtPosition(parentPos), itemPos, item);
-			itemPos = (int) parentPos;
+		while (itemPos > 1 && GetItemAtPosition(itemPos / 2).GetValue() > item.GetValue()) {
+			parentPos = itemPos / 2;
+			SwapItems(parentPos, GetItemAtPosition(parentPos), itemPos, item);
+			itemPos = parentPos;
 		}
 	}
 	
@@ -74,17 +72,16 @@ public class BinaryHeap
 	/// </summary>
 	public virtual IBinaryHeapItem RemoveFirstItem () 
 	{
-		BinaryHeap t = this;
 		IBinaryHeapItem result = null;
 		if (IsEmpty()) {
-			result = (IBinaryHeapItem) null;
+			result = null;
 		} else if (heapArray.length == 1) {
 			result = ((IBinaryHeapItem) RuntimeServices.Coerce(this.heapArray.Pop(), typeof(IBinaryHeapItem)));
 		} else {
-			result = t.GetItemAtPosition(1);
+			result = GetItemAtPosition(1);
 			// The last item is moved to the root and sifted down, which keeps the array compact.
 			IBinaryHeapItem last = ((IBinaryHeapItem) RuntimeServices.Coerce(this.heapArray.Pop(), typeof(IBinaryHeapItem)));
-			t.InsertItemAtPosition(1, last);
+			InsertItemAtPosition(1, last);
 			
 			int currentPos = 1;
 			bool done = false;
@@ -94,35 +91,35 @@ public class BinaryHeap
 			int swapPos = 0;
 			
 			while (!done) {
-				swap = ((IBinaryHeapItem) null);
-				left = ((IBinaryHeapItem) null);
-				right = ((IBinaryHeapItem) null);
-				int leftPos = (int) (currentPos * 2);
-				int rightPos = (int) (leftPos + 1);
+				swap = null;
+				left = null;
+				right = null;
+				int leftPos = currentPos * 2;
+				int rightPos = leftPos + 1;
 				if (leftPos <= heapArray.length) {
-					left = t.GetItemAtPosition(leftPos);
+					left = GetItemAtPosition(leftPos);
 				}
 				if (rightPos <= heapArray.length) {
-					right = t.GetItemAtPosition(rightPos);
+					right = GetItemAtPosition(rightPos);
 				}
 				// Only children smaller than the moving item count; the smaller of the two is
 				// chosen so the heap order holds on both sides.
 				if (!RuntimeServices.EqualityOperator(left, null) && left.GetValue() < last.GetValue()) {
 					swap = left;
-					swapPos = (int) leftPos;
+					swapPos = leftPos;
 				}
 				if (!RuntimeServices.EqualityOperator(right, null) && right.GetValue() < last.GetValue()) {
 					// On equal child values the left child is kept.
 					if (RuntimeServices.EqualityOperator(swap, null) || right.GetValue() < swap.GetValue()) {
 						swap = right;
-						swapPos = (int) rightPos;
+						swapPos = rightPos;
 					}
 				}
 				if (!RuntimeServices.EqualityOperator(swap, null)) {
-					t.SwapItems(currentPos, last, swapPos, swap);
-					currentPos = (int) swapPos;
+					SwapItems(currentPos, last, swapPos, swap);
+					currentPos = swapPos;
 				} else {
-					done = (bool) true;
+					done = true;
 				}
 			}
 		}
@@ -137,13 +134,12 @@ public class BinaryHeap
 	}
 	
 	private void  InsertItemAtPosition (int position, IBinaryHeapItem item) {
-		this.heapArray[position - 1] = (object) item;
+		this.heapArray[position - 1] = item;
 	}
 	
 	private void  SwapItems (int position1, IBinaryHeapItem item1, int position2, IBinaryHeapItem item2) {
-		BinaryHeap t = this;
-		t.InsertItemAtPosition(position1, item2);
-		t.InsertItemAtPosition(position2, item1);
+		InsertItemAtPosition(position1, item2);
+		InsertItemAtPosition(position2, item1);
 	}
 	
 	private UnityScript.Lang.Array heapArray;
