@@ -19,28 +19,26 @@ public class TargetSwitcher
 	
 	public virtual UnityEngine.GameObject GetTarget () 
 	{
-		TargetSwitcher t = this;
-
 		// The current target is kept only while it is in PlayerGameShipState, for up to about 500
 		// calls; after that, once it leaves that state or when there was none, the closest one is
 		// chosen again.
 		if (actualTarget && actualTarget.GetComponent<Ship>().GetFSM().IsInState(typeof(PlayerGameShipState))) {
-			if (targetUpdateInterval++  <= 500) {
+			if (callsSinceTargetUpdate++  <= 500) {
 				return actualTarget;
 			} 
 		} 
 		
 		// May return null when no target is in PlayerGameShipState.
-		actualTarget = t.DetermineClosestTarget();
-		targetUpdateInterval = 0;
+		actualTarget = DetermineClosestTarget();
+		callsSinceTargetUpdate = 0;
 		return actualTarget;
 	}
 	
 	private UnityEngine.GameObject DetermineClosestTarget () 
 	{
-		UnityEngine.GameObject closestTarget = (UnityEngine.GameObject) null;
+		UnityEngine.GameObject closestTarget = null;
 		// A negative value marks "nothing found yet", so the first qualifying target always wins.
-		float closestDistance = (float) -1;
+		float closestDistance = -1;
 		foreach (UnityEngine.GameObject target in this.targets)
 		{
 			if (!target.GetComponent<Ship>().GetFSM().IsInState(typeof(PlayerGameShipState))) {
@@ -57,11 +55,11 @@ public class TargetSwitcher
 		return closestTarget;
 	}
 	
-	private readonly UnityEngine.GameObject shipObject = (UnityEngine.GameObject) null;
+	private readonly UnityEngine.GameObject shipObject = null;
 		
-	private readonly System.Collections.Generic.List<UnityEngine.GameObject> targets = (System.Collections.Generic.List<UnityEngine.GameObject>) null;
+	private readonly System.Collections.Generic.List<UnityEngine.GameObject> targets = null;
 		
-	private UnityEngine.GameObject actualTarget = (UnityEngine.GameObject) null;
+	private UnityEngine.GameObject actualTarget = null;
 		
-	private int targetUpdateInterval = (int) 0;
+	private int callsSinceTargetUpdate = 0;
 }
