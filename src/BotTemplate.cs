@@ -27,9 +27,8 @@ public class BotTemplate
     /// </summary>
     public virtual IBotBehavior GetBotBehavior(BotStateEnum state)
     {
-        var behaviorTypeEnum = (BotBehaviorTypeEnum)botBehaviors[state];
+        var t = (BotBehaviorTypeEnum)botBehaviors[state];
         IBotBehavior b = null;
-        var t = behaviorTypeEnum;
         if (t == BotBehaviorTypeEnum.FindItems)
         {
             b = new BotBehaviorFindItem();

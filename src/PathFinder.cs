@@ -255,9 +255,9 @@ public class PathFinder {
 			
 		}
 		
-		List<Vector3> optimizedWayPonts = OptimizeWayPoints(this.foundedWayPoints);
+		List<Vector3> optimizedWayPoints = OptimizeWayPoints(this.foundedWayPoints);
 		
-		return new FoundedPath(optimizedWayPonts, gValue);
+		return new FoundedPath(optimizedWayPoints, gValue);
 		
 	}
 	
