@@ -60,7 +60,7 @@ public class T_BotControl : MonoBehaviour
 	private bool change;
 	private float changeTime;
 	private bool itemIsClose;
-	private bool itemIsVerryClose;
+	private bool itemIsVeryClose;
 	private Vector3 moveToDir;
 	private int step;
 	private bool barrier;
@@ -81,8 +81,8 @@ public class T_BotControl : MonoBehaviour
 	public Vector2 freePos = Vector2.zero;
 	public float distacking = 0f;
 	private bool resend;
-	private bool stack;
-	private float stackTime;
+	private bool stuck;
+	private float stuckTime;
 	private Vector2 vect;
 	private float xtime;
 	private Vector3 entryPointMB_1;
@@ -97,15 +97,15 @@ public class T_BotControl : MonoBehaviour
 	private Vector3 centerPointEB;
 	private bool entrySet;
 	private bool lowPower;
-	private bool isStacked;
-	private int stance = 3;
+	private bool isStuck;
+	private int stance = (int)StanceState.recharging;
 	private int value;
 	private Vector3 itemPos;
 	private bool bombDropping;
 	private int distToMainBase;
 	private int distToEnemyBase;
 	private bool enemyIsCloseMainBase;
-	private bool enemyIsVerryCloseMainBase;
+	private bool enemyIsVeryCloseMainBase;
 	private bool enemyIsInMyBase;
 	private bool start;
 	
@@ -223,7 +223,7 @@ public class T_BotControl : MonoBehaviour
 		// Speed caps: no thrust while drilling above 20, while very close to an item in stance 4
 		// above 10, or while in stance 3 above 30. lastPosition is still refreshed here so the
 		// next speed sample stays per-step.
-		if ((drill && speed>20) || (itemIsVerryClose && speed>10 && stance==4) || ((stance==3) && speed>30)) {
+		if ((drill && speed>20) || (itemIsVeryClose && speed>10 && stance==(int)StanceState.gotoItem) || ((stance==(int)StanceState.recharging) && speed>30)) {
 			lastPosition = rigidbody.position;
 			return;
 		} else if (!forward && !backward && Mathf.Abs(strafe)<0.1) {
@@ -282,10 +282,10 @@ public class T_BotControl : MonoBehaviour
 			// the hit.
 			if (Physics.Raycast(transform.position, transform.forward, out rch, Mathf.Infinity, 1<<8)) { //MaxDistance, Player
 				tmpDist = rch.distance;
-				far = Senzoring(1,23);
+				far = Senzoring((int)SenzorState.forward,23);
 				if ((far != -1) && (tmpDist > far)) return;
 				
-				far = Senzoring(1,29); // barrier
+				far = Senzoring((int)SenzorState.forward,29); // barrier
 				if ((far != -1) && (tmpDist > far)) return;
 				
 				// The shoot flag keeps the gatling from being re-armed every frame while it is in
@@ -527,7 +527,7 @@ public class T_BotControl : MonoBehaviour
 		float dist;
 		
 		switch (direction) {
-			case 1:
+			case (int)SenzorState.forward:
 				dir = transform.forward;
 				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer)) {
 					freeWay = false;
@@ -536,7 +536,7 @@ public class T_BotControl : MonoBehaviour
 					freeWay = true;
 					return -1;
 				}
-			case 2:
+			case (int)SenzorState.rights:
 				dir = transform.right;
 				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) {
 					Logger.Info(hit.distance);
@@ -545,7 +545,7 @@ public class T_BotControl : MonoBehaviour
 					return 0;
 			// Result is the right-diagonal hit distance minus the left one. A miss on either side
 			// contributes 0.
-			case 4:
+			case (int)SenzorState.forwardlr:
 				dir = transform.forward + transform.right;
 				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer))
 					gl = hit.distance;
@@ -553,20 +553,20 @@ public class T_BotControl : MonoBehaviour
 				if (Physics.Raycast(transform.position, dir, out hit, 50, 1<<layer))
 					gl -= hit.distance;
 				return gl;
-			case 5:
+			case (int)SenzorState.lefts:
 				dir = -transform.right;
 				if (Physics.Raycast(transform.position, dir, out hit, 150, 1<<layer)) { //MaxDistance - hledani prekazek
 					return hit.distance;
 				}	else
 					return 0;
-			case 3:
+			case (int)SenzorState.backward:
 				dir = -transform.forward;
 				if (Physics.Raycast(transform.position, dir, out hit, 500, 1<<layer)) { //MaxDistance, Interface layer - walls
 					return hit.distance;
 				}	else
 					return 0;
 			// Casts in all six directions but always returns 0.
-			case 0:
+			case (int)SenzorState.all:
 				dir = transform.forward;
 				if (Physics.Raycast(transform.position, transform.forward, out hit, 150, 1<<layer)) { //MaxDistance - hledani prekazek
 				}
@@ -631,8 +631,6 @@ public class T_BotControl : MonoBehaviour
 	}
 	
 	public virtual void GoOn() {
-		var px = transform.position.x;
-		var pz = transform.position.z;
 		Vector3 posOfEnemBase = targetEntity.GetHome();
 		Vector3 posOfBase = sEntity.GetHome();
 		if ((transform.position-posOfEnemBase).sqrMagnitude < (transform.position - posOfBase).sqrMagnitude) {
@@ -651,22 +649,22 @@ public class T_BotControl : MonoBehaviour
 		return;
 	}
 	
-	public virtual void GetRandomVectFromSegmets() {
+	public virtual void GetRandomVectFromSegments() {
 	}
 	
 	/// <summary>
-	/// Returns a zero vector with probability 1 - ppst. Otherwise returns a normalized blend
+	/// Returns a zero vector with chance 1 - probability. Otherwise returns a normalized blend
 	/// between baseVect and its reverse.
 	/// </summary>
-	public virtual Vector3 GetRandomVect (Vector3 baseVect, float ppst, float angleMin, float angleMax) {
-		var radius = angleMax-angleMin; //Agle constants
+	public virtual Vector3 GetRandomVect (Vector3 baseVect, float probability, float angleMin, float angleMax) {
+		var angleRange = angleMax-angleMin; //Angle constants
 		var tmpVect = new Vector3(0,0,0);
 		Vector3 tmpResult;
-		if (Random.value <= ppst) {	
+		if (Random.value <= probability) {	
 			if (Random.value > 0.5f)
-				tmpVect = Vector3.Slerp(baseVect, -baseVect, Mathf.Clamp((angleMin+Random.value * radius), angleMin, angleMax));
+				tmpVect = Vector3.Slerp(baseVect, -baseVect, Mathf.Clamp((angleMin+Random.value * angleRange), angleMin, angleMax));
 			else
-				tmpVect = Vector3.Slerp(-baseVect, baseVect, Mathf.Clamp((angleMax+Random.value * radius), 1-angleMax, angleMax-angleMin));
+				tmpVect = Vector3.Slerp(-baseVect, baseVect, Mathf.Clamp((angleMax+Random.value * angleRange), 1-angleMax, angleMax-angleMin));
 			tmpVect.Normalize();
 			tmpResult = tmpVect;
 		} else 
@@ -687,7 +685,7 @@ public class T_BotControl : MonoBehaviour
 		if (!changeDirection) {
 			while (true) {
 				if (!changeDirection) {
-					if (!isStacked)
+					if (!isStuck)
 						navyPoint = transform.position + (moveToDir * 4);
 					else
 						navyPoint = transform.position + (moveToDir);	
@@ -695,15 +693,15 @@ public class T_BotControl : MonoBehaviour
 				if (navyPoint.x < 1 || navyPoint.z < 1 || navyPoint.x >= tterr.GettLenght() || navyPoint.z >= tterr.GettLenght() || SearchAroundNavyInGrid(1,0))
 					break;
 				changeDirection = true;
-				Vector3 rotatePiate;
-				rotatePiate = Vector3.Cross(moveToDir, Vector3.up);
-				rotatePiate.Normalize();
+				Vector3 sideways;
+				sideways = Vector3.Cross(moveToDir, Vector3.up);
+				sideways.Normalize();
 				// The side chosen for bending is re-rolled at random after about 2.3 s of
 				// accumulated detours, so the ship does not always slide the same way around rock.
 				if (change) {
-					moveToDir += rotatePiate;
+					moveToDir += sideways;
 				} else {
-					moveToDir -= rotatePiate;
+					moveToDir -= sideways;
 				}
 				navyPoint = transform.position + moveToDir;
 				x = navyPoint.x - transform.position.x;
@@ -733,14 +731,14 @@ public class T_BotControl : MonoBehaviour
 	
 	public virtual void GoToItem() {
 		if (goto_==itemPos) {
-			var fluidity = itemPos - transform.position;
-			var dst = fluidity.sqrMagnitude;
+			var toItem = itemPos - transform.position;
+			var dst = toItem.sqrMagnitude;
 			if (dst < 100) {
 				itemIsClose = true;
 				if (dst < 20) {
-					itemIsVerryClose = true;
+					itemIsVeryClose = true;
 				} else {
-					itemIsVerryClose = false;
+					itemIsVeryClose = false;
 				}
 			} else {
 				itemIsClose = false;
@@ -750,7 +748,7 @@ public class T_BotControl : MonoBehaviour
 		else {
 			goto_ = itemPos;
 			itemIsClose = false;
-			itemIsVerryClose = false;
+			itemIsVeryClose = false;
 			moveToDir = transform.position - goto_;
 		}
 	}
@@ -798,7 +796,7 @@ public class T_BotControl : MonoBehaviour
 		if (cls<50) {
 			step+=1;
 			if (barrier) {
-				stance = 1;
+				stance = (int)StanceState.returning;
 				goto_ = Vector3.zero;
 				barrierReach = true;
 			} else {
@@ -842,7 +840,7 @@ public class T_BotControl : MonoBehaviour
 		}		
 		timeToNextSenz -= Time.deltaTime;
 		if (timeToNextSenz <= 0) { //Jestli je tunel pred
-			var dst = Senzoring(1,23);
+			var dst = Senzoring((int)SenzorState.forward,23);
 			if (dst != -1) { // Pokud je tunel, aktivuj vrtani 
 				// The next probe waits in proportion to the distance. A tunnel 20 units ahead is
 				// probed again in 2 s; with nothing ahead the wait is 3 s.
@@ -878,20 +876,20 @@ public class T_BotControl : MonoBehaviour
 		
 		var t = target.position - transform.position;
 		
-		if (stance == 5 ) {
+		if (stance == (int)StanceState.hunting ) {
 			Debug.Log("Hunting");
 			forward = true;
 			backward = false;
 			x = t.x ;
 			y = t.z;
-		} else if (stance == 3) {
+		} else if (stance == (int)StanceState.recharging) {
 			forward = false;
 			backward = false;
 			x = t.x;
 			y = t.z;
-		} else if (stance == 6 ) {
+		} else if (stance == (int)StanceState.fighting ) {
 			if (targetDistance < (50+Random.value*20)) { //Pokud je hrac blizko, tak zacni kroužit
-				if (Senzoring(3, 23)>5) {
+				if (Senzoring((int)SenzorState.backward, 23)>5) {
 					tmpWidget.SetText(0, "stc: watching: verry close, ale narazim");
 					backward = false;
 					forward = false;
@@ -1084,10 +1082,10 @@ public class T_BotControl : MonoBehaviour
 				// While stuck and still more than 10 degrees off heading, the method returns
 				// before lastPosition is refreshed, so the next speed sample spans the whole
 				// stalled interval.
-				if (stack && entityRot>10)
+				if (stuck && entityRot>10)
 					return;
 				else
-					stack = false;
+					stuck = false;
 			}
 			// Thrust is applied only when the heading error is under 60 degrees, so the ship turns
 			// roughly toward the goal before it accelerates.
@@ -1164,30 +1162,30 @@ public class T_BotControl : MonoBehaviour
 	/// <summary>
 	/// Detects being stuck.
 	/// </summary>
-	public virtual bool IsStack() {
-		if (stance != 3) {
-			if (stack) {
-				// The isStacked state is cleared again after 11.4 s of accumulated stuck time,
+	public virtual bool IsStuck() {
+		if (stance != (int)StanceState.recharging) {
+			if (stuck) {
+				// The isStuck state is cleared again after 11.4 s of accumulated stuck time,
 				// which also resets SearchAroundInGrid's skip memory.
 				xtime += Time.deltaTime;
 				if (xtime > 11.4f) { //EndSendToFreeNode
 					xtime = 0;
 					returnVect = Vector2.zero;
-					isStacked = false;
+					isStuck = false;
 				} else
-					isStacked = true;
+					isStuck = true;
 			}
 			
 			// Outside the base: after 0.3 s without motion, a nearby open cell (values 0 or 1) is
-			// chosen. The ship drives toward it until 0.6 s and then coasts. At 2.3 s isStacked is
+			// chosen. The ship drives toward it until 0.6 s and then coasts. At 2.3 s isStuck is
 			// set, which shortens Navigation's probe to 1 unit.
 			if (speed <= 0.1f) {
-				stackTime+=Time.deltaTime;
-				if (stackTime>0.3f) { //Jsem v tunelu
-					if (!stack)
+				stuckTime+=Time.deltaTime;
+				if (stuckTime>0.3f) { //Jsem v tunelu
+					if (!stuck)
 						vect = SearchAroundInGrid(0,1);
 						
-					if (stackTime<=0.6f) {
+					if (stuckTime<=0.6f) {
 						forward = true;
 						backward = false;
 					} else {
@@ -1198,11 +1196,11 @@ public class T_BotControl : MonoBehaviour
 					x = vect.x;
 					y = vect.y;
 					
-					stack = true;
-					if (stackTime > 2.3f) {
-						isStacked = true;
-						stack = false;
-						stackTime = 0;
+					stuck = true;
+					if (stuckTime > 2.3f) {
+						isStuck = true;
+						stuck = false;
+						stuckTime = 0;
 						return false;
 					} else
 						return true;
@@ -1214,9 +1212,9 @@ public class T_BotControl : MonoBehaviour
 			// the base centre nearer to it, the base it stands in. The timer is reset to -2.3, so
 			// the next move can come no sooner than 4.3 s later.
 			if (speed <= 0.1f) {
-				stackTime+=Time.deltaTime;
-				if (stackTime>2f) { //Jsem v zakladne
-					stack = true;
+				stuckTime+=Time.deltaTime;
+				if (stuckTime>2f) { //Jsem v zakladne
+					stuck = true;
 					Debug.Log("Stack inside the Base");
 					Vector3 pos = transform.position;
 					if ((centerPointMB - transform.position).sqrMagnitude > (centerPointEB - transform.position).sqrMagnitude) {
@@ -1228,7 +1226,7 @@ public class T_BotControl : MonoBehaviour
 					}
 					transform.position = pos;
 
-					stackTime = -2.3f;
+					stuckTime = -2.3f;
 				}
 			}
 			return false;
@@ -1320,7 +1318,7 @@ public class T_BotControl : MonoBehaviour
 	/// recharging, 4 going to an item, 5 hunting. Stance 6 is handled by Watching.
 	/// </summary>
 	public virtual void CreateTunnels() {
-		if (IsStack()) {
+		if (IsStuck()) {
  			tmpWidget.SetText(0, "stc: STACK!");
  			Drilling();
 		} else {
@@ -1328,15 +1326,15 @@ public class T_BotControl : MonoBehaviour
 
 			// Being stuck while on a cell valued 2 ends the current goal and switches to
 			// recharging.
-			if (stack) {
+			if (stuck) {
 				if (value == 2) {
 					goto_ = Vector3.zero;
-					stance = 3;
+					stance = (int)StanceState.recharging;
 				}
 				
 			}
 			switch (stance) {
-				case 4:
+				case (int)StanceState.gotoItem:
 					tmpWidget.SetText(0, "stc: gotoItem");
 					GoToItem();
 					Navigation();
@@ -1348,23 +1346,23 @@ public class T_BotControl : MonoBehaviour
 						
 						goto_ = Vector3.zero;
 						Debug.Log("Mam malo energie a predmet je jeste daleko, navracim se!");
-	 					stance = 1; //Setup R.set 
+	 					stance = (int)StanceState.returning; //Setup R.set 
 						startToRoute = true;
 					}
 					break;
-				case 0:
+				case (int)StanceState.drilling:
 					tmpWidget.SetText(0, "stc: drilling");
 					SetBaseDirection();
 					Navigation();
 					Drilling();
 					CreatePath();
 					break;	
-				case 1:
+				case (int)StanceState.returning:
 					tmpWidget.SetText(0, "stc: returning");
 	 				// Cells valued 2 or 3 count as base, so reaching one ends the return.
 	 				if (value == 2 || value == 3) {
 	 					entrySet = false;
-	 					stance = 3;
+	 					stance = (int)StanceState.recharging;
 	 					bombDropping = false;
 	 					routeWp = 0;
 	 				} else {
@@ -1385,25 +1383,25 @@ public class T_BotControl : MonoBehaviour
 					Drilling();
 					break;
 					
-				case 2:
+				case (int)StanceState.backing:
 					tmpWidget.SetText(0, "stc: backing");
 					Drilling();
 					if (!FollowRoute(true)) {
-						stance = 0;
+						stance = (int)StanceState.drilling;
 						changeDirection = false;
 						goto_ = Vector3.zero;
 					} 
 					Navigation();
 					break;
 						
-				case 5:
+				case (int)StanceState.hunting:
 					tmpWidget.SetText(0, "stc: hunting");
 					Watching();
 					CreatePath();
 					EntityFiring();
 					break;		
 									
-				case 3:
+				case (int)StanceState.recharging:
 					tmpWidget.SetText(0, "stc: recharging");
 					entrySet = false;
 					value = tterr.grid[(int)transform.position.x, (int)transform.position.z];
@@ -1432,10 +1430,10 @@ public class T_BotControl : MonoBehaviour
 						if (way.length == 0) {
 							goto_ = Vector3.zero;
 							changeDirection = false;
-							stance = 0;
+							stance = (int)StanceState.drilling;
 							
 						} else  
-						stance = 2;
+						stance = (int)StanceState.backing;
 					}
 					break;
 			}
@@ -1447,7 +1445,7 @@ public class T_BotControl : MonoBehaviour
 	}
 	
 	public virtual void OnStart() {
-		stance = 3;
+		stance = (int)StanceState.recharging;
 		start = true;
 	}
 	
@@ -1466,9 +1464,9 @@ public class T_BotControl : MonoBehaviour
 		if (enemyDistance < 1000) {
 			enemyIsCloseMainBase = true;
 			if (enemyDistance < 150)
-				enemyIsVerryCloseMainBase = true;
+				enemyIsVeryCloseMainBase = true;
 			else
-				enemyIsVerryCloseMainBase = false;
+				enemyIsVeryCloseMainBase = false;
 			if (enemyDistance < 50)
 				enemyIsInMyBase = true;
 			else
@@ -1479,7 +1477,7 @@ public class T_BotControl : MonoBehaviour
 		// while docked only HaveShipFullPower clears it, so the bot stays until fully restored.
 		if (sEntity.energy < 2500)
 			lowPower = true;
-		else if (stance != 3)
+		else if (stance != (int)StanceState.recharging)
 			lowPower = false;
 	}
 	
@@ -1491,7 +1489,7 @@ public class T_BotControl : MonoBehaviour
 	public virtual void  Update () { 
 		// Until OnStart runs, the bot is held in recharge stance and does nothing else.
 		if (!start) { //Do not start AI
-			stance = 3;
+			stance = (int)StanceState.recharging;
 			return;
 		}	
 		if (targetIsClose)
@@ -1507,9 +1505,9 @@ public class T_BotControl : MonoBehaviour
 				// target is in the base. Mines are armed only when the chaser is at 5 units or
 				// more behind.
 				if (sEntity.IsDamaged() && !targetEntity.IsDamaged() || enemyIsInMyBase ) { // Pokud je dost zpackany,a nepritel neni, nebo je u me v baze, rozhodne se o ukryt v bazi 0_o
-					if (stance!=3 && stance!=1) { //pokud se chci ukrit, spust alg pro navrat
+					if (stance!=(int)StanceState.recharging && stance!=(int)StanceState.returning) { //pokud se chci ukrit, spust alg pro navrat
 						startToRoute = true;
-						stance = 1;
+						stance = (int)StanceState.returning;
 					}
 					if (mineDropNum<=0) { //Pokud zrovna nejakou pokladam, nepridavej, haze se radeji druha vlna
 						RaycastHit hit;
@@ -1530,7 +1528,7 @@ public class T_BotControl : MonoBehaviour
 					}		
 					EntityFiring();
 				} else { //Je hrac blizko a nejsem dost zpackanej => 6na6
-					stance = 6;
+					stance = (int)StanceState.fighting;
 					Watching();
 					EntityFiring();
 					Drilling();
@@ -1539,10 +1537,10 @@ public class T_BotControl : MonoBehaviour
 			} else if ( enemyIsInMyBase && distToMainBase<100 ) { // Nepritel je ve me baze
 				// With the target in the base and the bot near home: outside recharge stance it
 				// heads home, and when already docked it fights in place.
-				if (stance != 3) { //Pokud jsem mimo bazi (reloading), jdi zpet. Pokud jsem ve me baze, citim se posilnen s mojima korejsma kamaradama
-					if (stance != 1) { //Pokud nejsem na ceste vratit se, spust cestu
+				if (stance != (int)StanceState.recharging) { //Pokud jsem mimo bazi (reloading), jdi zpet. Pokud jsem ve me baze, citim se posilnen s mojima korejsma kamaradama
+					if (stance != (int)StanceState.returning) { //Pokud nejsem na ceste vratit se, spust cestu
 						startToRoute = true;
-						stance = 1;
+						stance = (int)StanceState.returning;
 					}
 					EntityFiring();
 				} else {
@@ -1554,13 +1552,13 @@ public class T_BotControl : MonoBehaviour
 				// At full power it flees only when structure is under 150 and the target still has
 				// over 100 shield. Otherwise it fights in stance 6.
 				if (sEntity.structure<150 && (targetEntity.shield > 100)) { // Kdyz jsem skoro odpovorec, a nepritel ma stit, zberam se 
-					if (stance != 3 && stance != 1) {//Pokud nejsem u me ve bazi a na ceste sem, spust cestu
+					if (stance != (int)StanceState.recharging && stance != (int)StanceState.returning) {//Pokud nejsem u me ve bazi a na ceste sem, spust cestu
 						Debug.Log("zdrham, navracim se");
 						startToRoute = true;
-						stance = 1;
+						stance = (int)StanceState.returning;
 					}
 				} else { //Neutecu chcipneme oba spolu
-					stance = 6;
+					stance = (int)StanceState.fighting;
 					Watching();
 					EntityFiring();
 					Drilling();
@@ -1568,10 +1566,10 @@ public class T_BotControl : MonoBehaviour
 				return;
 			}	
 			//Hack
-			if (stance == 3) { // Pokud je hrac blizko, nepouzivej kamen mudrosti 
+			if (stance == (int)StanceState.recharging) { // Pokud je hrac blizko, nepouzivej kamen mudrosti 
 				if (sEntity.IsVerryDamaged()) { // Pokud mohu umrit, tak stancu na hunting
 					Debug.Log("Hunting");
-					stance = 5;
+					stance = (int)StanceState.hunting;
 					way.Clear();
 				}
 				if (isHunted) {
@@ -1582,12 +1580,12 @@ public class T_BotControl : MonoBehaviour
 		} else { // Je hrac daleko
 			// With the target close to the base, the bot heads home regardless of what it was
 			// doing, unless it is already returning.
-			if (enemyIsCloseMainBase && (stance != 1)) { //Uzavrena cesta
+			if (enemyIsCloseMainBase && (stance != (int)StanceState.returning)) { //Uzavrena cesta
 				startToRoute = true;
-				stance = 1;
+				stance = (int)StanceState.returning;
 			}
 			if (haveDetector) {
-				if (stance != 3 && stance != 1) {//Pokud nejsem u me ve bazi a na ceste sem, spust cestu
+				if (stance != (int)StanceState.recharging && stance != (int)StanceState.returning) {//Pokud nejsem u me ve bazi a na ceste sem, spust cestu
 					var tmp = sDetect.GetNearestItem();
 					if (tmp != null) {
 						itemPos = tmp.transform.position;
@@ -1595,28 +1593,28 @@ public class T_BotControl : MonoBehaviour
 						itemPos = Vector3.zero;
 					}
 					if (itemPos != Vector3.zero) { // Mam item kde chci
-						if (stance != 4) {
+						if (stance != (int)StanceState.gotoItem) {
 							// Switching from the outbound route to an item first trims the route.
-							if (stance == 2) {
+							if (stance == (int)StanceState.backing) {
 								Debug.Log("Item CutRoute");
 								CutRoute(true);
 							}
-							stance = 4;	//PredmetVDosazo
+							stance = (int)StanceState.gotoItem;	//PredmetVDosazo
 						}
 					} else {
 						itemIsClose = false;
-						if (stance == 4) {
+						if (stance == (int)StanceState.gotoItem) {
 							changeDirection = false;
 							goto_ = Vector3.zero;
-							stance = 0;
+							stance = (int)StanceState.drilling;
 						}
 					}
 				}
 			}	
 			// Hunting ends once the target is no longer close.
-			if (stance==5) { //Pokud nemam hracovu pozici, ukonci hon
+			if (stance==(int)StanceState.hunting) { //Pokud nemam hracovu pozici, ukonci hon
 				Debug.Log("konec hunteni");
-				stance = 1;
+				stance = (int)StanceState.returning;
 			}
 			
 			if (isHunted) {
