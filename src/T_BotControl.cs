@@ -220,8 +220,8 @@ public class T_BotControl : MonoBehaviour
 	
 	public virtual void EntityMove(){
 		float mForce; //move power
-		// Speed caps: no thrust while drilling above 20, while very close to an item in stance 4
-		// above 10, or while in stance 3 above 30. lastPosition is still refreshed here so the
+		// Speed caps: no thrust while drilling above 20, while very close to an item in the gotoItem stance
+		// above 10, or while in the recharging stance above 30. lastPosition is still refreshed here so the
 		// next speed sample stays per-step.
 		if ((drill && speed>20) || (itemIsVeryClose && speed>10 && stance==(int)StanceState.gotoItem) || ((stance==(int)StanceState.recharging) && speed>30)) {
 			lastPosition = rigidbody.position;
@@ -792,7 +792,7 @@ public class T_BotControl : MonoBehaviour
 		var dst = goto_ - transform.position;
 		var cls = dst.sqrMagnitude;
 		// Arrival radius is sqrt(50), about 7 units. At a barrier goal the bot switches to
-		// returning (stance 1). Otherwise it picks the next leg close to the current direction.
+		// the returning stance. Otherwise it picks the next leg close to the current direction.
 		if (cls<50) {
 			step+=1;
 			if (barrier) {
@@ -1424,8 +1424,8 @@ public class T_BotControl : MonoBehaviour
 							backward = false;
 						}
 					}
-					// Leaving the base onto a cell valued 1 resumes the stored route (stance 2)
-					// when there is one. Otherwise the bot explores (stance 0).
+					// Leaving the base onto a cell valued 1 resumes the stored route (stance backing)
+					// when there is one. Otherwise the bot explores (stance drilling).
 					if (value == 1) {
 						if (way.length == 0) {
 							goto_ = Vector3.zero;
@@ -1550,7 +1550,7 @@ public class T_BotControl : MonoBehaviour
 				}
 			} else { // Jsem plny energie
 				// At full power it flees only when structure is under 150 and the target still has
-				// over 100 shield. Otherwise it fights in stance 6.
+				// over 100 shield. Otherwise it fights in the fighting stance.
 				if (sEntity.structure<150 && (targetEntity.shield > 100)) { // Kdyz jsem skoro odpovorec, a nepritel ma stit, zberam se 
 					if (stance != (int)StanceState.recharging && stance != (int)StanceState.returning) {//Pokud nejsem u me ve bazi a na ceste sem, spust cestu
 						Debug.Log("zdrham, navracim se");
