@@ -195,7 +195,7 @@ public static class Program
 	static void PrintSetup(T_Terrain terr)
 	{
 		var t = terr.GetTournament();
-		int size = terr.GettLenght();
+		int size = terr.GetTerrainLength();
 		string rule = t.GetEogType() + (t.GetEogType() == Eog.TimeLimit ? " " + t.GetTimeLimit() + " s" : t.GetEogType() == Eog.Generator ? "" : " limit " + t.GetConditionLimit());
 		Console.WriteLine($"Level {Application.loadedLevelName}: {GameMgr.Instance.GameType} (campaign level {t.level}), difficulty {GameMgr.Instance.Difficulty}, "
 			+ $"map {terr.cnt} x {terr.cnt} blocks ({size} x {size} units), end of game: {rule}, textures {terr.GetComponentInChildren<TextureGroups>().renderer.sharedMaterial.mainTexture?.name}");

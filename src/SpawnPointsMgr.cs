@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Spawn points of one side. Ship i belongs to the base named baseNames[i]; ships that share a
 /// base name share one base and its point. Grid cells are world units (cell x, z is at x, 0, z)
-/// and the map runs from 0 to tLenght on both axes.
+/// and the map runs from 0 to terrainLength on both axes.
 ///
 /// Each base gets a random point on whole cells inside the sector of the first ship naming it:
 /// sectors 1 to 4 are the map's quadrants in row-major order from the origin (1 low x low z,
@@ -22,14 +22,14 @@ public class SpawnPointsMgr
     private List<string> distinctNames = new List<string>();
     private Vector3[] basePoints;
 
-    public SpawnPointsMgr(string[] baseNames, int tLenght, int size, int[] sectors) {
+    public SpawnPointsMgr(string[] baseNames, int terrainLength, int size, int[] sectors) {
         this.baseNames = baseNames;
         List<Vector3> points = new List<Vector3>();
         for (int i = 0; i < baseNames.Length; i++) {
             if (distinctNames.Contains(baseNames[i]))
                 continue;
             distinctNames.Add(baseNames[i]);
-            points.Add(RandomPointInSector(sectors[i], tLenght, size));
+            points.Add(RandomPointInSector(sectors[i], terrainLength, size));
         }
         basePoints = points.ToArray();
     }
@@ -73,14 +73,14 @@ public class SpawnPointsMgr
         return distinctNames.IndexOf(name);
     }
 
-    private static Vector3 RandomPointInSector(int sector, int tLenght, int size) {
+    private static Vector3 RandomPointInSector(int sector, int terrainLength, int size) {
         int edge = size + BaseReach;
-        int half = tLenght / 2;
-        int xMin = edge, xMax = tLenght - edge, zMin = edge, zMax = tLenght - edge;
+        int half = terrainLength / 2;
+        int xMin = edge, xMax = terrainLength - edge, zMin = edge, zMax = terrainLength - edge;
         if (sector >= 1 && sector <= 4) {
             // Column from the x half, row from the z half.
-            if ((sector - 1) % 2 == 0) xMax = half - BaseReach; else xMin = tLenght - half + BaseReach;
-            if ((sector - 1) / 2 == 0) zMax = half - BaseReach; else zMin = tLenght - half + BaseReach;
+            if ((sector - 1) % 2 == 0) xMax = half - BaseReach; else xMin = terrainLength - half + BaseReach;
+            if ((sector - 1) / 2 == 0) zMax = half - BaseReach; else zMin = terrainLength - half + BaseReach;
         }
         else if (sector == 5) {
             xMin = zMin = half - half / 2 + BaseReach;

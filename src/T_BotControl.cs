@@ -692,7 +692,7 @@ public class T_BotControl : MonoBehaviour
 					else
 						navyPoint = transform.position + (moveToDir);	
 				}
-				if (navyPoint.x < 1 || navyPoint.z < 1 || navyPoint.x >= tterr.GettLenght() || navyPoint.z >= tterr.GettLenght() || SearchAroundNavyInGrid(1,0))
+				if (navyPoint.x < 1 || navyPoint.z < 1 || navyPoint.x >= tterr.GetTerrainLength() || navyPoint.z >= tterr.GetTerrainLength() || SearchAroundNavyInGrid(1,0))
 					break;
 				changeDirection = true;
 				Vector3 rotatePiate;
@@ -776,15 +776,15 @@ public class T_BotControl : MonoBehaviour
 			
 			// Goals within 15 units of the map edge are marked as barrier. They are clamped back
 			// to 5 from the edge only when actually outside the map.
-			if (goto_.x<15 || goto_.x>(tterr.GettLenght()-15) || goto_.z<15 || goto_.z>(tterr.GettLenght()-15)) {
+			if (goto_.x<15 || goto_.x>(tterr.GetTerrainLength()-15) || goto_.z<15 || goto_.z>(tterr.GetTerrainLength()-15)) {
 				if (goto_.x<0)
 					goto_.x = 5;
 				if (goto_.z<0)
 					goto_.z = 5;
-				if (goto_.x>tterr.GettLenght())
-					goto_.x = tterr.GettLenght()-5;	
-				if (goto_.z>tterr.GettLenght())
-					goto_.z = tterr.GettLenght()-5;
+				if (goto_.x>tterr.GetTerrainLength())
+					goto_.x = tterr.GetTerrainLength()-5;	
+				if (goto_.z>tterr.GetTerrainLength())
+					goto_.z = tterr.GetTerrainLength()-5;
 				barrier = true;
 			}
 			
@@ -806,16 +806,16 @@ public class T_BotControl : MonoBehaviour
 				goto_ = (10+50*Random.value) * moveToDir;
 				goto_ += transform.position;
 			
-				if (goto_.x<15 || goto_.x>(tterr.GettLenght()-15) || goto_.z<15 || goto_.z>(tterr.GettLenght()-15)) {
+				if (goto_.x<15 || goto_.x>(tterr.GetTerrainLength()-15) || goto_.z<15 || goto_.z>(tterr.GetTerrainLength()-15)) {
 					Debug.Log("hranice");
 					if (goto_.x<0)
 						goto_.x = 5;
 					if (goto_.z<0)
 						goto_.z = 5;
-					if (goto_.x>tterr.GettLenght())
-						goto_.x = tterr.GettLenght()-5;	
-					if (goto_.z>tterr.GettLenght())
-						goto_.z = tterr.GettLenght()-5;
+					if (goto_.x>tterr.GetTerrainLength())
+						goto_.x = tterr.GetTerrainLength()-5;	
+					if (goto_.z>tterr.GetTerrainLength())
+						goto_.z = tterr.GetTerrainLength()-5;
 					barrier = true;
 					navyPoint = goto_ - transform.position;
 		
@@ -1114,7 +1114,7 @@ public class T_BotControl : MonoBehaviour
 					actGoPos = newGoPos;
 					break;
 				}
-				if (targetX == 0 || targetY == 0 || targetX >= tterr.GettLenght() || targetY >= tterr.GettLenght()) {
+				if (targetX == 0 || targetY == 0 || targetX >= tterr.GetTerrainLength() || targetY >= tterr.GetTerrainLength()) {
 					Debug.Log("neni cesta");
 					break;
 				}

@@ -440,7 +440,7 @@ public class T_EntityControl : MonoBehaviour
 		// Grid cells are whole world units on the x and z axes.
 		Vector2 cellCoords = new Vector2 ((int)Mathf.FloorToInt(position3d.x), (int)Mathf.FloorToInt(position3d.z));
 		// A block that reaches past the grid's edge rejects the candidate.
-		if (cellCoords.x < 2 || cellCoords.y < 2 || cellCoords.x > terrainMap.GettLenght() - 2 || cellCoords.y > terrainMap.GettLenght() - 2)
+		if (cellCoords.x < 2 || cellCoords.y < 2 || cellCoords.x > terrainMap.GetTerrainLength() - 2 || cellCoords.y > terrainMap.GetTerrainLength() - 2)
 			return;
 		// The 5x5 block of cells around the point must all hold checkValue; a single different
 		// cell rejects the candidate.
@@ -492,8 +492,8 @@ public class T_EntityControl : MonoBehaviour
 			var randomPosition2d = new Vector2(positionToExplore.x, positionToExplore.z) + randomUnitVector * distance;
 			var randomPositionInt = new Vector2(Mathf.RoundToInt(randomPosition2d.x), Mathf.RoundToInt(randomPosition2d.y));
 			// Cells on the 0 edge are excluded, and cells holding 5 are rejected.
-			if(randomPositionInt.x > 0 && randomPositionInt.x < terrainMap.GettLenght()
-				&& randomPositionInt.y > 0 && randomPositionInt.y < terrainMap.GettLenght()
+			if(randomPositionInt.x > 0 && randomPositionInt.x < terrainMap.GetTerrainLength()
+				&& randomPositionInt.y > 0 && randomPositionInt.y < terrainMap.GetTerrainLength()
 				&& terrainMap.grid[(int)(randomPositionInt.x), (int)(randomPositionInt.y)] != 5)
 			{
 				position = new Vector3(randomPositionInt.x, GetPosition().y, randomPositionInt.y);

@@ -53,7 +53,7 @@ public class T_Mesh : MonoBehaviour
 
     int x;
     int y;
-    int tLenght;
+    int terrainLength;
 
     public virtual void SetMeshID (Vector2 idm)
     {
@@ -80,7 +80,7 @@ public class T_Mesh : MonoBehaviour
     public virtual void Initialize()
     {   
         pos = transform.position;
-        tLenght = tterr.GettLenght();
+        terrainLength = tterr.GetTerrainLength();
 
         // The grid has num+1 vertices per side, so a tile of num = 10 holds 121 vertices and 100
         // quads.
@@ -759,8 +759,8 @@ public class T_Mesh : MonoBehaviour
         int ret;
         ret = default(int);
         Vector3 normal = Vector3.up;
-        if (!(verts[id].x + (float)pos.x + 1 >= (float)tLenght) && 
-            !(verts[id].z + (float)pos.z + 1 >= (float)tLenght))
+        if (!(verts[id].x + (float)pos.x + 1 >= (float)terrainLength) && 
+            !(verts[id].z + (float)pos.z + 1 >= (float)terrainLength))
         {
             ret = tterr.grid[(int)(verts[id].x + pos.x + 1), (int)(verts[id].z + pos.z + 1)];
             // A neighbouring grid cell of 0 is undug ground, so the normal tilts away from it
@@ -770,7 +770,7 @@ public class T_Mesh : MonoBehaviour
             else
                 normal += Vector3.up;
         }
-        if (!(verts[id].x + (float)pos.x + 1 >= (float)tLenght))
+        if (!(verts[id].x + (float)pos.x + 1 >= (float)terrainLength))
         {
             ret = tterr.grid[(int)(verts[id].x + pos.x + 1), (int)(verts[id].z + pos.z)];
             if (ret == 0)
@@ -795,7 +795,7 @@ public class T_Mesh : MonoBehaviour
             else
                 normal += Vector3.up;
         }
-        if (!(verts[id].z + pos.z + 1 >= (float)tLenght))
+        if (!(verts[id].z + pos.z + 1 >= (float)terrainLength))
         {
             ret = tterr.grid[(int)(verts[id].x + pos.x), (int)(verts[id].z + pos.z + 1)];
             if (ret == 0)

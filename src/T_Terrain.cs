@@ -32,7 +32,7 @@ public class T_Terrain : MonoBehaviour
     public bool dropItem = false;
     public int cnt = 0;
     private int size;
-    private int tLenght;
+    private int terrainLength;
     public float RatioOfIndestructible;
     private GameObject[,] blocks;
     private T_Mesh[,] mBlocks;
@@ -48,7 +48,7 @@ public class T_Terrain : MonoBehaviour
     public GameObject[] computerBases;
     public GameObject[] playerBases;
 
-    public virtual int GettLenght() => tLenght;
+    public virtual int GetTerrainLength() => terrainLength;
 
     public virtual void Awake()
     {
@@ -78,7 +78,7 @@ public class T_Terrain : MonoBehaviour
 
     /// <summary>
     /// Each side gets its own spawn manager from the base names and sectors in the environment
-    /// data. This must run after Start, because it uses tLenght and size.
+    /// data. This must run after Start, because it uses terrainLength and size.
     /// </summary>
     public virtual void RandomSpawnPoints(EnvironmentData environmentData)
     {
@@ -93,7 +93,7 @@ public class T_Terrain : MonoBehaviour
             bPnames[i] = bP[i].name;
             bPsectors[i] = bP[i].sector;
         }
-        spMgrPlayer = new SpawnPointsMgr(bPnames, tLenght, size, bPsectors);
+        spMgrPlayer = new SpawnPointsMgr(bPnames, terrainLength, size, bPsectors);
 
         string[] bCnames = new string[bC.Length];
         int[] bCsectors = new int[bC.Length];
@@ -102,7 +102,7 @@ public class T_Terrain : MonoBehaviour
             bCnames[i] = bC[i].name;
             bCsectors[i] = bC[i].sector;
         }
-        spMgrComputer = new SpawnPointsMgr(bCnames, tLenght, size, bCsectors);
+        spMgrComputer = new SpawnPointsMgr(bCnames, terrainLength, size, bCsectors);
 
         // commVect is the offset from the first computer spawn point to the first player spawn
         // point. It is left unchanged when the computer side has no base points.
@@ -124,9 +124,9 @@ public class T_Terrain : MonoBehaviour
 
     public virtual void ClearGrid()
     {
-        for (int i = 0; i <= tLenght; i++)
+        for (int i = 0; i <= terrainLength; i++)
         {
-            for (int j = 0; j <= tLenght; j++)
+            for (int j = 0; j <= terrainLength; j++)
                 grid[i, j] = 0;
         }
     }
@@ -243,12 +243,12 @@ public class T_Terrain : MonoBehaviour
         size = mc.num;
         // This is the side length of the walkable grid in grid units. For example, cnt=11 with a
         // mesh num of 10 gives 110.
-        tLenght = cnt * size;
+        terrainLength = cnt * size;
 
-        // The grid and the path finder get one extra row and column, so indices 0..tLenght
+        // The grid and the path finder get one extra row and column, so indices 0..terrainLength
         // inclusive are valid. ClearGrid depends on this because it loops with <=.
-        grid = new int[tLenght + 1, tLenght + 1];
-        PathFinder.CreateInstance(tLenght + 1, tLenght + 1);
+        grid = new int[terrainLength + 1, terrainLength + 1];
+        PathFinder.CreateInstance(terrainLength + 1, terrainLength + 1);
         ClearGrid();
 
         blocks = new GameObject[cnt, cnt];
@@ -588,7 +588,7 @@ public class T_Terrain : MonoBehaviour
         
         // Base areas are carved before tunnels. Tunnel points are kept 20 units away from every
         // edge of the grid.
-        _this.CreateTunnels(new Tunnels(5, 30, 50, new Vector2(20, 20), new Vector2(tLenght - 20, tLenght - 20)));
+        _this.CreateTunnels(new Tunnels(5, 30, 50, new Vector2(20, 20), new Vector2(terrainLength - 20, terrainLength - 20)));
 
         // In the campaign, enmity comes from team numbers. The player's own ships are forced onto
         // team 1 before the pairwise pass. Only ships that carry a T_EntityControl also register
@@ -715,11 +715,11 @@ public class T_Terrain : MonoBehaviour
             {
                 // Positions are redrawn until IsClearAround passes, so this loop only ends once a
                 // free spot exists. Random.Range with ints excludes the upper bound, so x and z
-                // fall in 2..tLenght-1.
+                // fall in 2..terrainLength-1.
                 do
                 {
-                    point.x = UnityEngine.Random.Range(2, tLenght);
-                    point.z = UnityEngine.Random.Range(2, tLenght);
+                    point.x = UnityEngine.Random.Range(2, terrainLength);
+                    point.z = UnityEngine.Random.Range(2, terrainLength);
                     point.y = -1.5f;
                 }
                 while (IsClearAround(point) == false);
@@ -743,8 +743,8 @@ public class T_Terrain : MonoBehaviour
         {
             do
             {
-                point.x = UnityEngine.Random.Range(2, tLenght);
-                point.z = UnityEngine.Random.Range(2, tLenght);
+                point.x = UnityEngine.Random.Range(2, terrainLength);
+                point.z = UnityEngine.Random.Range(2, terrainLength);
                 point.y = -1.5f;
             }
             while (!IsClearAround(point));

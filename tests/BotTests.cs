@@ -275,7 +275,7 @@ public class BotTests
 	{
 		var terrain = Play.Start("duel", "--seed", "3", "--enemies", "1");
 		var bot = Bot(terrain);
-		bot.transform.position = new Vector3(2.5f, bot.transform.position.y, terrain.GettLenght() / 2);
+		bot.transform.position = new Vector3(2.5f, bot.transform.position.y, terrain.GetTerrainLength() / 2);
 		Assert.Null(Record.Exception(() => bot.AttackMove()));
 	}
 

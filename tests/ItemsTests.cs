@@ -39,7 +39,7 @@ public class ItemsTests
 		Assert.Equal(Enumerable.Range(0, 10), items.Select(i => i.GetItemType()).Distinct().OrderBy(t => t));
 		foreach (var item in items) {
 			var p = item.transform.position;
-			Assert.True(p.x == Mathf.Round(p.x) && p.z == Mathf.Round(p.z) && p.x >= 2 && p.z >= 2 && p.x < terrain.GettLenght() && p.z < terrain.GettLenght());
+			Assert.True(p.x == Mathf.Round(p.x) && p.z == Mathf.Round(p.z) && p.x >= 2 && p.z >= 2 && p.x < terrain.GetTerrainLength() && p.z < terrain.GetTerrainLength());
 			Assert.All(items.Where(o => o != item), o => Assert.True(Vector3.Distance(o.transform.position, p) >= 7));
 			Assert.Equal(1, item.transform.Find("Model").childCount);
 		}

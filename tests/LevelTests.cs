@@ -28,8 +28,8 @@ public class LevelTests
 	{
 		var terrain = Play.Start("duel");
 		int n = terrain.GetMBlock(0, 0).num, x = 0, z = 0;
-		for (int cx = 3; cx < terrain.GettLenght() && x == 0; cx += n)
-			for (int cz = 3; cz < terrain.GettLenght() && x == 0; cz += cz % n == n - 3 ? 6 : 1)
+		for (int cx = 3; cx < terrain.GetTerrainLength() && x == 0; cx += n)
+			for (int cz = 3; cz < terrain.GetTerrainLength() && x == 0; cz += cz % n == n - 3 ? 6 : 1)
 				if (Enumerable.Range(-2, 5).All(i => Enumerable.Range(-2, 5).All(j => terrain.grid[cx + i, cz + j] == 0)))
 					(x, z) = (cx, cz);
 		T_Mesh tile = terrain.GetMBlock(x / n, z / n);
