@@ -29,7 +29,7 @@ public class T_Mesh : MonoBehaviour
     int numTriCIndex;
     MeshCollider meshCollider;
     public int collidSize;
-    int numColiders;
+    int numColliders;
     int collNum;
     int numColVerts;
     GameObject tmpSphere;
@@ -44,7 +44,7 @@ public class T_Mesh : MonoBehaviour
 
     public bool createBasePlace = false;
     public bool createEntry = false;
-    bool blocade = false;
+    bool blockade = false;
     [System.NonSerialized] public static readonly Color indesColor = new Color(0, 0, 0, 1);
     int max = 25;
     int numInd = 0;
@@ -72,7 +72,7 @@ public class T_Mesh : MonoBehaviour
         // collidSize must divide num exactly, otherwise the collider patches leave the outer rows
         // and columns of the tile uncovered.
         collNum = num / (int)collidSize;//при делении не должно быть остатка
-        numColiders = collNum * collNum;
+        numColliders = collNum * collNum;
         numTriCIndex = collidSize * collidSize * 3 * 2;
         numColVerts = (collidSize + 1) * (collidSize + 1);
     }
@@ -171,7 +171,7 @@ public class T_Mesh : MonoBehaviour
         AroundBlockade();
         CreateIndestructibleArea();
     }
-    public virtual void TmpRandCollor()
+    public virtual void TmpRandColor()
     {
         Mesh m = tmpSphere.GetComponent<MeshFilter>().mesh;
         Color[] c = new Color[m.vertexCount];
@@ -197,7 +197,7 @@ public class T_Mesh : MonoBehaviour
     {
         // In each edge loop, ss is reset to -1 after every column, so the condition ss < l - 1
         // holds from l = 1 on and each inward strip stops with a 25% chance per step.
-        blocade = true;
+        blockade = true;
         int ss = 0;
         if (meshID.x == 0)
         {
@@ -286,7 +286,7 @@ public class T_Mesh : MonoBehaviour
                 ss = -1;
             }
         }
-        blocade = false;
+        blockade = false;
     }
     public virtual void CreateIndestructibleVerts(int xb, int yb)
     {
@@ -363,7 +363,7 @@ public class T_Mesh : MonoBehaviour
         triC = new int[numTriCIndex];
         // meshIndexColl maps each collider patch and its local vertex to the tile vertex index, so
         // RefreshColl can copy fresh heights without redoing the layout.
-        meshIndexColl = new int[numColiders, numColVerts];
+        meshIndexColl = new int[numColliders, numColVerts];
 
         for (int i = 0; i < collNum; i++)
         {
@@ -373,7 +373,7 @@ public class T_Mesh : MonoBehaviour
                 g.transform.parent = transform;
                 g.name = "Collider";
                 g.layer = 31;
-                MeshCollider meshColider = (MeshCollider)g.AddComponent(typeof(MeshCollider));
+                MeshCollider patchCollider = (MeshCollider)g.AddComponent(typeof(MeshCollider));
 
                 mesh = new Mesh();
                 int[] collInd = new int[numColVerts];
@@ -425,8 +425,8 @@ public class T_Mesh : MonoBehaviour
                 mesh.triangles = triC;
                 mesh.RecalculateBounds();
                 mesh.Optimize();
-                meshColider.sharedMesh = mesh;
-                meshColliders.Add(meshColider);
+                patchCollider.sharedMesh = mesh;
+                meshColliders.Add(patchCollider);
             }
         }
     }
@@ -745,7 +745,7 @@ public class T_Mesh : MonoBehaviour
             }
         }
     }
-    public virtual void UpDateNormals()
+    public virtual void UpdateNormals()
     {
         for (int i = 0; i < needChangeNormals.Count; i++)
             CalculateNormal(needChangeNormals[i]);

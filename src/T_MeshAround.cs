@@ -29,7 +29,7 @@ public class T_MeshAround : MonoBehaviour
     int numTriCIndex;
     MeshCollider meshCollider;
     public int collidSize;
-    int numColiders;
+    int numColliders;
     int collNum;
     int numColVerts;
     T_PlayerControl controlP;

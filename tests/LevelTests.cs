@@ -34,7 +34,7 @@ public class LevelTests
 					(x, z) = (cx, cz);
 		T_Mesh tile = terrain.GetMBlock(x / n, z / n);
 		tile.MeshUpdate(x, z);
-		tile.UpDateNormals();
+		tile.UpdateNormals();
 		Vector3[] normals = tile.GetComponent<MeshFilter>().mesh.normals;
 		Vector3 left = normals[(x % n - 1) * (n + 1) + z % n], right = normals[(x % n + 1) * (n + 1) + z % n];
 		Assert.True(right.x < 0);
