@@ -71,7 +71,7 @@ public class T_Mesh : MonoBehaviour
         tmpSphere = GameObject.Find("TmpSphere");
         // collidSize must divide num exactly, otherwise the collider patches leave the outer rows
         // and columns of the tile uncovered.
-        collNum = num / (int)collidSize;//при делении не должно быть остатка
+        collNum = num / collidSize;//при делении не должно быть остатка
         numColliders = collNum * collNum;
         numTriCIndex = collidSize * collidSize * 3 * 2;
         numColVerts = (collidSize + 1) * (collidSize + 1);
@@ -293,21 +293,19 @@ public class T_Mesh : MonoBehaviour
         // Indices out of range are ignored silently, so callers may pass neighbours beyond the
         // tile.
         int v = xb * (num + 1) + yb;
-        v = xb * (num + 1) + yb;
         if (v >= 0 && v < numVerts)
         {
             colors[v] = indesColor;
 
             // Grid value 5 marks an undiggable cell in terrain coordinates; the vertex position
             // plus tile position gives the global cell.
-            tterr.grid[(int)(verts[v].x + pos.x), (int)(verts[v].z + pos.z)] = 5;
+            tterr.grid[(int)(verts[v].x + pos.x), (int)(verts[v].z + pos.z)] = (int)T_Blocks.blockade;
             mesh.colors = colors;
         }
     }
     public virtual void CreateIndestructiblePlace(int xb, int yb)
     {
         int v = xb * (num + 1) + yb;
-        v = xb * (num + 1) + yb;
         if (v >= 0 && v < numVerts)
         {
             // Border rows and columns are skipped so an undiggable patch never touches a tile
@@ -328,7 +326,7 @@ public class T_Mesh : MonoBehaviour
 
             colors[v] = indesColor;
 
-            tterr.grid[(int)(verts[v].x + pos.x), (int)(verts[v].z + pos.z)] = 5;
+            tterr.grid[(int)(verts[v].x + pos.x), (int)(verts[v].z + pos.z)] = (int)T_Blocks.blockade;
 
             // Each vertex spreads to all eight neighbours with probability one half, so patch size
             // varies from 1 to 25.
@@ -446,8 +444,8 @@ public class T_Mesh : MonoBehaviour
         mesh.vertices = collVerts;
         mesh.triangles = triC;
         Logger.Info(id);
-        (((MeshCollider)meshColliders[id])).sharedMesh = null;
-        (((MeshCollider)meshColliders[id])).sharedMesh = mesh;
+        meshColliders[id].sharedMesh = null;
+        meshColliders[id].sharedMesh = mesh;
     }
 
     public virtual void Change()
@@ -559,8 +557,7 @@ public class T_Mesh : MonoBehaviour
         // Neighbour tiles are lowered to the same fixed depth of -2.5, truncated to -2 by the int
         // cast.
         float level = -2.5f;
-        T_Mesh test = this;
-        if (!test.MeshIdOutOfTerrain(meshVertex.meshId))
+        if (!MeshIdOutOfTerrain(meshVertex.meshId))
         {
             T_Mesh mBlock = tterr.GetMBlock((int)meshVertex.meshId.x, (int)meshVertex.meshId.y);
             if (mBlock != null)
@@ -632,12 +629,9 @@ public class T_Mesh : MonoBehaviour
     public virtual AffectedMesh MeshUpdate(float px, float py, bool drillEffect)
     {
 		float level = -2.5f;
-		T_Mesh test = this;
-        px = (float)(px - pos.x);
-        py = (float)(py - pos.z);
+        px = px - pos.x;
+        py = py - pos.z;
         int idv;
-        idv = default(int);
-        int meshVertsNum = num + 1;
         x = (int)px;
         y = (int)py;
         AffectedMesh retVal;
@@ -650,7 +644,7 @@ public class T_Mesh : MonoBehaviour
         else
         {
             idv = (num + 1) * x + y;
-            bool modified = test.VertexDown(idv, (int)level);
+            bool modified = VertexDown(idv, (int)level);
             Vector3 v1 = verts[idv];
             AffectedMesh affectedMesh1 = null;
     
@@ -678,7 +672,7 @@ public class T_Mesh : MonoBehaviour
 
             for (int i = 0; i < neighbours.Length; i++)
             {
-                if (!test.MeshIdOutOfTerrain(neighbours[i].meshId))
+                if (!MeshIdOutOfTerrain(neighbours[i].meshId))
                 {
                     T_Mesh mBlock = tterr.GetMBlock((int)neighbours[i].meshId.x, (int)neighbours[i].meshId.y);
                     if (mBlock != null)
@@ -704,22 +698,19 @@ public class T_Mesh : MonoBehaviour
     {
         if (other.tag == ("Drill"))
         {
-            AffectedMesh test2 = MeshUpdate(other.transform.position.x, other.transform.position.z);
-            tterr.AddAffectedMesh(test2);
+            tterr.AddAffectedMesh(MeshUpdate(other.transform.position.x, other.transform.position.z));
         }
     }
     public virtual void OnCollisionEnter(Collision collision)
     {
         if (collision.gameObject.layer == (11))
         {
-            AffectedMesh test2 = MeshUpdate(collision.transform.position.x, collision.transform.position.z);
-            tterr.AddAffectedMesh(test2);
+            tterr.AddAffectedMesh(MeshUpdate(collision.transform.position.x, collision.transform.position.z));
         }
     }
 
     public virtual void AddChangeNormals(int id)
     {
-        T_Mesh test = this;
         needChangeNormals.Add(id);
         MeshVertex meshVertex = new MeshVertex(meshID, id, num + 1);
 
@@ -734,7 +725,7 @@ public class T_Mesh : MonoBehaviour
 
         for (int i = 0; i < neighbours.Length; i++)
         {
-            if (!test.MeshIdOutOfTerrain(neighbours[i].meshId))
+            if (!MeshIdOutOfTerrain(neighbours[i].meshId))
             {
                 T_Mesh mBlock = tterr.GetMBlock((int)neighbours[i].meshId.x, (int)neighbours[i].meshId.y);
                 if (mBlock != null)
@@ -757,10 +748,9 @@ public class T_Mesh : MonoBehaviour
         if (id >= numVerts || id < 0) return;
 
         int ret;
-        ret = default(int);
         Vector3 normal = Vector3.up;
-        if (!(verts[id].x + (float)pos.x + 1 >= (float)terrainLength) && 
-            !(verts[id].z + (float)pos.z + 1 >= (float)terrainLength))
+        if (!(verts[id].x + pos.x + 1 >= terrainLength) && 
+            !(verts[id].z + pos.z + 1 >= terrainLength))
         {
             ret = tterr.grid[(int)(verts[id].x + pos.x + 1), (int)(verts[id].z + pos.z + 1)];
             // A neighbouring grid cell of 0 is undug ground, so the normal tilts away from it
@@ -770,7 +760,7 @@ public class T_Mesh : MonoBehaviour
             else
                 normal += Vector3.up;
         }
-        if (!(verts[id].x + (float)pos.x + 1 >= (float)terrainLength))
+        if (!(verts[id].x + pos.x + 1 >= terrainLength))
         {
             ret = tterr.grid[(int)(verts[id].x + pos.x + 1), (int)(verts[id].z + pos.z)];
             if (ret == 0)
@@ -795,7 +785,7 @@ public class T_Mesh : MonoBehaviour
             else
                 normal += Vector3.up;
         }
-        if (!(verts[id].z + pos.z + 1 >= (float)terrainLength))
+        if (!(verts[id].z + pos.z + 1 >= terrainLength))
         {
             ret = tterr.grid[(int)(verts[id].x + pos.x), (int)(verts[id].z + pos.z + 1)];
             if (ret == 0)
