@@ -319,7 +319,6 @@ public class T_Terrain : MonoBehaviour
     // next step in scene initialization
     public virtual void RandomBase()
     {
-        T_Terrain _this = this;
         playerBases = new GameObject[spMgrPlayer.BasePointCount()];
         
         // PLAYER BASE
@@ -582,13 +581,13 @@ public class T_Terrain : MonoBehaviour
         
         // CREATING BASES
         for (int i = 0; i < spMgrPlayer.BasePointCount(); i++)
-            _this.CreateBase(spMgrPlayer.BasePoints()[i]);
+            CreateBase(spMgrPlayer.BasePoints()[i]);
         for (int i = 0; i < spMgrComputer.BasePointCount(); i++)
-            _this.CreateBase(spMgrComputer.BasePoints()[i]);
+            CreateBase(spMgrComputer.BasePoints()[i]);
         
         // Base areas are carved before tunnels. Tunnel points are kept 20 units away from every
         // edge of the grid.
-        _this.CreateTunnels(new Tunnels(5, 30, 50, new Vector2(20, 20), new Vector2(terrainLength - 20, terrainLength - 20)));
+        CreateTunnels(new Tunnels(5, 30, 50, new Vector2(20, 20), new Vector2(terrainLength - 20, terrainLength - 20)));
 
         // In the campaign, enmity comes from team numbers. The player's own ships are forced onto
         // team 1 before the pairwise pass. Only ships that carry a T_EntityControl also register
@@ -834,8 +833,7 @@ public class T_Terrain : MonoBehaviour
     /// </summary>
     public virtual void FixedUpdate()
     {
-        T_Terrain _this = this;
-        _this.UpdateAffectedMeshes();
+        UpdateAffectedMeshes();
     }
 
     /// <summary>
@@ -1094,8 +1092,7 @@ public class T_Terrain : MonoBehaviour
     /// </summary>
     public virtual void EndGame(GameObject winner)
     {
-        T_Terrain _this = this;
-        _this.DestroyAllShips();
+        DestroyAllShips();
         this.AllShipsToMenuState();
 
         tTournament.SetTime(Time.timeSinceLevelLoad);
@@ -1116,7 +1113,7 @@ public class T_Terrain : MonoBehaviour
             {
                 mainMenu.SetMenuState(InGameMenuState.Winning);
                 // VICTORY SOUND
-                _this.Play2DSoundInstance("sWin");
+                Play2DSoundInstance("sWin");
             }
 
             // if player completed a mission for the first time it has to add it to completed mission list										
@@ -1132,7 +1129,7 @@ public class T_Terrain : MonoBehaviour
         {
             mainMenu.SetMenuState(InGameMenuState.Destroyed);
             // LOSE SOUND
-            _this.Play2DSoundInstance("sLoose");
+            Play2DSoundInstance("sLoose");
 
             SaveXp(false);
         }
@@ -1247,7 +1244,6 @@ public class T_Terrain : MonoBehaviour
     /// </summary>
     public virtual void CreateGenerator()
     {
-        T_Terrain _this = this;
         Vector3 blockPosition = spMgrPlayer.BasePoints()[0]; // base position of frist players block
         Vector3 genPos = blockPosition + new Vector3(10, 0, 0);
         GameObject generator = (GameObject)Instantiate(pGenerator, genPos, Quaternion.identity);
@@ -1256,19 +1252,19 @@ public class T_Terrain : MonoBehaviour
         tGenerator.SetTerrain(this);
         generators.Add(tGenerator);
 
-        _this.DrillInBlock(genPos.x, genPos.z, "base");
-        _this.DrillInBlock(genPos.x, genPos.z, "base");
-        _this.DrillInBlock(genPos.x + 2, genPos.z, "base");
-        _this.DrillInBlock(genPos.x, genPos.z + 2, "base");
-        _this.DrillInBlock(genPos.x + 2, genPos.z + 2, "base");
-        _this.DrillInBlock(genPos.x - 2, genPos.z, "base");
-        _this.DrillInBlock(genPos.x, genPos.z - 2, "base");
-        _this.DrillInBlock(genPos.x - 2, genPos.z - 2, "base");
-        _this.DrillInBlock(genPos.x + 2, genPos.z - 2, "base");
-        _this.DrillInBlock(genPos.x - 2, genPos.z + 2, "base");
-        _this.DrillInBlock(genPos.x - 4, genPos.z + 2, "base");
-        _this.DrillInBlock(genPos.x - 4, genPos.z, "base");
-        _this.DrillInBlock(genPos.x - 4, genPos.z - 2, "base");
+        DrillInBlock(genPos.x, genPos.z, "base");
+        DrillInBlock(genPos.x, genPos.z, "base");
+        DrillInBlock(genPos.x + 2, genPos.z, "base");
+        DrillInBlock(genPos.x, genPos.z + 2, "base");
+        DrillInBlock(genPos.x + 2, genPos.z + 2, "base");
+        DrillInBlock(genPos.x - 2, genPos.z, "base");
+        DrillInBlock(genPos.x, genPos.z - 2, "base");
+        DrillInBlock(genPos.x - 2, genPos.z - 2, "base");
+        DrillInBlock(genPos.x + 2, genPos.z - 2, "base");
+        DrillInBlock(genPos.x - 2, genPos.z + 2, "base");
+        DrillInBlock(genPos.x - 4, genPos.z + 2, "base");
+        DrillInBlock(genPos.x - 4, genPos.z, "base");
+        DrillInBlock(genPos.x - 4, genPos.z - 2, "base");
 
         // make sure that computer knows that he can destroy this generator
         for (int i = 0; i < this.computer_ships.Count; i++)
@@ -1282,50 +1278,47 @@ public class T_Terrain : MonoBehaviour
     /// 5. It opens entry cells at 5 along each axis. The whole pattern needs at least 6 grid units
     /// of margin, because the blockade squares reach out to 6.
     /// </summary>
-    private void CreateBase(Vector3 baseCenter)
+    private void CreateBase(Vector3 center)
     {
-        T_Terrain _this = this;
-        Vector3 center = baseCenter;
-
-        _this.DrillInBlock(center.x, center.z, "base");
-        _this.DrillInBlock(center.x + 2, center.z, "base");
-        _this.DrillInBlock(center.x, center.z + 2, "base");
-        _this.DrillInBlock(center.x + 2, center.z + 2, "base");
-        _this.DrillInBlock(center.x - 2, center.z, "base");
-        _this.DrillInBlock(center.x, center.z - 2, "base");
-        _this.DrillInBlock(center.x - 2, center.z - 2, "base");
-        _this.DrillInBlock(center.x + 2, center.z - 2, "base");
-        _this.DrillInBlock(center.x - 2, center.z + 2, "base");
-        _this.DrillInBlock(center.x + 4, center.z + 4, "base");
-        _this.DrillInBlock(center.x - 4, center.z - 4, "base");
-        _this.DrillInBlock(center.x + 4, center.z - 4, "base");
-        _this.DrillInBlock(center.x - 4, center.z + 4, "base");
-        _this.DrillInBlock(center.x - 2, center.z - 4, "base");
-        _this.DrillInBlock(center.x - 4, center.z - 2, "base");
-        _this.DrillInBlock(center.x + 4, center.z - 2, "base");
-        _this.DrillInBlock(center.x + 2, center.z - 4, "base");
-        _this.DrillInBlock(center.x - 4, center.z + 2, "base");
-        _this.DrillInBlock(center.x - 2, center.z + 4, "base");
-        _this.DrillInBlock(center.x + 2, center.z + 4, "base");
-        _this.DrillInBlock(center.x + 4, center.z + 2, "base");
-        _this.DrillInBlock(center.x + 5, center.z - 5, "base");
-        _this.DrillInBlock(center.x - 5, center.z + 5, "base");
-        _this.DrillInBlock(center.x - 5, center.z - 5, "base");
-        _this.DrillInBlock(center.x + 5, center.z + 5, "base");
-        _this.DrillInBlock(center.x - 4, center.z, "base");
-        _this.DrillInBlock(center.x, center.z - 4, "base");
-        _this.DrillInBlock(center.x + 4, center.z, "base");
-        _this.DrillInBlock(center.x, center.z + 4, "base");
-        _this.DrillInBlock(center.x - 5, center.z, "entry");
-        _this.DrillInBlock(center.x, center.z - 5, "entry");
-        _this.DrillInBlock(center.x + 5, center.z, "entry");
-        _this.DrillInBlock(center.x, center.z + 5, "entry");
+        DrillInBlock(center.x, center.z, "base");
+        DrillInBlock(center.x + 2, center.z, "base");
+        DrillInBlock(center.x, center.z + 2, "base");
+        DrillInBlock(center.x + 2, center.z + 2, "base");
+        DrillInBlock(center.x - 2, center.z, "base");
+        DrillInBlock(center.x, center.z - 2, "base");
+        DrillInBlock(center.x - 2, center.z - 2, "base");
+        DrillInBlock(center.x + 2, center.z - 2, "base");
+        DrillInBlock(center.x - 2, center.z + 2, "base");
+        DrillInBlock(center.x + 4, center.z + 4, "base");
+        DrillInBlock(center.x - 4, center.z - 4, "base");
+        DrillInBlock(center.x + 4, center.z - 4, "base");
+        DrillInBlock(center.x - 4, center.z + 4, "base");
+        DrillInBlock(center.x - 2, center.z - 4, "base");
+        DrillInBlock(center.x - 4, center.z - 2, "base");
+        DrillInBlock(center.x + 4, center.z - 2, "base");
+        DrillInBlock(center.x + 2, center.z - 4, "base");
+        DrillInBlock(center.x - 4, center.z + 2, "base");
+        DrillInBlock(center.x - 2, center.z + 4, "base");
+        DrillInBlock(center.x + 2, center.z + 4, "base");
+        DrillInBlock(center.x + 4, center.z + 2, "base");
+        DrillInBlock(center.x + 5, center.z - 5, "base");
+        DrillInBlock(center.x - 5, center.z + 5, "base");
+        DrillInBlock(center.x - 5, center.z - 5, "base");
+        DrillInBlock(center.x + 5, center.z + 5, "base");
+        DrillInBlock(center.x - 4, center.z, "base");
+        DrillInBlock(center.x, center.z - 4, "base");
+        DrillInBlock(center.x + 4, center.z, "base");
+        DrillInBlock(center.x, center.z + 4, "base");
+        DrillInBlock(center.x - 5, center.z, "entry");
+        DrillInBlock(center.x, center.z - 5, "entry");
+        DrillInBlock(center.x + 5, center.z, "entry");
+        DrillInBlock(center.x, center.z + 5, "entry");
 
         //grid za zakladnou
-        _this.CreateNonWalkable((int)(center.x - 6), (int)(center.x - 3), (int)(center.z - 6), (int)(center.z - 3));
-        _this.CreateNonWalkable((int)(center.x - 6), (int)(center.x - 3), (int)(center.z + 3), (int)(center.z + 6));
-        _this.CreateNonWalkable((int)(center.x + 3), (int)(center.x + 6), (int)(center.z - 6), (int)(center.z - 3));
-        _this.CreateNonWalkable((int)(center.x + 3), (int)(center.x + 6), (int)(center.z + 3), (int)(center.z + 6));
+        CreateNonWalkable((int)(center.x - 6), (int)(center.x - 3), (int)(center.z - 6), (int)(center.z - 3));
+        CreateNonWalkable((int)(center.x - 6), (int)(center.x - 3), (int)(center.z + 3), (int)(center.z + 6));
+        CreateNonWalkable((int)(center.x + 3), (int)(center.x + 6), (int)(center.z - 6), (int)(center.z - 3));
+        CreateNonWalkable((int)(center.x + 3), (int)(center.x + 6), (int)(center.z + 3), (int)(center.z + 6));
     }
 
     private void CreateNonWalkable(int xFrom, int xTo, int yFrom, int yTo)
@@ -1339,32 +1332,30 @@ public class T_Terrain : MonoBehaviour
 
     private void CreateTunnels(Tunnels tunnels)
     {
-        T_Terrain _this = this;
         int rozmer;
 
         foreach (Vector2 tunnelPoint in tunnels.GetTunnelsList())
         {
             // Tunnel points at (0,0) are skipped.
             if ((tunnelPoint.x == 0) && (tunnelPoint.y == 0)) continue;
-            _this.DrillInBlock(tunnelPoint.x, tunnelPoint.y);
+            DrillInBlock(tunnelPoint.x, tunnelPoint.y);
 
             // Each tunnel point carves a 3x3 patch of cells around it.
             rozmer = 1;
-            _this.DrillInBlock(tunnelPoint.x, tunnelPoint.y - rozmer);
-            _this.DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y - rozmer);
-            _this.DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y);
-            _this.DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y + rozmer);
-            _this.DrillInBlock(tunnelPoint.x, tunnelPoint.y + rozmer);
-            _this.DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y + rozmer);
-            _this.DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y);
-            _this.DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y - rozmer);
+            DrillInBlock(tunnelPoint.x, tunnelPoint.y - rozmer);
+            DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y - rozmer);
+            DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y);
+            DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y + rozmer);
+            DrillInBlock(tunnelPoint.x, tunnelPoint.y + rozmer);
+            DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y + rozmer);
+            DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y);
+            DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y - rozmer);
         }
     }
 
     private void DrillInBlock(float x, float y)
     {
-        T_Terrain _this = this;
-        _this.DrillInBlock(x, y, "normal");
+        DrillInBlock(x, y, "normal");
     }
 
     private void DrillInBlock(float x, float y, string type)
