@@ -386,19 +386,19 @@ public class T_Terrain : MonoBehaviour
             int layoutTexture = GameMgr.Instance.IsCampaign ? comp_shL.computerDefaultStats.Team - 1 : environmentData.shipsDataComputer[i].texture;    // in the campaign the layout follows the team
             comp_shL.SetModelTextureType(environmentData.shipsDataComputer[i].type, layoutTexture);
 
-            Texture[] arr2d = comp_sh.GetComponent<Ship>().modelTextures;
+            Texture[] textures = comp_sh.GetComponent<Ship>().modelTextures;
             if (GameMgr.Instance.IsCampaign)
             {
                 int team = comp_shL.computerDefaultStats.Team;
-                comp_sh.transform.Find("model").renderer.material.SetTexture("_MainTex", arr2d[team-1]);
+                comp_sh.transform.Find("model").renderer.material.SetTexture("_MainTex", textures[team-1]);
                 comp_sh.transform.Find("model").renderer.material.color = new Color(1, 1, 1, 1);
             }
             else
             {
                 // A single & is used, so both sides are always evaluated. The texture lookup still
                 // only runs when the model actually has textures.
-                if ((environmentData.shipsDataComputer[i].texture != null) & (arr2d.Length > 0))
-                    comp_sh.transform.Find("model").renderer.material.SetTexture("_MainTex", arr2d[environmentData.shipsDataComputer[i].texture]);
+                if ((environmentData.shipsDataComputer[i].texture != null) & (textures.Length > 0))
+                    comp_sh.transform.Find("model").renderer.material.SetTexture("_MainTex", textures[environmentData.shipsDataComputer[i].texture]);
                 comp_sh.transform.Find("model").renderer.material.color = new Color(1, 1, 1, 1);
             }
 
@@ -875,17 +875,17 @@ public class T_Terrain : MonoBehaviour
         {
             // The game ends only when every generator is destroyed. An empty generator list ends
             // it at once, with no winner.
-            bool anyDestroyed = true;
+            bool allDestroyed = true;
             for (int i = 0; i < this.generators.Count; i++)
             {
                 if (!generators[i].IsDestroyed())
                 {
-                    anyDestroyed = false;
+                    allDestroyed = false;
                     break;
                 }
             }
 
-            if (anyDestroyed)
+            if (allDestroyed)
             {
                 EndGame(null);
                 return true;
@@ -893,22 +893,22 @@ public class T_Terrain : MonoBehaviour
         }
         else    // or the rest elimination
         {
-            List<GameObject> exints = new List<GameObject>();   // all ships which still exist
+            List<GameObject> existing = new List<GameObject>();   // all ships which still exist
             foreach (GameObject sh in ships)
             {
                 if (!sh.GetComponent<Ship>().IsDestroyed())
-                    exints.Add(sh);
+                    existing.Add(sh);
             }
             
-            if (exints.Count == 1)  // if there is only one exist
+            if (existing.Count == 1)  // if there is only one exist
             {
-                EndGame(exints[0]);
+                EndGame(existing[0]);
                 return true;
             }
 
             // if there is more than 1 exist check they are endemies
             bool hasMyShip = false;
-            foreach (GameObject g in exints)
+            foreach (GameObject g in existing)
             {
                 Ship sh = g.GetComponent<Ship>();
                 if (sh.myShip)
@@ -919,7 +919,7 @@ public class T_Terrain : MonoBehaviour
             // all there is no winner.
             if (!hasMyShip)    // none of them is a player
             {
-                EndGame(exints.Count > 0 ? exints[0] : null);
+                EndGame(existing.Count > 0 ? existing[0] : null);
                 return true;
             }
 
@@ -927,12 +927,12 @@ public class T_Terrain : MonoBehaviour
                 return false;
 
             // check if there is a possible team win
-            bool canEnd = false;
+            bool teamsDiffer = false;
             Ship fShip = null;
             Ship playerShip = null;
             // Only consecutive survivors are compared by team. Any change of team in the list
             // means several teams are still alive.
-            foreach (GameObject g in exints)
+            foreach (GameObject g in existing)
             {
                 Ship sh = g.GetComponent<Ship>();
                 if (sh.myShip)
@@ -943,19 +943,19 @@ public class T_Terrain : MonoBehaviour
                 else
                 {
                     if (fShip.computerDefaultStats.Team != sh.computerDefaultStats.Team)    // if there are members of multiple teams it won't end the game
-                        canEnd = true;
+                        teamsDiffer = true;
                     fShip = sh;   // set up for the next run
                 }
             }
 
             // When only one team is left, a surviving player ship is preferred as the winner over
             // the first survivor.
-            if (!canEnd)
+            if (!teamsDiffer)
             {
                 if (playerShip != null)
                     EndGame(playerShip.gameObject);
                 else
-                    EndGame(exints[0]);
+                    EndGame(existing[0]);
 
                 return true;
             }
@@ -1012,27 +1012,27 @@ public class T_Terrain : MonoBehaviour
     public virtual List<GameObject> SortWinnersList(List<GameObject> arr)
     {
         Eog eogType = tTournament.GetEogType();
-        bool done;
+        bool swapped;
         int i;
-        GameObject meg;
+        GameObject swap;
 
         if (eogType == Eog.Frags)
         {
-            done = true;
+            swapped = true;
             i = 0;
-            meg = null;
-            while (done)
+            swap = null;
+            while (swapped)
             {
-                done = false;
+                swapped = false;
                 i = i + 1;
                 for (int j = 0; j < (arr.Count) - i; j++)
                 {
                     if (arr[j].GetComponent<Ship>().GetFrags() < arr[j + 1].GetComponent<Ship>().GetFrags())
                     {
-                        meg = arr[j];
+                        swap = arr[j];
                         arr[j] = arr[j + 1];
-                        arr[j + 1] = meg;
-                        done = true;
+                        arr[j + 1] = swap;
+                        swapped = true;
                     }
                 }
             }
@@ -1040,20 +1040,20 @@ public class T_Terrain : MonoBehaviour
         else
         if (eogType == Eog.Lifes)
         {
-            done = true;
+            swapped = true;
             i = 0;
-            while (done)
+            while (swapped)
             {
-                done = false;
+                swapped = false;
                 i = i + 1;
                 for (int j = 0; j < (arr.Count) - i; j++)
                 {
                     if (arr[j].GetComponent<Ship>().GetRemainingLifes() < arr[j + 1].GetComponent<Ship>().GetRemainingLifes())
                     {
-                        meg = arr[j];
+                        swap = arr[j];
                         arr[j] = arr[j + 1];
-                        arr[j + 1] = meg;
-                        done = true;
+                        arr[j + 1] = swap;
+                        swapped = true;
                     }
                 }
 
@@ -1061,20 +1061,20 @@ public class T_Terrain : MonoBehaviour
         }
         else
         {
-            done = true;
+            swapped = true;
             i = 0;
-            while (done)
+            while (swapped)
             {
-                done = false;
+                swapped = false;
                 i = i + 1;
                 for (int j = 0; j < (arr.Count) - i; j++)
                 {
                     if (arr[j].GetComponent<Ship>().GetPoints() < arr[j + 1].GetComponent<Ship>().GetPoints())
                     {
-                        meg = arr[j];
+                        swap = arr[j];
                         arr[j] = arr[j + 1];
-                        arr[j + 1] = meg;
-                        done = true;
+                        arr[j + 1] = swap;
+                        swapped = true;
                     }
                 }
             }
@@ -1156,17 +1156,17 @@ public class T_Terrain : MonoBehaviour
     /// </summary>
     public virtual void SaveXp(bool winning)
     {
-        int tmp_xpp = mainMenu.GetGameData().XpPoints;
+        int xpPoints = mainMenu.GetGameData().XpPoints;
         if (GetTournament().GetGamePlayType() == GamePlayType.Duel || (GetTournament().GetGamePlayType() == GamePlayType.Campaign && winning != false))
         {
             // WIN
             if (winner != null)
-                mainMenu.GetGameData().XpPoints = tmp_xpp + winner.GetComponent<Ship>().GetStats().GetXP();
+                mainMenu.GetGameData().XpPoints = xpPoints + winner.GetComponent<Ship>().GetStats().GetXP();
         }
         else
         if (GetTournament().GetGamePlayType() == GamePlayType.SpecialEdition)
         {
-            mainMenu.GetGameData().XpPoints = tmp_xpp + player_ships[0].GetComponent<Ship>().GetStats().GetXP();
+            mainMenu.GetGameData().XpPoints = xpPoints + player_ships[0].GetComponent<Ship>().GetStats().GetXP();
         }
     }
 
