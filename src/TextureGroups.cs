@@ -18,8 +18,7 @@ public class TextureGroups : MonoBehaviour
         // Rounding a value in [0, count-1] gives the two end groups half the chance of the inner
         // ones; with 3 groups, index 0 and 2 each get 25% and index 1 gets 50%.
         var t = Mathf.Round(UnityEngine.Random.value * (textureGroupsCount - 1));
-        object level = t;
-        AssignTexture(level);
+        AssignTexture(t);
     }
 
     public virtual void AssignTexture(object level)
