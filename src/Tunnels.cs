@@ -54,12 +54,12 @@ public class Tunnels
                 Vector2 dir = directions[currentDirection];
                 // Clamping keeps every point inside the rectangle, so a walk pressing on an edge
                 // repeats the same point.
-                Vector2 validatedDir = new Vector2(
+                Vector2 validatedPoint = new Vector2(
                         Mathf.Clamp(startingPoint.x + dir.x, vectMin.x, vectMax.x),
                         Mathf.Clamp(startingPoint.y + dir.y, vectMin.y, vectMax.y));
 
-                generatedArray[c, i] = validatedDir;
-                startingPoint = validatedDir;
+                generatedArray[c, i] = validatedPoint;
+                startingPoint = validatedPoint;
                 // Turns by at most one step of 45 degrees: the new index is current - 1, current
                 // or current + 1.
                 currentDirection = Random.Range(currentDirection - 1, currentDirection + 2);
