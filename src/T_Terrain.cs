@@ -32,7 +32,7 @@ public class T_Terrain : MonoBehaviour
     public bool dropItem = false;
     public int cnt = 0;
     private int size;
-    private int tLenght;
+    private int terrainLength;
     public float RatioOfIndestructible;
     private GameObject[,] blocks;
     private T_Mesh[,] mBlocks;
@@ -48,7 +48,7 @@ public class T_Terrain : MonoBehaviour
     public GameObject[] computerBases;
     public GameObject[] playerBases;
 
-    public virtual int GettLenght() => tLenght;
+    public virtual int GetTerrainLength() => terrainLength;
 
     public virtual void Awake()
     {
@@ -78,7 +78,7 @@ public class T_Terrain : MonoBehaviour
 
     /// <summary>
     /// Each side gets its own spawn manager from the base names and sectors in the environment
-    /// data. This must run after Start, because it uses tLenght and size.
+    /// data. This must run after Start, because it uses terrainLength and size.
     /// </summary>
     public virtual void RandomSpawnPoints(EnvironmentData environmentData)
     {
@@ -93,7 +93,7 @@ public class T_Terrain : MonoBehaviour
             bPnames[i] = bP[i].name;
             bPsectors[i] = bP[i].sector;
         }
-        spMgrPlayer = new SpawnPointsMgr(bPnames, tLenght, size, bPsectors);
+        spMgrPlayer = new SpawnPointsMgr(bPnames, terrainLength, size, bPsectors);
 
         string[] bCnames = new string[bC.Length];
         int[] bCsectors = new int[bC.Length];
@@ -102,7 +102,7 @@ public class T_Terrain : MonoBehaviour
             bCnames[i] = bC[i].name;
             bCsectors[i] = bC[i].sector;
         }
-        spMgrComputer = new SpawnPointsMgr(bCnames, tLenght, size, bCsectors);
+        spMgrComputer = new SpawnPointsMgr(bCnames, terrainLength, size, bCsectors);
 
         // commVect is the offset from the first computer spawn point to the first player spawn
         // point. It is left unchanged when the computer side has no base points.
@@ -124,9 +124,9 @@ public class T_Terrain : MonoBehaviour
 
     public virtual void ClearGrid()
     {
-        for (int i = 0; i <= tLenght; i++)
+        for (int i = 0; i <= terrainLength; i++)
         {
-            for (int j = 0; j <= tLenght; j++)
+            for (int j = 0; j <= terrainLength; j++)
                 grid[i, j] = 0;
         }
     }
@@ -243,12 +243,12 @@ public class T_Terrain : MonoBehaviour
         size = mc.num;
         // This is the side length of the walkable grid in grid units. For example, cnt=11 with a
         // mesh num of 10 gives 110.
-        tLenght = cnt * size;
+        terrainLength = cnt * size;
 
-        // The grid and the path finder get one extra row and column, so indices 0..tLenght
+        // The grid and the path finder get one extra row and column, so indices 0..terrainLength
         // inclusive are valid. ClearGrid depends on this because it loops with <=.
-        grid = new int[tLenght + 1, tLenght + 1];
-        PathFinder.CreateInstance(tLenght + 1, tLenght + 1);
+        grid = new int[terrainLength + 1, terrainLength + 1];
+        PathFinder.CreateInstance(terrainLength + 1, terrainLength + 1);
         ClearGrid();
 
         blocks = new GameObject[cnt, cnt];
@@ -319,7 +319,6 @@ public class T_Terrain : MonoBehaviour
     // next step in scene initialization
     public virtual void RandomBase()
     {
-        T_Terrain _this = this;
         playerBases = new GameObject[spMgrPlayer.BasePointCount()];
         
         // PLAYER BASE
@@ -387,19 +386,19 @@ public class T_Terrain : MonoBehaviour
             int layoutTexture = GameMgr.Instance.IsCampaign ? comp_shL.computerDefaultStats.Team - 1 : environmentData.shipsDataComputer[i].texture;    // in the campaign the layout follows the team
             comp_shL.SetModelTextureType(environmentData.shipsDataComputer[i].type, layoutTexture);
 
-            Texture[] arr2d = comp_sh.GetComponent<Ship>().modelTextures;
+            Texture[] textures = comp_sh.GetComponent<Ship>().modelTextures;
             if (GameMgr.Instance.IsCampaign)
             {
                 int team = comp_shL.computerDefaultStats.Team;
-                comp_sh.transform.Find("model").renderer.material.SetTexture("_MainTex", arr2d[team-1]);
+                comp_sh.transform.Find("model").renderer.material.SetTexture("_MainTex", textures[team-1]);
                 comp_sh.transform.Find("model").renderer.material.color = new Color(1, 1, 1, 1);
             }
             else
             {
                 // A single & is used, so both sides are always evaluated. The texture lookup still
                 // only runs when the model actually has textures.
-                if ((environmentData.shipsDataComputer[i].texture != null) & (arr2d.Length > 0))
-                    comp_sh.transform.Find("model").renderer.material.SetTexture("_MainTex", arr2d[environmentData.shipsDataComputer[i].texture]);
+                if ((environmentData.shipsDataComputer[i].texture != null) & (textures.Length > 0))
+                    comp_sh.transform.Find("model").renderer.material.SetTexture("_MainTex", textures[environmentData.shipsDataComputer[i].texture]);
                 comp_sh.transform.Find("model").renderer.material.color = new Color(1, 1, 1, 1);
             }
 
@@ -582,13 +581,13 @@ public class T_Terrain : MonoBehaviour
         
         // CREATING BASES
         for (int i = 0; i < spMgrPlayer.BasePointCount(); i++)
-            _this.CreateBase(spMgrPlayer.BasePoints()[i]);
+            CreateBase(spMgrPlayer.BasePoints()[i]);
         for (int i = 0; i < spMgrComputer.BasePointCount(); i++)
-            _this.CreateBase(spMgrComputer.BasePoints()[i]);
+            CreateBase(spMgrComputer.BasePoints()[i]);
         
         // Base areas are carved before tunnels. Tunnel points are kept 20 units away from every
         // edge of the grid.
-        _this.CreateTunnels(new Tunnels(5, 30, 50, new Vector2(20, 20), new Vector2(tLenght - 20, tLenght - 20)));
+        CreateTunnels(new Tunnels(5, 30, 50, new Vector2(20, 20), new Vector2(terrainLength - 20, terrainLength - 20)));
 
         // In the campaign, enmity comes from team numbers. The player's own ships are forced onto
         // team 1 before the pairwise pass. Only ships that carry a T_EntityControl also register
@@ -715,11 +714,11 @@ public class T_Terrain : MonoBehaviour
             {
                 // Positions are redrawn until IsClearAround passes, so this loop only ends once a
                 // free spot exists. Random.Range with ints excludes the upper bound, so x and z
-                // fall in 2..tLenght-1.
+                // fall in 2..terrainLength-1.
                 do
                 {
-                    point.x = UnityEngine.Random.Range(2, tLenght);
-                    point.z = UnityEngine.Random.Range(2, tLenght);
+                    point.x = UnityEngine.Random.Range(2, terrainLength);
+                    point.z = UnityEngine.Random.Range(2, terrainLength);
                     point.y = -1.5f;
                 }
                 while (IsClearAround(point) == false);
@@ -743,8 +742,8 @@ public class T_Terrain : MonoBehaviour
         {
             do
             {
-                point.x = UnityEngine.Random.Range(2, tLenght);
-                point.z = UnityEngine.Random.Range(2, tLenght);
+                point.x = UnityEngine.Random.Range(2, terrainLength);
+                point.z = UnityEngine.Random.Range(2, terrainLength);
                 point.y = -1.5f;
             }
             while (!IsClearAround(point));
@@ -834,8 +833,7 @@ public class T_Terrain : MonoBehaviour
     /// </summary>
     public virtual void FixedUpdate()
     {
-        T_Terrain _this = this;
-        _this.UpdateAffectedMeshes();
+        UpdateAffectedMeshes();
     }
 
     /// <summary>
@@ -877,17 +875,17 @@ public class T_Terrain : MonoBehaviour
         {
             // The game ends only when every generator is destroyed. An empty generator list ends
             // it at once, with no winner.
-            bool anyDestroyed = true;
+            bool allDestroyed = true;
             for (int i = 0; i < this.generators.Count; i++)
             {
                 if (!generators[i].IsDestroyed())
                 {
-                    anyDestroyed = false;
+                    allDestroyed = false;
                     break;
                 }
             }
 
-            if (anyDestroyed)
+            if (allDestroyed)
             {
                 EndGame(null);
                 return true;
@@ -895,22 +893,22 @@ public class T_Terrain : MonoBehaviour
         }
         else    // or the rest elimination
         {
-            List<GameObject> exints = new List<GameObject>();   // all ships which still exist
+            List<GameObject> existing = new List<GameObject>();   // all ships which still exist
             foreach (GameObject sh in ships)
             {
                 if (!sh.GetComponent<Ship>().IsDestroyed())
-                    exints.Add(sh);
+                    existing.Add(sh);
             }
             
-            if (exints.Count == 1)  // if there is only one exist
+            if (existing.Count == 1)  // if there is only one exist
             {
-                EndGame(exints[0]);
+                EndGame(existing[0]);
                 return true;
             }
 
             // if there is more than 1 exist check they are endemies
             bool hasMyShip = false;
-            foreach (GameObject g in exints)
+            foreach (GameObject g in existing)
             {
                 Ship sh = g.GetComponent<Ship>();
                 if (sh.myShip)
@@ -921,7 +919,7 @@ public class T_Terrain : MonoBehaviour
             // all there is no winner.
             if (!hasMyShip)    // none of them is a player
             {
-                EndGame(exints.Count > 0 ? exints[0] : null);
+                EndGame(existing.Count > 0 ? existing[0] : null);
                 return true;
             }
 
@@ -929,12 +927,12 @@ public class T_Terrain : MonoBehaviour
                 return false;
 
             // check if there is a possible team win
-            bool canEnd = false;
+            bool teamsDiffer = false;
             Ship fShip = null;
             Ship playerShip = null;
             // Only consecutive survivors are compared by team. Any change of team in the list
             // means several teams are still alive.
-            foreach (GameObject g in exints)
+            foreach (GameObject g in existing)
             {
                 Ship sh = g.GetComponent<Ship>();
                 if (sh.myShip)
@@ -945,19 +943,19 @@ public class T_Terrain : MonoBehaviour
                 else
                 {
                     if (fShip.computerDefaultStats.Team != sh.computerDefaultStats.Team)    // if there are members of multiple teams it won't end the game
-                        canEnd = true;
+                        teamsDiffer = true;
                     fShip = sh;   // set up for the next run
                 }
             }
 
             // When only one team is left, a surviving player ship is preferred as the winner over
             // the first survivor.
-            if (!canEnd)
+            if (!teamsDiffer)
             {
                 if (playerShip != null)
                     EndGame(playerShip.gameObject);
                 else
-                    EndGame(exints[0]);
+                    EndGame(existing[0]);
 
                 return true;
             }
@@ -1014,27 +1012,27 @@ public class T_Terrain : MonoBehaviour
     public virtual List<GameObject> SortWinnersList(List<GameObject> arr)
     {
         Eog eogType = tTournament.GetEogType();
-        bool done;
+        bool swapped;
         int i;
-        GameObject meg;
+        GameObject swap;
 
         if (eogType == Eog.Frags)
         {
-            done = true;
+            swapped = true;
             i = 0;
-            meg = null;
-            while (done)
+            swap = null;
+            while (swapped)
             {
-                done = false;
+                swapped = false;
                 i = i + 1;
                 for (int j = 0; j < (arr.Count) - i; j++)
                 {
                     if (arr[j].GetComponent<Ship>().GetFrags() < arr[j + 1].GetComponent<Ship>().GetFrags())
                     {
-                        meg = arr[j];
+                        swap = arr[j];
                         arr[j] = arr[j + 1];
-                        arr[j + 1] = meg;
-                        done = true;
+                        arr[j + 1] = swap;
+                        swapped = true;
                     }
                 }
             }
@@ -1042,20 +1040,20 @@ public class T_Terrain : MonoBehaviour
         else
         if (eogType == Eog.Lifes)
         {
-            done = true;
+            swapped = true;
             i = 0;
-            while (done)
+            while (swapped)
             {
-                done = false;
+                swapped = false;
                 i = i + 1;
                 for (int j = 0; j < (arr.Count) - i; j++)
                 {
                     if (arr[j].GetComponent<Ship>().GetRemainingLifes() < arr[j + 1].GetComponent<Ship>().GetRemainingLifes())
                     {
-                        meg = arr[j];
+                        swap = arr[j];
                         arr[j] = arr[j + 1];
-                        arr[j + 1] = meg;
-                        done = true;
+                        arr[j + 1] = swap;
+                        swapped = true;
                     }
                 }
 
@@ -1063,20 +1061,20 @@ public class T_Terrain : MonoBehaviour
         }
         else
         {
-            done = true;
+            swapped = true;
             i = 0;
-            while (done)
+            while (swapped)
             {
-                done = false;
+                swapped = false;
                 i = i + 1;
                 for (int j = 0; j < (arr.Count) - i; j++)
                 {
                     if (arr[j].GetComponent<Ship>().GetPoints() < arr[j + 1].GetComponent<Ship>().GetPoints())
                     {
-                        meg = arr[j];
+                        swap = arr[j];
                         arr[j] = arr[j + 1];
-                        arr[j + 1] = meg;
-                        done = true;
+                        arr[j + 1] = swap;
+                        swapped = true;
                     }
                 }
             }
@@ -1094,8 +1092,7 @@ public class T_Terrain : MonoBehaviour
     /// </summary>
     public virtual void EndGame(GameObject winner)
     {
-        T_Terrain _this = this;
-        _this.DestroyAllShips();
+        DestroyAllShips();
         this.AllShipsToMenuState();
 
         tTournament.SetTime(Time.timeSinceLevelLoad);
@@ -1116,7 +1113,7 @@ public class T_Terrain : MonoBehaviour
             {
                 mainMenu.SetMenuState(InGameMenuState.Winning);
                 // VICTORY SOUND
-                _this.Play2DSoundInstance("sWin");
+                Play2DSoundInstance("sWin");
             }
 
             // if player completed a mission for the first time it has to add it to completed mission list										
@@ -1132,7 +1129,7 @@ public class T_Terrain : MonoBehaviour
         {
             mainMenu.SetMenuState(InGameMenuState.Destroyed);
             // LOSE SOUND
-            _this.Play2DSoundInstance("sLoose");
+            Play2DSoundInstance("sLoose");
 
             SaveXp(false);
         }
@@ -1159,17 +1156,17 @@ public class T_Terrain : MonoBehaviour
     /// </summary>
     public virtual void SaveXp(bool winning)
     {
-        int tmp_xpp = mainMenu.GetGameData().XpPoints;
+        int xpPoints = mainMenu.GetGameData().XpPoints;
         if (GetTournament().GetGamePlayType() == GamePlayType.Duel || (GetTournament().GetGamePlayType() == GamePlayType.Campaign && winning != false))
         {
             // WIN
             if (winner != null)
-                mainMenu.GetGameData().XpPoints = tmp_xpp + winner.GetComponent<Ship>().GetStats().GetXP();
+                mainMenu.GetGameData().XpPoints = xpPoints + winner.GetComponent<Ship>().GetStats().GetXP();
         }
         else
         if (GetTournament().GetGamePlayType() == GamePlayType.SpecialEdition)
         {
-            mainMenu.GetGameData().XpPoints = tmp_xpp + player_ships[0].GetComponent<Ship>().GetStats().GetXP();
+            mainMenu.GetGameData().XpPoints = xpPoints + player_ships[0].GetComponent<Ship>().GetStats().GetXP();
         }
     }
 
@@ -1247,7 +1244,6 @@ public class T_Terrain : MonoBehaviour
     /// </summary>
     public virtual void CreateGenerator()
     {
-        T_Terrain _this = this;
         Vector3 blockPosition = spMgrPlayer.BasePoints()[0]; // base position of frist players block
         Vector3 genPos = blockPosition + new Vector3(10, 0, 0);
         GameObject generator = (GameObject)Instantiate(pGenerator, genPos, Quaternion.identity);
@@ -1256,19 +1252,19 @@ public class T_Terrain : MonoBehaviour
         tGenerator.SetTerrain(this);
         generators.Add(tGenerator);
 
-        _this.DrillInBlock(genPos.x, genPos.z, "base");
-        _this.DrillInBlock(genPos.x, genPos.z, "base");
-        _this.DrillInBlock(genPos.x + 2, genPos.z, "base");
-        _this.DrillInBlock(genPos.x, genPos.z + 2, "base");
-        _this.DrillInBlock(genPos.x + 2, genPos.z + 2, "base");
-        _this.DrillInBlock(genPos.x - 2, genPos.z, "base");
-        _this.DrillInBlock(genPos.x, genPos.z - 2, "base");
-        _this.DrillInBlock(genPos.x - 2, genPos.z - 2, "base");
-        _this.DrillInBlock(genPos.x + 2, genPos.z - 2, "base");
-        _this.DrillInBlock(genPos.x - 2, genPos.z + 2, "base");
-        _this.DrillInBlock(genPos.x - 4, genPos.z + 2, "base");
-        _this.DrillInBlock(genPos.x - 4, genPos.z, "base");
-        _this.DrillInBlock(genPos.x - 4, genPos.z - 2, "base");
+        DrillInBlock(genPos.x, genPos.z, "base");
+        DrillInBlock(genPos.x, genPos.z, "base");
+        DrillInBlock(genPos.x + 2, genPos.z, "base");
+        DrillInBlock(genPos.x, genPos.z + 2, "base");
+        DrillInBlock(genPos.x + 2, genPos.z + 2, "base");
+        DrillInBlock(genPos.x - 2, genPos.z, "base");
+        DrillInBlock(genPos.x, genPos.z - 2, "base");
+        DrillInBlock(genPos.x - 2, genPos.z - 2, "base");
+        DrillInBlock(genPos.x + 2, genPos.z - 2, "base");
+        DrillInBlock(genPos.x - 2, genPos.z + 2, "base");
+        DrillInBlock(genPos.x - 4, genPos.z + 2, "base");
+        DrillInBlock(genPos.x - 4, genPos.z, "base");
+        DrillInBlock(genPos.x - 4, genPos.z - 2, "base");
 
         // make sure that computer knows that he can destroy this generator
         for (int i = 0; i < this.computer_ships.Count; i++)
@@ -1282,50 +1278,47 @@ public class T_Terrain : MonoBehaviour
     /// 5. It opens entry cells at 5 along each axis. The whole pattern needs at least 6 grid units
     /// of margin, because the blockade squares reach out to 6.
     /// </summary>
-    private void CreateBase(Vector3 baseCenter)
+    private void CreateBase(Vector3 center)
     {
-        T_Terrain _this = this;
-        Vector3 center = baseCenter;
-
-        _this.DrillInBlock(center.x, center.z, "base");
-        _this.DrillInBlock(center.x + 2, center.z, "base");
-        _this.DrillInBlock(center.x, center.z + 2, "base");
-        _this.DrillInBlock(center.x + 2, center.z + 2, "base");
-        _this.DrillInBlock(center.x - 2, center.z, "base");
-        _this.DrillInBlock(center.x, center.z - 2, "base");
-        _this.DrillInBlock(center.x - 2, center.z - 2, "base");
-        _this.DrillInBlock(center.x + 2, center.z - 2, "base");
-        _this.DrillInBlock(center.x - 2, center.z + 2, "base");
-        _this.DrillInBlock(center.x + 4, center.z + 4, "base");
-        _this.DrillInBlock(center.x - 4, center.z - 4, "base");
-        _this.DrillInBlock(center.x + 4, center.z - 4, "base");
-        _this.DrillInBlock(center.x - 4, center.z + 4, "base");
-        _this.DrillInBlock(center.x - 2, center.z - 4, "base");
-        _this.DrillInBlock(center.x - 4, center.z - 2, "base");
-        _this.DrillInBlock(center.x + 4, center.z - 2, "base");
-        _this.DrillInBlock(center.x + 2, center.z - 4, "base");
-        _this.DrillInBlock(center.x - 4, center.z + 2, "base");
-        _this.DrillInBlock(center.x - 2, center.z + 4, "base");
-        _this.DrillInBlock(center.x + 2, center.z + 4, "base");
-        _this.DrillInBlock(center.x + 4, center.z + 2, "base");
-        _this.DrillInBlock(center.x + 5, center.z - 5, "base");
-        _this.DrillInBlock(center.x - 5, center.z + 5, "base");
-        _this.DrillInBlock(center.x - 5, center.z - 5, "base");
-        _this.DrillInBlock(center.x + 5, center.z + 5, "base");
-        _this.DrillInBlock(center.x - 4, center.z, "base");
-        _this.DrillInBlock(center.x, center.z - 4, "base");
-        _this.DrillInBlock(center.x + 4, center.z, "base");
-        _this.DrillInBlock(center.x, center.z + 4, "base");
-        _this.DrillInBlock(center.x - 5, center.z, "entry");
-        _this.DrillInBlock(center.x, center.z - 5, "entry");
-        _this.DrillInBlock(center.x + 5, center.z, "entry");
-        _this.DrillInBlock(center.x, center.z + 5, "entry");
+        DrillInBlock(center.x, center.z, "base");
+        DrillInBlock(center.x + 2, center.z, "base");
+        DrillInBlock(center.x, center.z + 2, "base");
+        DrillInBlock(center.x + 2, center.z + 2, "base");
+        DrillInBlock(center.x - 2, center.z, "base");
+        DrillInBlock(center.x, center.z - 2, "base");
+        DrillInBlock(center.x - 2, center.z - 2, "base");
+        DrillInBlock(center.x + 2, center.z - 2, "base");
+        DrillInBlock(center.x - 2, center.z + 2, "base");
+        DrillInBlock(center.x + 4, center.z + 4, "base");
+        DrillInBlock(center.x - 4, center.z - 4, "base");
+        DrillInBlock(center.x + 4, center.z - 4, "base");
+        DrillInBlock(center.x - 4, center.z + 4, "base");
+        DrillInBlock(center.x - 2, center.z - 4, "base");
+        DrillInBlock(center.x - 4, center.z - 2, "base");
+        DrillInBlock(center.x + 4, center.z - 2, "base");
+        DrillInBlock(center.x + 2, center.z - 4, "base");
+        DrillInBlock(center.x - 4, center.z + 2, "base");
+        DrillInBlock(center.x - 2, center.z + 4, "base");
+        DrillInBlock(center.x + 2, center.z + 4, "base");
+        DrillInBlock(center.x + 4, center.z + 2, "base");
+        DrillInBlock(center.x + 5, center.z - 5, "base");
+        DrillInBlock(center.x - 5, center.z + 5, "base");
+        DrillInBlock(center.x - 5, center.z - 5, "base");
+        DrillInBlock(center.x + 5, center.z + 5, "base");
+        DrillInBlock(center.x - 4, center.z, "base");
+        DrillInBlock(center.x, center.z - 4, "base");
+        DrillInBlock(center.x + 4, center.z, "base");
+        DrillInBlock(center.x, center.z + 4, "base");
+        DrillInBlock(center.x - 5, center.z, "entry");
+        DrillInBlock(center.x, center.z - 5, "entry");
+        DrillInBlock(center.x + 5, center.z, "entry");
+        DrillInBlock(center.x, center.z + 5, "entry");
 
         //grid za zakladnou
-        _this.CreateNonWalkable((int)(center.x - 6), (int)(center.x - 3), (int)(center.z - 6), (int)(center.z - 3));
-        _this.CreateNonWalkable((int)(center.x - 6), (int)(center.x - 3), (int)(center.z + 3), (int)(center.z + 6));
-        _this.CreateNonWalkable((int)(center.x + 3), (int)(center.x + 6), (int)(center.z - 6), (int)(center.z - 3));
-        _this.CreateNonWalkable((int)(center.x + 3), (int)(center.x + 6), (int)(center.z + 3), (int)(center.z + 6));
+        CreateNonWalkable((int)(center.x - 6), (int)(center.x - 3), (int)(center.z - 6), (int)(center.z - 3));
+        CreateNonWalkable((int)(center.x - 6), (int)(center.x - 3), (int)(center.z + 3), (int)(center.z + 6));
+        CreateNonWalkable((int)(center.x + 3), (int)(center.x + 6), (int)(center.z - 6), (int)(center.z - 3));
+        CreateNonWalkable((int)(center.x + 3), (int)(center.x + 6), (int)(center.z + 3), (int)(center.z + 6));
     }
 
     private void CreateNonWalkable(int xFrom, int xTo, int yFrom, int yTo)
@@ -1339,32 +1332,30 @@ public class T_Terrain : MonoBehaviour
 
     private void CreateTunnels(Tunnels tunnels)
     {
-        T_Terrain _this = this;
         int rozmer;
 
         foreach (Vector2 tunnelPoint in tunnels.GetTunnelsList())
         {
             // Tunnel points at (0,0) are skipped.
             if ((tunnelPoint.x == 0) && (tunnelPoint.y == 0)) continue;
-            _this.DrillInBlock(tunnelPoint.x, tunnelPoint.y);
+            DrillInBlock(tunnelPoint.x, tunnelPoint.y);
 
             // Each tunnel point carves a 3x3 patch of cells around it.
             rozmer = 1;
-            _this.DrillInBlock(tunnelPoint.x, tunnelPoint.y - rozmer);
-            _this.DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y - rozmer);
-            _this.DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y);
-            _this.DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y + rozmer);
-            _this.DrillInBlock(tunnelPoint.x, tunnelPoint.y + rozmer);
-            _this.DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y + rozmer);
-            _this.DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y);
-            _this.DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y - rozmer);
+            DrillInBlock(tunnelPoint.x, tunnelPoint.y - rozmer);
+            DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y - rozmer);
+            DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y);
+            DrillInBlock(tunnelPoint.x + rozmer, tunnelPoint.y + rozmer);
+            DrillInBlock(tunnelPoint.x, tunnelPoint.y + rozmer);
+            DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y + rozmer);
+            DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y);
+            DrillInBlock(tunnelPoint.x - rozmer, tunnelPoint.y - rozmer);
         }
     }
 
     private void DrillInBlock(float x, float y)
     {
-        T_Terrain _this = this;
-        _this.DrillInBlock(x, y, "normal");
+        DrillInBlock(x, y, "normal");
     }
 
     private void DrillInBlock(float x, float y, string type)
