@@ -239,7 +239,7 @@ public class T_Phys : MonoBehaviour
             }
         }
 
-        float acс;
+        float acc;
 
         //control by driving
         if (absX > 0.15f)
@@ -247,16 +247,16 @@ public class T_Phys : MonoBehaviour
             if (forsage <= 0)
             {
                 rigidbody.drag = s_enviroment;
-                acс = s_speedGraf.Evaluate(Mathf.Sign(x) * spd) * s_force;
+                acc = s_speedGraf.Evaluate(Mathf.Sign(x) * spd) * s_force;
             }
             else
-                acс = s_forsageGraf.Evaluate(Mathf.Sign(x) * spd) * s_force;
+                acc = s_forsageGraf.Evaluate(Mathf.Sign(x) * spd) * s_force;
             // Above 0.2 tilt the push has a fixed size in the direction of the tilt. Between 0.15
             // and 0.2 it scales with the tilt, for example 0.18 * 5 = 0.9 of full.
             if (absX > 0.2f)
-                rigidbody.AddForce(Mathf.Sign(x) * Time.deltaTime * acс * forward);
+                rigidbody.AddForce(Mathf.Sign(x) * Time.deltaTime * acc * forward);
             else
-                rigidbody.AddForce(x * 5.0f * Time.deltaTime * acс * forward);
+                rigidbody.AddForce(x * 5.0f * Time.deltaTime * acc * forward);
         }
 
         // Stored so that the next call measures one frame of movement.
@@ -344,15 +344,15 @@ public class T_Phys : MonoBehaviour
                 forsage = 3.0f;
         }
 
-        float acс;
+        float acc;
         if (absX > 0.2f || absY > 0.2f)
         {
             rigidbody.drag = s_enviroment;
             if (forsage <= 0)
-                acс = s_speedGraf.Evaluate(spd) * s_force;
+                acc = s_speedGraf.Evaluate(spd) * s_force;
             else
-                acс = s_forsageGraf.Evaluate(spd) * s_force;
-            rigidbody.AddForce(Time.deltaTime * acс * forward);
+                acc = s_forsageGraf.Evaluate(spd) * s_force;
+            rigidbody.AddForce(Time.deltaTime * acc * forward);
         }
         else
         {
@@ -465,7 +465,7 @@ public class T_Phys : MonoBehaviour
             forsage -= Time.deltaTime;
 
         //driving
-        float acс;
+        float acc;
         // Only the y tilt drives here, either forward or back according to its sign. Steering
         // comes from the joystick.
         if (absY > 0.2f)
@@ -473,10 +473,10 @@ public class T_Phys : MonoBehaviour
             rigidbody.drag = s_enviroment;
 
             if (forsage <= 0)
-                acс = s_speedGraf.Evaluate(spd) * s_force;
+                acc = s_speedGraf.Evaluate(spd) * s_force;
             else
-                acс = s_forsageGraf.Evaluate(spd) * s_force;
-            rigidbody.AddForce(Mathf.Sign(y) * Time.deltaTime * acс * dir);
+                acc = s_forsageGraf.Evaluate(spd) * s_force;
+            rigidbody.AddForce(Mathf.Sign(y) * Time.deltaTime * acc * dir);
         }
         else
         {
@@ -623,16 +623,16 @@ public class T_Phys : MonoBehaviour
             forsage -= Time.deltaTime;
 
         //driving
-        float acс;
+        float acc;
         if (drive == true)
         {
             rigidbody.drag = s_enviroment;
 
             if (forsage <= 0)
-                acс = s_speedGraf.Evaluate(spd) * s_force;
+                acc = s_speedGraf.Evaluate(spd) * s_force;
             else
-                acс = s_forsageGraf.Evaluate(spd) * s_force;
-            rigidbody.AddForce(Mathf.Sign(y) * Time.deltaTime * acс * dir);
+                acc = s_forsageGraf.Evaluate(spd) * s_force;
+            rigidbody.AddForce(Mathf.Sign(y) * Time.deltaTime * acc * dir);
         }
         else
         {
@@ -697,7 +697,7 @@ public class T_Phys : MonoBehaviour
                 rigidbody.AddTorque(-up * Time.deltaTime * t);
             else
                 rigidbody.AddTorque(up * Time.deltaTime * t);
-        float acс;
+        float acc;
         // Each press restarts the boost at s_forsage seconds, even while one is running.
         if (Input.GetKeyDown(KeyCode.RightControl))
             forsage = s_forsage;
@@ -715,12 +715,12 @@ public class T_Phys : MonoBehaviour
             if (backward || spd < 3)
             {
                 if (forsage <= 0)
-                    acс = s_speedGraf.Evaluate(-spd) * s_force;
+                    acc = s_speedGraf.Evaluate(-spd) * s_force;
                 else
-                    acс = s_forsageGraf.Evaluate(-spd) * s_force;
+                    acc = s_forsageGraf.Evaluate(-spd) * s_force;
                 backward = true;
                 rigidbody.drag = s_enviroment;
-                rigidbody.AddForce(-Time.deltaTime * acс * forward);
+                rigidbody.AddForce(-Time.deltaTime * acc * forward);
             }
             else
             {
@@ -743,27 +743,27 @@ public class T_Phys : MonoBehaviour
             {
                 backward = false;
                 if (forsage <= 0)
-                    acс = s_speedGraf.Evaluate(spd) * s_force;
+                    acc = s_speedGraf.Evaluate(spd) * s_force;
                 else
-                    acс = s_forsageGraf.Evaluate(spd) * s_force;
+                    acc = s_forsageGraf.Evaluate(spd) * s_force;
 
-                rigidbody.AddForce(Time.deltaTime * acс * forward);
+                rigidbody.AddForce(Time.deltaTime * acc * forward);
             }
             if (Input.GetAxis("Horizontal") > 0)
             {
                 if (forsage <= 0)
-                    acс = s_speedGraf.Evaluate(spd) * s_force;
+                    acc = s_speedGraf.Evaluate(spd) * s_force;
                 else
-                    acс = s_forsageGraf.Evaluate(spd) * s_force;
-                rigidbody.AddForce(Time.deltaTime * acс * right);
+                    acc = s_forsageGraf.Evaluate(spd) * s_force;
+                rigidbody.AddForce(Time.deltaTime * acc * right);
             }
             if (Input.GetAxis("Horizontal") < 0)
             {
                 if (forsage <= 0)
-                    acс = s_speedGraf.Evaluate(spd) * s_force;
+                    acc = s_speedGraf.Evaluate(spd) * s_force;
                 else
-                    acс = s_forsageGraf.Evaluate(spd) * s_force;
-                rigidbody.AddForce(-Time.deltaTime * acс * right);
+                    acc = s_forsageGraf.Evaluate(spd) * s_force;
+                rigidbody.AddForce(-Time.deltaTime * acc * right);
             }
             lastPosition = rigidbody.position;
         }
