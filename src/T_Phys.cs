@@ -103,8 +103,7 @@ public class T_Phys : MonoBehaviour
     {
         drilling = true;
         gb_joystick = (GUITexture)g_joystick.GetComponent(typeof(GUITexture));
-        Vector2 temp = (Vector2)g_joystick.transform.position;
-        //beta part 1
+        Vector2 temp = g_joystick.transform.position;
         b_center.x = (temp.x + (1 - temp.x) / 2.0f) * Screen.width;
         b_center.y = temp.y / 2.0f * Screen.height;
 
@@ -496,7 +495,6 @@ public class T_Phys : MonoBehaviour
         dir = transform.forward;
         right = transform.right;
         up = transform.up;
-        //part 1 of beta
         c.x = width / 2;
         c.y = height / 2;
         //calc of input
