@@ -365,8 +365,8 @@ public class T_Phys : MonoBehaviour
         lastPosition = rigidbody.position;
     }
 
-    //PreBetta
-    public virtual void MobileControlPreBetta()
+    //PreBeta
+    public virtual void MobileControlPreBeta()
     {
         //calc of directions
         dir = transform.forward;
@@ -416,7 +416,7 @@ public class T_Phys : MonoBehaviour
         }
     }
 
-    public virtual void MobilePreBetta()
+    public virtual void MobilePreBeta()
     {
         //calc of speed
         float spd = (rigidbody.position - lastPosition).sqrMagnitude / Time.deltaTime * 100;
@@ -834,8 +834,8 @@ public class T_Phys : MonoBehaviour
             MobileControlAlfa();
         else if (preBeta)
         {
-            MobileControlPreBetta();
-            MobilePreBetta();
+            MobileControlPreBeta();
+            MobilePreBeta();
         }
         else if (beta)
         {
