@@ -490,13 +490,13 @@ public class T_Phys : MonoBehaviour
     //Beta
     public virtual void MobileControlBeta()
     {
-        Vector2 c;
+        Vector2 screenCenter;
         //calc of directions
         dir = transform.forward;
         right = transform.right;
         up = transform.up;
-        c.x = width / 2;
-        c.y = height / 2;
+        screenCenter.x = width / 2;
+        screenCenter.y = height / 2;
         //calc of input
         Vector3 v = Input.acceleration;
         x = -v.y;
@@ -508,8 +508,8 @@ public class T_Phys : MonoBehaviour
 
         // The shoot and drive flags are rebuilt from the current touches each call, so they drop
         // as soon as no finger holds the button.
-        bool t2 = false;
-        bool t3 = false;
+        bool driveTouched = false;
+        bool shootTouched = false;
         //touch part
         touchCount = Input.touchCount;
         if (touchCount != 0)
@@ -536,13 +536,13 @@ public class T_Phys : MonoBehaviour
                     //shoot click
                     if (gb_shoot.HitTest(touch.position))
                     {
-                        t3 = true;
+                        shootTouched = true;
                     }
                     else
                         //drive click
                         if (gb_drive.HitTest(touch.position))
                         {
-                            t2 = true;
+                            driveTouched = true;
                         }
                         else
                         {
@@ -554,8 +554,8 @@ public class T_Phys : MonoBehaviour
                             float reX = tempX / tempW;
                             if (reX > 0.15f && reX < 0.85f)
                             {
-                                jx = X - c.x;
-                                jy = Y - c.y;
+                                jx = X - screenCenter.x;
+                                jy = Y - screenCenter.y;
                                 lastRotate.x = jx;
                                 lastRotate.y = jy;
                             }
@@ -568,8 +568,8 @@ public class T_Phys : MonoBehaviour
             jy = lastRotate.y;
         }
 
-        drive = t2;
-        shoot = t3;
+        drive = driveTouched;
+        shoot = shootTouched;
     }
 
     public virtual void MobileBeta()
