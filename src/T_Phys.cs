@@ -846,13 +846,13 @@ public class T_Phys : MonoBehaviour
 
     public virtual void Fire()
     {
-        Rigidbody rocketInstance;
-        rocketInstance = (Rigidbody)Instantiate(g_bullet.rigidbody, transform.position, transform.rotation);
+        Rigidbody bulletInstance;
+        bulletInstance = (Rigidbody)Instantiate(g_bullet.rigidbody, transform.position, transform.rotation);
         // Stops the bullet from hitting the shooter's own root collider when it spawns inside it.
-        Physics.IgnoreCollision(rocketInstance.collider, transform.root.collider);
+        Physics.IgnoreCollision(bulletInstance.collider, transform.root.collider);
 
         // 50 units per second along the shooter's local forward axis.
-        rocketInstance.velocity = transform.TransformDirection(new Vector3(0, 0, 50));
+        bulletInstance.velocity = transform.TransformDirection(new Vector3(0, 0, 50));
     }
 
     // Update is called once per frame
