@@ -48,7 +48,7 @@ public class TM_Phys : MonoBehaviour
 	}
 	
 	
-	public virtual void TillingControlAlfa(){
+	public virtual void TiltingControlAlfa(){
 		
 		
 		// This is squared distance per second times 100, not true speed, and it feeds the speed
@@ -111,7 +111,7 @@ public class TM_Phys : MonoBehaviour
 	}
 	
 	
-	public virtual void TillingControlBetta(){
+	public virtual void TiltingControlBeta(){
 		var  speed =(this.transform.position - lastPosition).sqrMagnitude/Time.deltaTime*100;
 		gui_speed.guiText.text=Mathf.Round(speed)+" m/s";
 		
@@ -305,7 +305,7 @@ public class TM_Phys : MonoBehaviour
 	/// </summary>
 	public virtual void FixedUpdate(){
 		
-		TillingControlAlfa();
+		TiltingControlAlfa();
 		
 		if(forsage>0)
 			forsage-=Time.fixedDeltaTime;
