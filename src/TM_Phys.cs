@@ -134,22 +134,22 @@ public class TM_Phys : MonoBehaviour
 		// comparable to eulerAngles.y.
 		if (inpX<0) angle=360-angle;
 		
-		var k=this.transform.rotation.eulerAngles.y;
+		var curAngle=this.transform.rotation.eulerAngles.y;
 		
 		
-		var g=Mathf.Abs(angle-k);
+		var delta=Mathf.Abs(angle-curAngle);
 		
 		int d;
 		// Torque steps down near the target heading (under 5 degrees a tenth, under 10 a third)
 		// and extra angular drag damps overshoot.
-		if(Mathf.Abs(g)<5.0f){
+		if(Mathf.Abs(delta)<5.0f){
 			this.GetComponent<Rigidbody>().angularDrag=s_enviroment*2;
 			d=s_force/10;
 		}
 		
 		
 		else{
-			if (Mathf.Abs(g)<10){
+			if (Mathf.Abs(delta)<10){
 				d=s_force/3;
 			}
 			else{
@@ -161,14 +161,14 @@ public class TM_Phys : MonoBehaviour
 		
 		// When the gap exceeds 180 degrees turning the other way is shorter, so the torque
 		// direction is flipped.
-		if(g<=180.0f){
-			if(angle-k>0)
+		if(delta<=180.0f){
+			if(angle-curAngle>0)
 				this.GetComponent<Rigidbody>().AddTorque(up*Time.deltaTime*d);
 			else
 				this.GetComponent<Rigidbody>().AddTorque(-up*Time.deltaTime*d);
 		}
 		else{
-			if(angle-k>0)
+			if(angle-curAngle>0)
 				this.GetComponent<Rigidbody>().AddTorque(-up*Time.deltaTime*d);
 			else
 				this.GetComponent<Rigidbody>().AddTorque(up*Time.deltaTime*d);
@@ -194,20 +194,20 @@ public class TM_Phys : MonoBehaviour
 		var angle=Vector2.Angle(new Vector2(0,1),new Vector2(Input.mousePosition.x-Screen.width/2,Input.mousePosition.y-Screen.height/2));
 		if (Input.mousePosition.x-Screen.width/2<0) angle=360-angle;
 		
-		var k=this.transform.rotation.eulerAngles.y;
+		var curAngle=this.transform.rotation.eulerAngles.y;
 		
 		
-		var g=Mathf.Abs(angle-k);
+		var delta=Mathf.Abs(angle-curAngle);
 		
 		int d;
-		if(Mathf.Abs(g)<5.0f){
+		if(Mathf.Abs(delta)<5.0f){
 			this.GetComponent<Rigidbody>().angularDrag=s_rotate*2;
 			d=s_force/10;
 		}
 		
 		
 		else{
-			if (Mathf.Abs(g)<10){
+			if (Mathf.Abs(delta)<10){
 				d=s_force/3;
 			}
 			else{
@@ -217,14 +217,14 @@ public class TM_Phys : MonoBehaviour
 		}
 		
 		
-		if(g<=180.0f){
-			if(angle-k>0)
+		if(delta<=180.0f){
+			if(angle-curAngle>0)
 				this.GetComponent<Rigidbody>().AddTorque(up*Time.deltaTime*d);
 			else
 				this.GetComponent<Rigidbody>().AddTorque(-up*Time.deltaTime*d);
 		}
 		else{
-			if(angle-k>0)
+			if(angle-curAngle>0)
 				this.GetComponent<Rigidbody>().AddTorque(-up*Time.deltaTime*d);
 			else
 				this.GetComponent<Rigidbody>().AddTorque(up*Time.deltaTime*d);
