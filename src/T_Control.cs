@@ -42,18 +42,18 @@ public class T_Control : MonoBehaviour {
 		var angle=Vector2.Angle(new Vector2(0,1),new Vector2(Input.mousePosition.x-Screen.width/2,Input.mousePosition.y-Screen.height/2));		
 		if (Input.mousePosition.x-Screen.width/2<0) angle=360-angle;		
 		
-		var k=ship.transform.rotation.eulerAngles.y;		
+		var curAngle=ship.transform.rotation.eulerAngles.y;		
 
 		
-		var g=Mathf.Abs(angle-k);
+		var delta=Mathf.Abs(angle-curAngle);
 		
 		
 		// Turns at most s_maxRotate degrees per second toward the mouse heading, snapping exactly
 		// once the remaining gap fits in one frame.
-		if(g>Time.deltaTime*s_maxRotate){
+		if(delta>Time.deltaTime*s_maxRotate){
 			// A gap of 180 or more means the shorter way is the opposite direction.
-			if(g<180){
-				if(angle-k>0){
+			if(delta<180){
+				if(angle-curAngle>0){
 					Quaternion qRot = ship.transform.rotation;
 					Vector3 qEuler = qRot.eulerAngles;
 					
@@ -74,7 +74,7 @@ public class T_Control : MonoBehaviour {
 				}
 			}
 			else{
-				if(angle-k>0){
+				if(angle-curAngle>0){
 					Quaternion qRot3 = ship.transform.rotation;
 					Vector3 qEuler3 = qRot3.eulerAngles;
 					
