@@ -25,7 +25,7 @@ public class T_Control : MonoBehaviour {
 	
 	private float g_forsage;
 	
-	private float g_k;
+	private float g_forsageFactor;
 
 	public virtual void Start(){
 		g_goBack=0;
@@ -146,7 +146,7 @@ public class T_Control : MonoBehaviour {
 
 		if(Input.GetKeyDown(KeyCode.RightControl)){
 			g_forsage=s_forsageTime;
-			g_k=s_forsageForce;
+			g_forsageFactor=s_forsageForce;
 		}
 		
 		if(g_forsage>0){
@@ -154,10 +154,10 @@ public class T_Control : MonoBehaviour {
 			// Boost multiplier decays by half a unit per second once remaining boost time falls
 			// below (s_forsageForce - 1) * 2, so it eases back toward normal speed.
 			if(g_forsage<(s_forsageForce-1)*2)
-				g_k-=Time.deltaTime/2;
+				g_forsageFactor-=Time.deltaTime/2;
 		}
 		else{
-			g_k=1;
+			g_forsageFactor=1;
 		}
 		
 		dAccel=s_accel*Time.deltaTime* ( move +s_kStrafe * strafe );	
@@ -172,15 +172,15 @@ public class T_Control : MonoBehaviour {
 		
 		if(g_goBack==1){
 			// Speed is capped at the backward or forward limit, scaled by the boost multiplier.
-			if(g_moveForce.magnitude>s_backwardSpeed*g_k){
+			if(g_moveForce.magnitude>s_backwardSpeed*g_forsageFactor){
 				g_moveForce.Normalize();
-				g_moveForce*=s_backwardSpeed*g_k;
+				g_moveForce*=s_backwardSpeed*g_forsageFactor;
 			}
 		}
 		else{
-			if(g_moveForce.magnitude>s_forwardSpeed*g_k){
+			if(g_moveForce.magnitude>s_forwardSpeed*g_forsageFactor){
 				g_moveForce.Normalize();
-				g_moveForce*=s_forwardSpeed*g_k;
+				g_moveForce*=s_forwardSpeed*g_forsageFactor;
 			}
 		}
 		
