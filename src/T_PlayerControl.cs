@@ -54,8 +54,8 @@ public class T_PlayerControl : MonoBehaviour
 	public bool freeWay = false;
 
 	public Vector2 lastCurPos;
-	private float lastInput;
-	private float lastImput;
+	private float lastForwardInput;
+	private float lastStrafeInput;
 	
 	public virtual IEnumerator ShipRotate()
 	{
@@ -360,7 +360,7 @@ public class T_PlayerControl : MonoBehaviour
 			{
 				// Motion is set only while the axis holds or grows in magnitude; an easing axis
 				// such as a released analog stick stops the ship before it reaches zero.
-				if (MoveStatus >= lastInput)
+				if (MoveStatus >= lastForwardInput)
 				{
 					forward = true;
 					backward = false;
@@ -373,7 +373,7 @@ public class T_PlayerControl : MonoBehaviour
 			}
 			else
 			{
-				if (MoveStatus <= lastInput)
+				if (MoveStatus <= lastForwardInput)
 				{
 					backward = true;
 					forward = false;
@@ -390,14 +390,14 @@ public class T_PlayerControl : MonoBehaviour
 			backward = false;
 			forward = false;
 		}
-		lastInput = MoveStatus;
+		lastForwardInput = MoveStatus;
 		
 		float altStatus = keyboardLayout.GetStrafeAxis();
 		if (altStatus != 0)
 		{
 			if (altStatus > 0)
 			{
-				if (altStatus >= lastImput)
+				if (altStatus >= lastStrafeInput)
 				{
 					strafe = 1;
 				}
@@ -408,7 +408,7 @@ public class T_PlayerControl : MonoBehaviour
 			}
 			else
 			{
-				if (altStatus <= lastImput)
+				if (altStatus <= lastStrafeInput)
 				{
 					strafe = -1;
 				}
@@ -422,7 +422,7 @@ public class T_PlayerControl : MonoBehaviour
 		{
 			strafe = 0;
 		}
-		lastImput = altStatus;
+		lastStrafeInput = altStatus;
 		
 		if (keyboardLayout.GetDrillButton())
 		{
