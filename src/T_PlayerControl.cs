@@ -248,8 +248,8 @@ public class T_PlayerControl : MonoBehaviour
 		{
 			// This reads the quaternion's y component, not an angle in degrees, so it can only lie
 			// in -1..1.
-			float apz = sShip.transform.rotation.y;
-			if (apz == 180)
+			float rotationY = sShip.transform.rotation.y;
+			if (rotationY == 180)
 			{
 				forward = false;
 				backward = true;
