@@ -622,9 +622,8 @@ public class T_PlayerControl : MonoBehaviour
 			Vector3 targetVelocity = transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().
 						targetAngularVelocity;
 			
-			JointDriveMode jmode = JointDriveMode.Velocity;
 			JointDrive ad = transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive;
-			ad.mode = jmode;
+			ad.mode = JointDriveMode.Velocity;
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive = ad;
 			
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().targetAngularVelocity =
@@ -632,9 +631,8 @@ public class T_PlayerControl : MonoBehaviour
 		}
 		else
 		{
-			JointDriveMode jmode = JointDriveMode.None;
 			JointDrive ad = transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive;
-			ad.mode = jmode;
+			ad.mode = JointDriveMode.None;
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive = ad;
 		}
 
@@ -654,9 +652,8 @@ public class T_PlayerControl : MonoBehaviour
 			{
 				x = -(pitchAngle / 360);
 			}
-			JointDriveMode jmode = JointDriveMode.Velocity;
 			JointDrive ad = transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive;
-			ad.mode = jmode;
+			ad.mode = JointDriveMode.Velocity;
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive = ad;
 		
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().targetAngularVelocity =
@@ -664,9 +661,8 @@ public class T_PlayerControl : MonoBehaviour
 		}
 		else
 		{
-			JointDriveMode jmode = JointDriveMode.None;
 			JointDrive ad = transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive;
-			ad.mode = jmode;
+			ad.mode = JointDriveMode.None;
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive = ad;
 		}
 	}
