@@ -10,7 +10,7 @@ public class G_Test : MonoBehaviour
 	{
 	}
     
-    public virtual void parenteni()
+    public virtual void ParentCamera()
     {
       var cameraT= Camera.main.transform;
       cameraT.parent= transform;
