@@ -8,17 +8,15 @@ public class RandomMusic : MonoBehaviour
 	// Use this for initialization
 	public virtual void  Start ()
 	{
-		RandomMusic t = this;
-		t.ChooseNextSong();
+		ChooseNextSong();
 	}
 	
 	public virtual void  FixedUpdate ()
 	{
-		RandomMusic t = this;
 		// A clip that has stopped and rewound to zero is taken as finished, so a new random one
 		// starts.
-		if (this.audio.clip != null && this.audio.time == (int) 0 && !this.audio.isPlaying) {
-			t.ChooseNextSong();
+		if (this.audio.clip != null && this.audio.time == 0 && !this.audio.isPlaying) {
+			ChooseNextSong();
 		}
 	}
 	
