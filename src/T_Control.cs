@@ -25,7 +25,7 @@ public class T_Control : MonoBehaviour {
 	
 	private float g_forsage;
 	
-	private float g_k;
+	private float g_forsageFactor;
 
 	public virtual void Start(){
 		g_goBack=0;
@@ -42,18 +42,18 @@ public class T_Control : MonoBehaviour {
 		var angle=Vector2.Angle(new Vector2(0,1),new Vector2(Input.mousePosition.x-Screen.width/2,Input.mousePosition.y-Screen.height/2));		
 		if (Input.mousePosition.x-Screen.width/2<0) angle=360-angle;		
 		
-		var k=ship.transform.rotation.eulerAngles.y;		
+		var curAngle=ship.transform.rotation.eulerAngles.y;		
 
 		
-		var g=Mathf.Abs(angle-k);
+		var delta=Mathf.Abs(angle-curAngle);
 		
 		
 		// Turns at most s_maxRotate degrees per second toward the mouse heading, snapping exactly
 		// once the remaining gap fits in one frame.
-		if(g>Time.deltaTime*s_maxRotate){
+		if(delta>Time.deltaTime*s_maxRotate){
 			// A gap of 180 or more means the shorter way is the opposite direction.
-			if(g<180){
-				if(angle-k>0){
+			if(delta<180){
+				if(angle-curAngle>0){
 					Quaternion qRot = ship.transform.rotation;
 					Vector3 qEuler = qRot.eulerAngles;
 					
@@ -74,7 +74,7 @@ public class T_Control : MonoBehaviour {
 				}
 			}
 			else{
-				if(angle-k>0){
+				if(angle-curAngle>0){
 					Quaternion qRot3 = ship.transform.rotation;
 					Vector3 qEuler3 = qRot3.eulerAngles;
 					
@@ -146,7 +146,7 @@ public class T_Control : MonoBehaviour {
 
 		if(Input.GetKeyDown(KeyCode.RightControl)){
 			g_forsage=s_forsageTime;
-			g_k=s_forsageForce;
+			g_forsageFactor=s_forsageForce;
 		}
 		
 		if(g_forsage>0){
@@ -154,10 +154,10 @@ public class T_Control : MonoBehaviour {
 			// Boost multiplier decays by half a unit per second once remaining boost time falls
 			// below (s_forsageForce - 1) * 2, so it eases back toward normal speed.
 			if(g_forsage<(s_forsageForce-1)*2)
-				g_k-=Time.deltaTime/2;
+				g_forsageFactor-=Time.deltaTime/2;
 		}
 		else{
-			g_k=1;
+			g_forsageFactor=1;
 		}
 		
 		dAccel=s_accel*Time.deltaTime* ( move +s_kStrafe * strafe );	
@@ -172,15 +172,15 @@ public class T_Control : MonoBehaviour {
 		
 		if(g_goBack==1){
 			// Speed is capped at the backward or forward limit, scaled by the boost multiplier.
-			if(g_moveForce.magnitude>s_backwardSpeed*g_k){
+			if(g_moveForce.magnitude>s_backwardSpeed*g_forsageFactor){
 				g_moveForce.Normalize();
-				g_moveForce*=s_backwardSpeed*g_k;
+				g_moveForce*=s_backwardSpeed*g_forsageFactor;
 			}
 		}
 		else{
-			if(g_moveForce.magnitude>s_forwardSpeed*g_k){
+			if(g_moveForce.magnitude>s_forwardSpeed*g_forsageFactor){
 				g_moveForce.Normalize();
-				g_moveForce*=s_forwardSpeed*g_k;
+				g_moveForce*=s_forwardSpeed*g_forsageFactor;
 			}
 		}
 		

@@ -103,8 +103,7 @@ public class T_Phys : MonoBehaviour
     {
         drilling = true;
         gb_joystick = (GUITexture)g_joystick.GetComponent(typeof(GUITexture));
-        Vector2 temp = (Vector2)g_joystick.transform.position;
-        //beta part 1
+        Vector2 temp = g_joystick.transform.position;
         b_center.x = (temp.x + (1 - temp.x) / 2.0f) * Screen.width;
         b_center.y = temp.y / 2.0f * Screen.height;
 
@@ -239,7 +238,7 @@ public class T_Phys : MonoBehaviour
             }
         }
 
-        float acс;
+        float acc;
 
         //control by driving
         if (absX > 0.15f)
@@ -247,16 +246,16 @@ public class T_Phys : MonoBehaviour
             if (forsage <= 0)
             {
                 rigidbody.drag = s_enviroment;
-                acс = s_speedGraf.Evaluate(Mathf.Sign(x) * spd) * s_force;
+                acc = s_speedGraf.Evaluate(Mathf.Sign(x) * spd) * s_force;
             }
             else
-                acс = s_forsageGraf.Evaluate(Mathf.Sign(x) * spd) * s_force;
+                acc = s_forsageGraf.Evaluate(Mathf.Sign(x) * spd) * s_force;
             // Above 0.2 tilt the push has a fixed size in the direction of the tilt. Between 0.15
             // and 0.2 it scales with the tilt, for example 0.18 * 5 = 0.9 of full.
             if (absX > 0.2f)
-                rigidbody.AddForce(Mathf.Sign(x) * Time.deltaTime * acс * forward);
+                rigidbody.AddForce(Mathf.Sign(x) * Time.deltaTime * acc * forward);
             else
-                rigidbody.AddForce(x * 5.0f * Time.deltaTime * acс * forward);
+                rigidbody.AddForce(x * 5.0f * Time.deltaTime * acc * forward);
         }
 
         // Stored so that the next call measures one frame of movement.
@@ -344,15 +343,15 @@ public class T_Phys : MonoBehaviour
                 forsage = 3.0f;
         }
 
-        float acс;
+        float acc;
         if (absX > 0.2f || absY > 0.2f)
         {
             rigidbody.drag = s_enviroment;
             if (forsage <= 0)
-                acс = s_speedGraf.Evaluate(spd) * s_force;
+                acc = s_speedGraf.Evaluate(spd) * s_force;
             else
-                acс = s_forsageGraf.Evaluate(spd) * s_force;
-            rigidbody.AddForce(Time.deltaTime * acс * forward);
+                acc = s_forsageGraf.Evaluate(spd) * s_force;
+            rigidbody.AddForce(Time.deltaTime * acc * forward);
         }
         else
         {
@@ -366,8 +365,8 @@ public class T_Phys : MonoBehaviour
         lastPosition = rigidbody.position;
     }
 
-    //PreBetta
-    public virtual void MobileControlPreBetta()
+    //PreBeta
+    public virtual void MobileControlPreBeta()
     {
         //calc of directions
         dir = transform.forward;
@@ -417,7 +416,7 @@ public class T_Phys : MonoBehaviour
         }
     }
 
-    public virtual void MobilePreBetta()
+    public virtual void MobilePreBeta()
     {
         //calc of speed
         float spd = (rigidbody.position - lastPosition).sqrMagnitude / Time.deltaTime * 100;
@@ -465,7 +464,7 @@ public class T_Phys : MonoBehaviour
             forsage -= Time.deltaTime;
 
         //driving
-        float acс;
+        float acc;
         // Only the y tilt drives here, either forward or back according to its sign. Steering
         // comes from the joystick.
         if (absY > 0.2f)
@@ -473,10 +472,10 @@ public class T_Phys : MonoBehaviour
             rigidbody.drag = s_enviroment;
 
             if (forsage <= 0)
-                acс = s_speedGraf.Evaluate(spd) * s_force;
+                acc = s_speedGraf.Evaluate(spd) * s_force;
             else
-                acс = s_forsageGraf.Evaluate(spd) * s_force;
-            rigidbody.AddForce(Mathf.Sign(y) * Time.deltaTime * acс * dir);
+                acc = s_forsageGraf.Evaluate(spd) * s_force;
+            rigidbody.AddForce(Mathf.Sign(y) * Time.deltaTime * acc * dir);
         }
         else
         {
@@ -491,14 +490,13 @@ public class T_Phys : MonoBehaviour
     //Beta
     public virtual void MobileControlBeta()
     {
-        Vector2 c;
+        Vector2 screenCenter;
         //calc of directions
         dir = transform.forward;
         right = transform.right;
         up = transform.up;
-        //part 1 of beta
-        c.x = width / 2;
-        c.y = height / 2;
+        screenCenter.x = width / 2;
+        screenCenter.y = height / 2;
         //calc of input
         Vector3 v = Input.acceleration;
         x = -v.y;
@@ -510,8 +508,8 @@ public class T_Phys : MonoBehaviour
 
         // The shoot and drive flags are rebuilt from the current touches each call, so they drop
         // as soon as no finger holds the button.
-        bool t2 = false;
-        bool t3 = false;
+        bool driveTouched = false;
+        bool shootTouched = false;
         //touch part
         touchCount = Input.touchCount;
         if (touchCount != 0)
@@ -538,13 +536,13 @@ public class T_Phys : MonoBehaviour
                     //shoot click
                     if (gb_shoot.HitTest(touch.position))
                     {
-                        t3 = true;
+                        shootTouched = true;
                     }
                     else
                         //drive click
                         if (gb_drive.HitTest(touch.position))
                         {
-                            t2 = true;
+                            driveTouched = true;
                         }
                         else
                         {
@@ -556,8 +554,8 @@ public class T_Phys : MonoBehaviour
                             float reX = tempX / tempW;
                             if (reX > 0.15f && reX < 0.85f)
                             {
-                                jx = X - c.x;
-                                jy = Y - c.y;
+                                jx = X - screenCenter.x;
+                                jy = Y - screenCenter.y;
                                 lastRotate.x = jx;
                                 lastRotate.y = jy;
                             }
@@ -570,8 +568,8 @@ public class T_Phys : MonoBehaviour
             jy = lastRotate.y;
         }
 
-        drive = t2;
-        shoot = t3;
+        drive = driveTouched;
+        shoot = shootTouched;
     }
 
     public virtual void MobileBeta()
@@ -623,16 +621,16 @@ public class T_Phys : MonoBehaviour
             forsage -= Time.deltaTime;
 
         //driving
-        float acс;
+        float acc;
         if (drive == true)
         {
             rigidbody.drag = s_enviroment;
 
             if (forsage <= 0)
-                acс = s_speedGraf.Evaluate(spd) * s_force;
+                acc = s_speedGraf.Evaluate(spd) * s_force;
             else
-                acс = s_forsageGraf.Evaluate(spd) * s_force;
-            rigidbody.AddForce(Mathf.Sign(y) * Time.deltaTime * acс * dir);
+                acc = s_forsageGraf.Evaluate(spd) * s_force;
+            rigidbody.AddForce(Mathf.Sign(y) * Time.deltaTime * acc * dir);
         }
         else
         {
@@ -697,7 +695,7 @@ public class T_Phys : MonoBehaviour
                 rigidbody.AddTorque(-up * Time.deltaTime * t);
             else
                 rigidbody.AddTorque(up * Time.deltaTime * t);
-        float acс;
+        float acc;
         // Each press restarts the boost at s_forsage seconds, even while one is running.
         if (Input.GetKeyDown(KeyCode.RightControl))
             forsage = s_forsage;
@@ -715,12 +713,12 @@ public class T_Phys : MonoBehaviour
             if (backward || spd < 3)
             {
                 if (forsage <= 0)
-                    acс = s_speedGraf.Evaluate(-spd) * s_force;
+                    acc = s_speedGraf.Evaluate(-spd) * s_force;
                 else
-                    acс = s_forsageGraf.Evaluate(-spd) * s_force;
+                    acc = s_forsageGraf.Evaluate(-spd) * s_force;
                 backward = true;
                 rigidbody.drag = s_enviroment;
-                rigidbody.AddForce(-Time.deltaTime * acс * forward);
+                rigidbody.AddForce(-Time.deltaTime * acc * forward);
             }
             else
             {
@@ -743,27 +741,27 @@ public class T_Phys : MonoBehaviour
             {
                 backward = false;
                 if (forsage <= 0)
-                    acс = s_speedGraf.Evaluate(spd) * s_force;
+                    acc = s_speedGraf.Evaluate(spd) * s_force;
                 else
-                    acс = s_forsageGraf.Evaluate(spd) * s_force;
+                    acc = s_forsageGraf.Evaluate(spd) * s_force;
 
-                rigidbody.AddForce(Time.deltaTime * acс * forward);
+                rigidbody.AddForce(Time.deltaTime * acc * forward);
             }
             if (Input.GetAxis("Horizontal") > 0)
             {
                 if (forsage <= 0)
-                    acс = s_speedGraf.Evaluate(spd) * s_force;
+                    acc = s_speedGraf.Evaluate(spd) * s_force;
                 else
-                    acс = s_forsageGraf.Evaluate(spd) * s_force;
-                rigidbody.AddForce(Time.deltaTime * acс * right);
+                    acc = s_forsageGraf.Evaluate(spd) * s_force;
+                rigidbody.AddForce(Time.deltaTime * acc * right);
             }
             if (Input.GetAxis("Horizontal") < 0)
             {
                 if (forsage <= 0)
-                    acс = s_speedGraf.Evaluate(spd) * s_force;
+                    acc = s_speedGraf.Evaluate(spd) * s_force;
                 else
-                    acс = s_forsageGraf.Evaluate(spd) * s_force;
-                rigidbody.AddForce(-Time.deltaTime * acс * right);
+                    acc = s_forsageGraf.Evaluate(spd) * s_force;
+                rigidbody.AddForce(-Time.deltaTime * acc * right);
             }
             lastPosition = rigidbody.position;
         }
@@ -836,8 +834,8 @@ public class T_Phys : MonoBehaviour
             MobileControlAlfa();
         else if (preBeta)
         {
-            MobileControlPreBetta();
-            MobilePreBetta();
+            MobileControlPreBeta();
+            MobilePreBeta();
         }
         else if (beta)
         {
@@ -848,13 +846,13 @@ public class T_Phys : MonoBehaviour
 
     public virtual void Fire()
     {
-        Rigidbody rocketInstance;
-        rocketInstance = (Rigidbody)Instantiate(g_bullet.rigidbody, transform.position, transform.rotation);
+        Rigidbody bulletInstance;
+        bulletInstance = (Rigidbody)Instantiate(g_bullet.rigidbody, transform.position, transform.rotation);
         // Stops the bullet from hitting the shooter's own root collider when it spawns inside it.
-        Physics.IgnoreCollision(rocketInstance.collider, transform.root.collider);
+        Physics.IgnoreCollision(bulletInstance.collider, transform.root.collider);
 
         // 50 units per second along the shooter's local forward axis.
-        rocketInstance.velocity = transform.TransformDirection(new Vector3(0, 0, 50));
+        bulletInstance.velocity = transform.TransformDirection(new Vector3(0, 0, 50));
     }
 
     // Update is called once per frame

@@ -54,8 +54,8 @@ public class T_PlayerControl : MonoBehaviour
 	public bool freeWay = false;
 
 	public Vector2 lastCurPos;
-	private float lastInput;
-	private float lastImput;
+	private float lastForwardInput;
+	private float lastStrafeInput;
 	
 	public virtual IEnumerator ShipRotate()
 	{
@@ -248,8 +248,8 @@ public class T_PlayerControl : MonoBehaviour
 		{
 			// This reads the quaternion's y component, not an angle in degrees, so it can only lie
 			// in -1..1.
-			float apz = sShip.transform.rotation.y;
-			if (apz == 180)
+			float rotationY = sShip.transform.rotation.y;
+			if (rotationY == 180)
 			{
 				forward = false;
 				backward = true;
@@ -360,7 +360,7 @@ public class T_PlayerControl : MonoBehaviour
 			{
 				// Motion is set only while the axis holds or grows in magnitude; an easing axis
 				// such as a released analog stick stops the ship before it reaches zero.
-				if (MoveStatus >= lastInput)
+				if (MoveStatus >= lastForwardInput)
 				{
 					forward = true;
 					backward = false;
@@ -373,7 +373,7 @@ public class T_PlayerControl : MonoBehaviour
 			}
 			else
 			{
-				if (MoveStatus <= lastInput)
+				if (MoveStatus <= lastForwardInput)
 				{
 					backward = true;
 					forward = false;
@@ -390,14 +390,14 @@ public class T_PlayerControl : MonoBehaviour
 			backward = false;
 			forward = false;
 		}
-		lastInput = MoveStatus;
+		lastForwardInput = MoveStatus;
 		
 		float altStatus = keyboardLayout.GetStrafeAxis();
 		if (altStatus != 0)
 		{
 			if (altStatus > 0)
 			{
-				if (altStatus >= lastImput)
+				if (altStatus >= lastStrafeInput)
 				{
 					strafe = 1;
 				}
@@ -408,7 +408,7 @@ public class T_PlayerControl : MonoBehaviour
 			}
 			else
 			{
-				if (altStatus <= lastImput)
+				if (altStatus <= lastStrafeInput)
 				{
 					strafe = -1;
 				}
@@ -422,7 +422,7 @@ public class T_PlayerControl : MonoBehaviour
 		{
 			strafe = 0;
 		}
-		lastImput = altStatus;
+		lastStrafeInput = altStatus;
 		
 		if (keyboardLayout.GetDrillButton())
 		{
@@ -622,9 +622,8 @@ public class T_PlayerControl : MonoBehaviour
 			Vector3 targetVelocity = transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().
 						targetAngularVelocity;
 			
-			JointDriveMode jmode = JointDriveMode.Velocity;
 			JointDrive ad = transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive;
-			ad.mode = jmode;
+			ad.mode = JointDriveMode.Velocity;
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive = ad;
 			
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().targetAngularVelocity =
@@ -632,9 +631,8 @@ public class T_PlayerControl : MonoBehaviour
 		}
 		else
 		{
-			JointDriveMode jmode = JointDriveMode.None;
 			JointDrive ad = transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive;
-			ad.mode = jmode;
+			ad.mode = JointDriveMode.None;
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularYZDrive = ad;
 		}
 
@@ -654,9 +652,8 @@ public class T_PlayerControl : MonoBehaviour
 			{
 				x = -(pitchAngle / 360);
 			}
-			JointDriveMode jmode = JointDriveMode.Velocity;
 			JointDrive ad = transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive;
-			ad.mode = jmode;
+			ad.mode = JointDriveMode.Velocity;
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive = ad;
 		
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().targetAngularVelocity =
@@ -664,9 +661,8 @@ public class T_PlayerControl : MonoBehaviour
 		}
 		else
 		{
-			JointDriveMode jmode = JointDriveMode.None;
 			JointDrive ad = transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive;
-			ad.mode = jmode;
+			ad.mode = JointDriveMode.None;
 			transform.FindChild ("model").gameObject.GetComponent<ConfigurableJoint>().angularXDrive = ad;
 		}
 	}
