@@ -24,28 +24,28 @@ public class GamePlayData : IGamePlayData {
 			StreamReader reader = new StreamReader(path);
 			string text = reader.ReadToEnd();
 			reader.Close();
-			System.Collections.IDictionary data = (System.Collections.IDictionary)((object)JsonFx.Json.JsonReader.Deserialize(text));
+			System.Collections.IDictionary data = (System.Collections.IDictionary)JsonFx.Json.JsonReader.Deserialize(text);
 			if (level > 0) {
-				Boo.Lang.Hash res = new Boo.Lang.Hash((System.Collections.IDictionary)data);
+				Boo.Lang.Hash res = new Boo.Lang.Hash(data);
 				// Keys are level numbers as strings, so level 3 looks up "3"; an absent level
 				// yields null.
-				return (System.Collections.IDictionary)((object)((System.Collections.Hashtable)res)[Boo.Lang.Runtime.RuntimeServices.op_Addition(level, string.Empty)]);
+				return (System.Collections.IDictionary)res[Boo.Lang.Runtime.RuntimeServices.op_Addition(level, string.Empty)];
 			}
 			else {
-				return (Boo.Lang.Hash)new Boo.Lang.Hash((System.Collections.IDictionary)data);
+				return new Boo.Lang.Hash(data);
 			}
 		}
 		catch(FileNotFoundException notFound) {
 			// Covers the file vanishing between the existence check and opening it.
-			return (System.Collections.IDictionary)settings;
+			return settings;
 		}
 	}
 	
 	public virtual System.Collections.IDictionary ReadFromString(int level, object content) {
 		// Parses the content as JSON and returns the entry keyed by the level number as text.
-		System.Collections.IDictionary data = (System.Collections.IDictionary)((object)UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(JsonFx.Json.JsonReader), "Deserialize", new System.Object[] {content}, typeof(UnityEngine.MonoBehaviour)));
-		Boo.Lang.Hash res = new Boo.Lang.Hash((System.Collections.IDictionary)data);
-		return (System.Collections.IDictionary)((object)((System.Collections.Hashtable)res)[Boo.Lang.Runtime.RuntimeServices.op_Addition(level, string.Empty)]);
+		System.Collections.IDictionary data = (System.Collections.IDictionary)UnityScript.Lang.UnityRuntimeServices.Invoke(typeof(JsonFx.Json.JsonReader), "Deserialize", new System.Object[] {content}, typeof(UnityEngine.MonoBehaviour));
+		Boo.Lang.Hash res = new Boo.Lang.Hash(data);
+		return (System.Collections.IDictionary)res[Boo.Lang.Runtime.RuntimeServices.op_Addition(level, string.Empty)];
 	}
 	
 }
