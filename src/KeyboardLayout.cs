@@ -163,8 +163,7 @@ public class KeyboardLayout
 	/// </summary>
 	public virtual float GetSteerAxis () 
 	{
-		KeyboardLayout t = this;
-		return t.SumAxisRaw(steerAxis);
+		return SumAxisRaw(steerAxis);
 	}
 	
 	/// <summary>
@@ -173,20 +172,17 @@ public class KeyboardLayout
 	/// </summary>
 	public virtual float GetSteerAxisMouseException () 
 	{
-		KeyboardLayout t = this;
-		return t.SumAxisRawMouseException(steerAxis);
+		return SumAxisRawMouseException(steerAxis);
 	}
 
 	public virtual float GetStrafeAxis () 
 	{
-		KeyboardLayout t = this;
-		return t.SumAxis(strafeAxis);
+		return SumAxis(strafeAxis);
 	}
 	
 	public virtual float GetForwardAxis () 
 	{
-		KeyboardLayout t = this;
-		return t.SumAxis(forwardAxis);
+		return SumAxis(forwardAxis);
 	}
 	
 	/// <summary>
@@ -195,80 +191,67 @@ public class KeyboardLayout
 	/// </summary>
 	public virtual float GetWeaponsAxis () 
 	{
-		KeyboardLayout t = this;
-		return t.SumAxis(weaponsAxis) + t.AmountButtonsDown(weaponForward, 1) + t.AmountButtonsDown(weaponBackward, -1);
+		return SumAxis(weaponsAxis) + AmountButtonsDown(weaponForward, 1) + AmountButtonsDown(weaponBackward, -1);
 	}
 	
 	public virtual bool GetFireButton () 
 	{
-		KeyboardLayout t = this;
-		return t.GetButtons(fireButton);
+		return GetButtons(fireButton);
 	}
 	
 	public virtual bool GetFireButtonDown () 
 	{
-		KeyboardLayout t = this;
-		return t.GetButtonsDown(fireButton);
+		return GetButtonsDown(fireButton);
 	}
 	
 	public virtual bool GetFireButtonUp () 
 	{
-		KeyboardLayout t = this;
-		return t.GetButtonsUp(fireButton);
+		return GetButtonsUp(fireButton);
 	}
 	
 	public virtual bool GetDrillButton () 
 	{
-		KeyboardLayout t = this;
-		return t.GetButtons(drillButton);
+		return GetButtons(drillButton);
 	}
 	
 	public virtual bool GetUseItemButton () 
 	{
-		KeyboardLayout t = this;
-		return t.GetButtons(useItemButton);
+		return GetButtons(useItemButton);
 	}
 	
 	public virtual bool GetWeapon1 () 
 	{
-		KeyboardLayout t = this;
-		return t.GetKeys(weapon1Button);
+		return GetKeys(weapon1Button);
 	}
 
 	public virtual bool GetWeapon2 () 
 	{
-		KeyboardLayout t = this;
-		return t.GetKeys(weapon2Button);
+		return GetKeys(weapon2Button);
 	}
 	
 	public virtual bool GetWeapon3 () 
 	{
-		KeyboardLayout t = this;
-		return t.GetKeys(weapon3Button);
+		return GetKeys(weapon3Button);
 	}
 
 	public virtual bool GetWeapon4 () 
 	{
-		KeyboardLayout t = this;
-		return t.GetKeys(weapon4Button);
+		return GetKeys(weapon4Button);
 	}
 	
 	public virtual bool GetWeapon5 () 
 	{
-		KeyboardLayout t = this;
-		return t.GetKeys(weapon5Button);
+		return GetKeys(weapon5Button);
 	}
 	
 	public virtual float GetZoom () 
 	{
-		KeyboardLayout t = this;
-		return t.SumAxis(zoom);
+		return SumAxis(zoom);
 	}
 	
 	public virtual float GetPan () 
 	{
-		KeyboardLayout t = this;
-		return t.SumAxis(pan);
+		return SumAxis(pan);
 	}
 	
 	/// <summary>
