@@ -31,4 +31,34 @@ public class JSON {
 		}
 		return target;
 	}
+
+	/// <summary>
+	/// Deep copy of a settings table as a Hash; null gives null. Nested tables become new Hashes.
+	/// Arrays are copied element by element: an array holding only tables (or nothing) comes back as
+	/// IDictionary[], which is what the parsers cast to; other arrays keep their element type.
+	/// </summary>
+	public static Hash DeepCopyHash(IDictionary table) {
+		if (table == null)
+			return null;
+		Hash copy = new Hash();
+		foreach (DictionaryEntry entry in table)
+			copy[entry.Key] = CopyValue(entry.Value);
+		return copy;
+	}
+
+	private static object CopyValue(object value) {
+		IDictionary table = value as IDictionary;
+		if (table != null)
+			return DeepCopyHash(table);
+		Array array = value as Array;
+		if (array == null || array.Rank != 1)
+			return value;
+		bool tables = true;
+		foreach (object item in array)
+			tables &= item is IDictionary;
+		Array copy = Array.CreateInstance(tables ? typeof(IDictionary) : array.GetType().GetElementType(), array.Length);
+		for (int i = 0; i < array.Length; i++)
+			copy.SetValue(CopyValue(array.GetValue(i)), i);
+		return copy;
+	}
 }

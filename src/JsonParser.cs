@@ -22,7 +22,7 @@ public sealed class JsonParser {
         var hashtable2 = (IDictionary) hash2["player"];
         // Each layer is deep-copied first, so merging works on copies rather than on the hashes
         // returned by ReadData.
-        hash2 = JSON.Merge(JSON.Merge(JSON2.DeepCopyHash(hash), JSON2.DeepCopyHash(hashtable)), JSON2.DeepCopyHash(hashtable2));
+        hash2 = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(hash), JSON.DeepCopyHash(hashtable)), JSON.DeepCopyHash(hashtable2));
         return new[] { ParseSettings(hash2, GamePlayType.Campaign) };
     }
 
@@ -36,7 +36,7 @@ public sealed class JsonParser {
         var array = (IDictionary[]) hash2["computer"];
         var gameContainerData = new GameContainerData[array.Length];
         for (var i = 0; i < array.Length; i++) {
-            var value = JSON.Merge(JSON.Merge(JSON2.DeepCopyHash(hash), JSON2.DeepCopyHash((IDictionary) hash2["map"])), JSON2.DeepCopyHash(array[i]));
+            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(hash), JSON.DeepCopyHash((IDictionary) hash2["map"])), JSON.DeepCopyHash(array[i]));
             gameContainerData[i] = ParseSettings(value, GamePlayType.Campaign);
         }
         return gameContainerData;
@@ -54,7 +54,7 @@ public sealed class JsonParser {
         var num = RuntimeServices.UnboxInt32(hash["players"]);
         var gameContainerData = new GameContainerData[num];
         for (var i = 0; i < num; i++) {
-            var value = JSON.Merge(JSON.Merge(JSON2.DeepCopyHash(dictionary), JSON2.DeepCopyHash((IDictionary) dictionary2["map"])), JSON2.DeepCopyHash(array[i]));
+            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(dictionary), JSON.DeepCopyHash((IDictionary) dictionary2["map"])), JSON.DeepCopyHash(array[i]));
             // The merged settings pass through the duel settings manager with the player index
             // before parsing.
             var outputStructurePlayer = GameSettingsMgr.GetInstance().GetDuelSettings().GetOutputStructurePlayer(value, i);
@@ -74,7 +74,7 @@ public sealed class JsonParser {
         var num = RuntimeServices.UnboxInt32(hash["enemies"]);
         var gameContainerData = new GameContainerData[num];
         for (var i = 0; i < num; i++) {
-            var value = JSON.Merge(JSON.Merge(JSON2.DeepCopyHash(dictionary), JSON2.DeepCopyHash((IDictionary) dictionary2["map"])), JSON2.DeepCopyHash(array[i]));
+            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(dictionary), JSON.DeepCopyHash((IDictionary) dictionary2["map"])), JSON.DeepCopyHash(array[i]));
             var outputStructureComputer = GameSettingsMgr.GetInstance().GetDuelSettings().GetOutputStructureComputer(value, i);
             gameContainerData[i] = ParseSettings(outputStructureComputer, GamePlayType.Duel);
         }
@@ -92,7 +92,7 @@ public sealed class JsonParser {
         var num = RuntimeServices.UnboxInt32(hash["players"]);
         var gameContainerData = new GameContainerData[num];
         for (var i = 0; i < num; i++) {
-            var value = JSON.Merge(JSON.Merge(JSON2.DeepCopyHash(dictionary), JSON2.DeepCopyHash((IDictionary) dictionary2["map"])), JSON2.DeepCopyHash(array[i]));
+            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(dictionary), JSON.DeepCopyHash((IDictionary) dictionary2["map"])), JSON.DeepCopyHash(array[i]));
             var outputStructurePlayer = GameSettingsMgr.GetInstance().GetDuelSettings().GetOutputStructurePlayer(value, i);
             gameContainerData[i] = ParseSettings(outputStructurePlayer, GamePlayType.SpecialEdition);
         }
@@ -111,7 +111,7 @@ public sealed class JsonParser {
         const int texture = 4;
         var gameContainerData = new GameContainerData[texture];
         for (var i = 0; i < texture; i++) {
-            var value = JSON.Merge(JSON.Merge(JSON2.DeepCopyHash(dictionary), JSON2.DeepCopyHash((IDictionary) dictionary2["map"])), JSON2.DeepCopyHash(array[i]));
+            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(dictionary), JSON.DeepCopyHash((IDictionary) dictionary2["map"])), JSON.DeepCopyHash(array[i]));
             var outputStructureComputer = GameSettingsMgr.GetInstance().GetDuelSettings().GetOutputStructureComputer(value, i);
             gameContainerData[i] = ParseSettings(outputStructureComputer, GamePlayType.SpecialEdition);
         }
