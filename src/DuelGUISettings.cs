@@ -105,7 +105,7 @@ public class DuelGUISettings
 	public virtual Hash GetOutputStructurePlayer(System.Collections.IDictionary input, int index) {
 		// The input is deep-copied before merging so each ship gets its own table and the caller's
 		// template is not changed by one ship's values.
-		System.Collections.IDictionary output = JSON.Merge(JSON.DeepCopyHash(input) as System.Collections.IDictionary, 
+		System.Collections.IDictionary output = JSON.Merge(JSON.DeepCopyHash(input), 
 			GetTerrainStructure(),
 			GetVictoryConditionStructure(),
 			GetTechnologicalLevelStructure(),
@@ -116,7 +116,7 @@ public class DuelGUISettings
 	}
 
 	public virtual Hash GetOutputStructureComputer(System.Collections.IDictionary input, int index) {
-		System.Collections.IDictionary output = JSON.Merge(JSON.DeepCopyHash(input) as System.Collections.IDictionary, 
+		System.Collections.IDictionary output = JSON.Merge(JSON.DeepCopyHash(input), 
 			GetTerrainStructure(),
 			GetVictoryConditionStructure(),
 			GetTechnologicalLevelStructure(),
