@@ -23,9 +23,9 @@ public class DuelGUISettings
 		mapSize = 1;
 		playersCount = 0;	// 0: 1 Player, 1: 2 Player
 		enemiesCount = 2;
-		victoryCondition = 1;
+		victoryCondition = (int)Eog.Frags;
 		victoryConditionType = 0;
-		technologicalLevel = 2; //0: Primitive, 1: MachineAge, 2: Future
+		technologicalLevel = (int)TechnologicalLevels.Future; //0: Primitive, 1: MachineAge, 2: Future
 		victoryConditionTypes = SetUpVictoryConditionTypes();
 		
 		playerShipColors = new int[] { 2, 3 }; // player colors
@@ -230,7 +230,7 @@ public class DuelGUISettings
         
         // Only victory condition 0 uses the limit as the number of lives; every other condition
         // gives 0 lives. The respawn time is 3 in both cases.
-        if (victoryCondition == 0) {
+        if (victoryCondition == (int)Eog.Lifes) {
             victoryStructure["respawn"] = new Hash { 
                 { "lifes", victoryConditionTypes[victoryCondition,victoryConditionType] }, 
                 { "time", 3 }

@@ -496,7 +496,7 @@ public class T_Tournament : MonoBehaviour {
 
                 // Type 0 overwrites the respawn lives set earlier for every ship with the shared
                 // limit.
-                if (eogType == 0) {
+                if (eogType == (int)Eog.Lifes) {
                     eog = Eog.Lifes;
                     conditionLimit = gameContainerDataPlayer.eog.data["limit"];
                     for (int i = 0; i < playerEntities.Length; i++) {
@@ -505,13 +505,13 @@ public class T_Tournament : MonoBehaviour {
                     for (int i = 0; i < computerEntities.Length; i++) {
                         computerEntities[i].SetLifes(conditionLimit);
                     }
-                } else if (eogType == 1) {
+                } else if (eogType == (int)Eog.Frags) {
                     eog = Eog.Frags;
                     conditionLimit = gameContainerDataPlayer.eog.data["limit"];
-                } else if (eogType == 2) {
+                } else if (eogType == (int)Eog.Points) {
                     eog = Eog.Points;
                     conditionLimit = gameContainerDataPlayer.eog.data["limit"];
-                } else if (eogType == 3) {
+                } else if (eogType == (int)Eog.TimeLimit) {
                     eog = Eog.TimeLimit;
                     // Time mode stores its limit in timeLimit; other types use conditionLimit. An
                     // unknown type leaves eog and both limits unchanged.
