@@ -44,23 +44,23 @@ public class T_Tournament : MonoBehaviour {
     /// Formats whole seconds as minutes and remaining seconds; e.g. 125.7 gives "2 m 5 s".
     /// </summary>
     public string GetTime () {
-	    string i;
-	    i = ((int)time / 60).ToString();
+	    string text;
+	    text = ((int)time / 60).ToString();
 	    // Parses the minutes string back into a number to get the leftover seconds.
-	    i +=  " m " + ((int)(time - 60 * int.Parse(i))).ToString() + " s";
-	    return i;
+	    text +=  " m " + ((int)(time - 60 * int.Parse(text))).ToString() + " s";
+	    return text;
     }
 
-    private InGameMenu tMain;
+    private InGameMenu inGameMenu;
     private GUIText pg_Weapon;
     private GUIText pg_Ammo;
 
     public T_Tournament() { eog = Eog.Lifes; }
 
     public void Awake() {
-        tMain = GameObject.Find("Main Camera").GetComponent(typeof(InGameMenu)) as InGameMenu;
-        pg_Weapon = (GameObject.Find("gWeapon") as GameObject).GetComponent(typeof(GUIText)) as GUIText;
-        pg_Ammo = (GameObject.Find("gAmmo") as GameObject).GetComponent(typeof(GUIText)) as GUIText;
+        inGameMenu = GameObject.Find("Main Camera").GetComponent(typeof(InGameMenu)) as InGameMenu;
+        pg_Weapon = GameObject.Find("gWeapon").GetComponent(typeof(GUIText)) as GUIText;
+        pg_Ammo = GameObject.Find("gAmmo").GetComponent(typeof(GUIText)) as GUIText;
     }
 
     public void Start()  
