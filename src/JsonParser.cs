@@ -16,14 +16,14 @@ public sealed class JsonParser {
     /// "player" section, merged in that order.
     /// </summary>
     public static GameContainerData[] CampaignDataPlayer(int level) {
-        var hash = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
-        var hash2 = GamePlayDataFactory.Initialize(GamePlayType.Campaign).ReadData(level);
-        var hashtable = (IDictionary) hash2["map"];
-        var hashtable2 = (IDictionary) hash2["player"];
+        var defaults = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
+        var settings = GamePlayDataFactory.Initialize(GamePlayType.Campaign).ReadData(level);
+        var map = (IDictionary) settings["map"];
+        var player = (IDictionary) settings["player"];
         // Each layer is deep-copied first, so merging works on copies rather than on the hashes
         // returned by ReadData.
-        hash2 = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(hash), JSON.DeepCopyHash(hashtable)), JSON.DeepCopyHash(hashtable2));
-        return new[] { ParseSettings(hash2, GamePlayType.Campaign) };
+        settings = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(defaults), JSON.DeepCopyHash(map)), JSON.DeepCopyHash(player));
+        return new[] { ParseSettings(settings, GamePlayType.Campaign) };
     }
 
     /// <summary>
@@ -31,12 +31,12 @@ public sealed class JsonParser {
     /// result.
     /// </summary>
     public static GameContainerData[] CampaignDataComputer(int level) {
-        var hash = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
-        var hash2 = GamePlayDataFactory.Initialize(GamePlayType.Campaign).ReadData(level);
-        var array = (IDictionary[]) hash2["computer"];
-        var gameContainerData = new GameContainerData[array.Length];
-        for (var i = 0; i < array.Length; i++) {
-            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(hash), JSON.DeepCopyHash((IDictionary) hash2["map"])), JSON.DeepCopyHash(array[i]));
+        var defaults = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
+        var settings = GamePlayDataFactory.Initialize(GamePlayType.Campaign).ReadData(level);
+        var computers = (IDictionary[]) settings["computer"];
+        var gameContainerData = new GameContainerData[computers.Length];
+        for (var i = 0; i < computers.Length; i++) {
+            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(defaults), JSON.DeepCopyHash((IDictionary) settings["map"])), JSON.DeepCopyHash(computers[i]));
             gameContainerData[i] = ParseSettings(value, GamePlayType.Campaign);
         }
         return gameContainerData;
@@ -47,14 +47,14 @@ public sealed class JsonParser {
     /// hold at least that many entries.
     /// </summary>
     public static GameContainerData[] DuelDataPlayer() {
-        var dictionary = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
-        var dictionary2 = GamePlayDataFactory.Initialize(GamePlayType.Duel).ReadData(0);
-        var array = (IDictionary[]) dictionary2["player"];
-        var hash = (Hash) GameSettingsMgr.GetInstance().GetDuelSettings().GetTerrainStructure()["terrain"];
-        var num = RuntimeServices.UnboxInt32(hash["players"]);
+        var defaults = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
+        var duel = GamePlayDataFactory.Initialize(GamePlayType.Duel).ReadData(0);
+        var players = (IDictionary[]) duel["player"];
+        var terrain = (Hash) GameSettingsMgr.GetInstance().GetDuelSettings().GetTerrainStructure()["terrain"];
+        var num = RuntimeServices.UnboxInt32(terrain["players"]);
         var gameContainerData = new GameContainerData[num];
         for (var i = 0; i < num; i++) {
-            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(dictionary), JSON.DeepCopyHash((IDictionary) dictionary2["map"])), JSON.DeepCopyHash(array[i]));
+            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(defaults), JSON.DeepCopyHash((IDictionary) duel["map"])), JSON.DeepCopyHash(players[i]));
             // The merged settings pass through the duel settings manager with the player index
             // before parsing.
             var outputStructurePlayer = GameSettingsMgr.GetInstance().GetDuelSettings().GetOutputStructurePlayer(value, i);
@@ -67,14 +67,14 @@ public sealed class JsonParser {
     /// The count comes from "enemies", and each index is used in the "computer" array.
     /// </summary>
     public static GameContainerData[] DuelDataComputer() {
-        var dictionary = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
-        var dictionary2 = GamePlayDataFactory.Initialize(GamePlayType.Duel).ReadData(0);
-        var array = (IDictionary[]) dictionary2["computer"];
-        var hash = (Hash) GameSettingsMgr.GetInstance().GetDuelSettings().GetTerrainStructure()["terrain"];
-        var num = RuntimeServices.UnboxInt32(hash["enemies"]);
+        var defaults = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
+        var duel = GamePlayDataFactory.Initialize(GamePlayType.Duel).ReadData(0);
+        var computers = (IDictionary[]) duel["computer"];
+        var terrain = (Hash) GameSettingsMgr.GetInstance().GetDuelSettings().GetTerrainStructure()["terrain"];
+        var num = RuntimeServices.UnboxInt32(terrain["enemies"]);
         var gameContainerData = new GameContainerData[num];
         for (var i = 0; i < num; i++) {
-            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(dictionary), JSON.DeepCopyHash((IDictionary) dictionary2["map"])), JSON.DeepCopyHash(array[i]));
+            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(defaults), JSON.DeepCopyHash((IDictionary) duel["map"])), JSON.DeepCopyHash(computers[i]));
             var outputStructureComputer = GameSettingsMgr.GetInstance().GetDuelSettings().GetOutputStructureComputer(value, i);
             gameContainerData[i] = ParseSettings(outputStructureComputer, GamePlayType.Duel);
         }
@@ -85,14 +85,14 @@ public sealed class JsonParser {
     /// Built like the duel player data, with the special-edition file as the map and side source.
     /// </summary>
     public static GameContainerData[] SpecialEditionDataPlayer() {
-        var dictionary = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
-        var dictionary2 = GamePlayDataFactory.Initialize(GamePlayType.SpecialEdition).ReadData(0);
-        var array = (IDictionary[]) dictionary2["player"];
-        var hash = (Hash) GameSettingsMgr.GetInstance().GetDuelSettings().GetTerrainStructure()["terrain"];
-        var num = RuntimeServices.UnboxInt32(hash["players"]);
+        var defaults = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
+        var specialEdition = GamePlayDataFactory.Initialize(GamePlayType.SpecialEdition).ReadData(0);
+        var players = (IDictionary[]) specialEdition["player"];
+        var terrain = (Hash) GameSettingsMgr.GetInstance().GetDuelSettings().GetTerrainStructure()["terrain"];
+        var num = RuntimeServices.UnboxInt32(terrain["players"]);
         var gameContainerData = new GameContainerData[num];
         for (var i = 0; i < num; i++) {
-            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(dictionary), JSON.DeepCopyHash((IDictionary) dictionary2["map"])), JSON.DeepCopyHash(array[i]));
+            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(defaults), JSON.DeepCopyHash((IDictionary) specialEdition["map"])), JSON.DeepCopyHash(players[i]));
             var outputStructurePlayer = GameSettingsMgr.GetInstance().GetDuelSettings().GetOutputStructurePlayer(value, i);
             gameContainerData[i] = ParseSettings(outputStructurePlayer, GamePlayType.SpecialEdition);
         }
@@ -104,14 +104,14 @@ public sealed class JsonParser {
     /// at least four elements.
     /// </summary>
     public static GameContainerData[] SpecialEditionDataComputer() {
-        var dictionary = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
-        var dictionary2 = GamePlayDataFactory.Initialize(GamePlayType.SpecialEdition).ReadData(0);
-        var array = (IDictionary[]) dictionary2["computer"];
+        var defaults = GamePlayDataFactory.Initialize(GamePlayType.Default).ReadData(0);
+        var specialEdition = GamePlayDataFactory.Initialize(GamePlayType.SpecialEdition).ReadData(0);
+        var computers = (IDictionary[]) specialEdition["computer"];
         var _ = (Hash) GameSettingsMgr.GetInstance().GetDuelSettings().GetTerrainStructure()["terrain"];
-        const int texture = 4;
-        var gameContainerData = new GameContainerData[texture];
-        for (var i = 0; i < texture; i++) {
-            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(dictionary), JSON.DeepCopyHash((IDictionary) dictionary2["map"])), JSON.DeepCopyHash(array[i]));
+        const int num = 4;
+        var gameContainerData = new GameContainerData[num];
+        for (var i = 0; i < num; i++) {
+            var value = JSON.Merge(JSON.Merge(JSON.DeepCopyHash(defaults), JSON.DeepCopyHash((IDictionary) specialEdition["map"])), JSON.DeepCopyHash(computers[i]));
             var outputStructureComputer = GameSettingsMgr.GetInstance().GetDuelSettings().GetOutputStructureComputer(value, i);
             gameContainerData[i] = ParseSettings(outputStructureComputer, GamePlayType.SpecialEdition);
         }
@@ -123,51 +123,51 @@ public sealed class JsonParser {
     /// bool.Parse throw, and a missing section throws when it is indexed.
     /// </summary>
     private static GameContainerData ParseSettings(IDictionary settings, GamePlayType gamePlayType) {
-        IDictionary dictionary = (IDictionary) settings["eog"];
-        var eogItem = new StandardData(ParseItem(dictionary));
-        IDictionary dictionary2 = (IDictionary) settings["ship"];
-        var num = MyParseInt($"{dictionary2["type"]}");
-        IDictionary settings2 = (IDictionary) dictionary2["color"];
-        var shipData = new ShipData(num, ParseColor(settings2), MyParseInt($"{dictionary2["texture"]}"));
-        var hashtable = (IDictionary) settings["base"];
-        IDictionary settings3 = (IDictionary) hashtable["color"];
-        var baseData = new BaseData($"{hashtable["name"]}", MyParseInt($"{hashtable["sector"]}"), MyParseInt($"{hashtable["texture"]}"), ParseColor(settings3));
-        IDictionary dictionary3 = (IDictionary) settings["terrain"];
-        var terrainItem = new StandardData(ParseItem(dictionary3));
-        var hashtable2 = (IDictionary) settings["structure"];
-        var structureItem = new StandardData(ParseItem(hashtable2));
+        IDictionary eog = (IDictionary) settings["eog"];
+        var eogItem = new StandardData(ParseItem(eog));
+        IDictionary ship = (IDictionary) settings["ship"];
+        var shipType = MyParseInt($"{ship["type"]}");
+        IDictionary shipColor = (IDictionary) ship["color"];
+        var shipData = new ShipData(shipType, ParseColor(shipColor), MyParseInt($"{ship["texture"]}"));
+        var @base = (IDictionary) settings["base"];
+        IDictionary baseColor = (IDictionary) @base["color"];
+        var baseData = new BaseData($"{@base["name"]}", MyParseInt($"{@base["sector"]}"), MyParseInt($"{@base["texture"]}"), ParseColor(baseColor));
+        IDictionary terrain = (IDictionary) settings["terrain"];
+        var terrainItem = new StandardData(ParseItem(terrain));
+        var structure = (IDictionary) settings["structure"];
+        var structureItem = new StandardData(ParseItem(structure));
         StandardData campaignTeam = null;
-        var hashtable3 = (IDictionary) settings["shield"];
-        var shieldItem = new StandardData(ParseItem(hashtable3));
-        var hashtable4 = (IDictionary) settings["energy"];
-        var energyItem = new StandardData(ParseItem(hashtable4));
-        var hashtable5 = (IDictionary) settings["engine"];
-        var engineItem = new StandardData(ParseItem(hashtable5));
-        var hashtable6 = (IDictionary) settings["respawn"];
-        var respawnItem = new StandardData(ParseItem(hashtable6));
-        IDictionary dictionary4 = (IDictionary) settings["weapons"];
-        var hashtable7 = (IDictionary) dictionary4["gatling"];
-        var hashtable8 = (IDictionary) dictionary4["rocket"];
-        var hashtable9 = (IDictionary) dictionary4["plasma"];
-        var hashtable10 = (IDictionary) dictionary4["laser"];
-        var hashtable11 = (IDictionary) dictionary4["mine"];
-        var gatlingData = new GatlingData(bool.Parse($"{hashtable7["enabled"]}"), MyParseInt($"{hashtable7["ammo"]}"), MyParseInt($"{hashtable7["type"]}"));
-        var rocketData = new RocketData(bool.Parse($"{hashtable8["enabled"]}"), MyParseInt($"{hashtable8["ammo"]}"));
-        var laserData = new LaserData(bool.Parse($"{hashtable10["enabled"]}"), UnityBuiltins.parseFloat($"{hashtable10["fireRate"]}"), MyParseInt($"{hashtable10["class"]}"));
-        var plasmaData = new PlasmaData(bool.Parse($"{hashtable9["enabled"]}"));
-        var enabled = bool.Parse($"{hashtable11["enabled"]}");
-        var ammo = MyParseInt($"{hashtable11["ammo"]}");
-        IDictionary settings4 = (IDictionary) hashtable11["color"];
-        var weaponsData = new WeaponsData(gatlingData, rocketData, laserData, plasmaData, new MineData(enabled, ammo, ParseColor(settings4)));
+        var shield = (IDictionary) settings["shield"];
+        var shieldItem = new StandardData(ParseItem(shield));
+        var energy = (IDictionary) settings["energy"];
+        var energyItem = new StandardData(ParseItem(energy));
+        var engine = (IDictionary) settings["engine"];
+        var engineItem = new StandardData(ParseItem(engine));
+        var respawn = (IDictionary) settings["respawn"];
+        var respawnItem = new StandardData(ParseItem(respawn));
+        IDictionary weapons = (IDictionary) settings["weapons"];
+        var gatling = (IDictionary) weapons["gatling"];
+        var rocket = (IDictionary) weapons["rocket"];
+        var plasma = (IDictionary) weapons["plasma"];
+        var laser = (IDictionary) weapons["laser"];
+        var mine = (IDictionary) weapons["mine"];
+        var gatlingData = new GatlingData(bool.Parse($"{gatling["enabled"]}"), MyParseInt($"{gatling["ammo"]}"), MyParseInt($"{gatling["type"]}"));
+        var rocketData = new RocketData(bool.Parse($"{rocket["enabled"]}"), MyParseInt($"{rocket["ammo"]}"));
+        var laserData = new LaserData(bool.Parse($"{laser["enabled"]}"), UnityBuiltins.parseFloat($"{laser["fireRate"]}"), MyParseInt($"{laser["class"]}"));
+        var plasmaData = new PlasmaData(bool.Parse($"{plasma["enabled"]}"));
+        var enabled = bool.Parse($"{mine["enabled"]}");
+        var ammo = MyParseInt($"{mine["ammo"]}");
+        IDictionary mineColor = (IDictionary) mine["color"];
+        var weaponsData = new WeaponsData(gatlingData, rocketData, laserData, plasmaData, new MineData(enabled, ammo, ParseColor(mineColor)));
         // The items section is optional; without it the empty ItemsData stands.
-        IDictionary dictionary5 = (IDictionary) settings["items"];
+        IDictionary items = (IDictionary) settings["items"];
         var itemsData = new ItemsData();
-        if (dictionary5 is not null) {
+        if (items is not null) {
             // When items exist, both "concrete" and "random" arrays must be present, because
             // ParseItems reads their Length.
-            var array = ParseItems((IDictionary[]) dictionary5["concrete"]);
-            var array2 = ParseItems((IDictionary[]) dictionary5["random"]);
-            itemsData = new ItemsData(array, array2);
+            var concrete = ParseItems((IDictionary[]) items["concrete"]);
+            var random = ParseItems((IDictionary[]) items["random"]);
+            itemsData = new ItemsData(concrete, random);
         }
         return new GameContainerData(gamePlayType, eogItem, baseData, terrainItem, shipData, structureItem, shieldItem, energyItem, engineItem, respawnItem, weaponsData, itemsData, campaignTeam);
     }
