@@ -361,21 +361,21 @@ public class T_Tournament : MonoBehaviour {
             // upgrades 1, base 50 gives max 150, and start 1 gives current 100.
             playerEntities[i].SetMaxStructure((int)(gameContainerDataPlayer.structure.data["level"] * structureBase + (gameContainerDataPlayer.structure.data["upgrades"] * structureBase)));
             playerEntities[i].SetInitialUpgradesStructure(gameContainerDataPlayer.structure.data["upgrades"]);
-            // Structure is not truncated to int like the other stats here.
+            // Unlike its maximum, the structure itself is not truncated to int.
             playerEntities[i].structure = gameContainerDataPlayer.structure.data["start"] * structureBase + (gameContainerDataPlayer.structure.data["upgrades"] * structureBase);
 
             var shieldBase = playerEntities[i].GetAmountShield();
-            playerEntities[i].SetMaxShield((int)(gameContainerDataPlayer.shield.data["level"] * shieldBase + (gameContainerDataPlayer.shield.data["upgrades"] * shieldBase)));
+            playerEntities[i].SetMaxShield(gameContainerDataPlayer.shield.data["level"] * shieldBase + (gameContainerDataPlayer.shield.data["upgrades"] * shieldBase));
             playerEntities[i].SetInitialUpgradesShield(gameContainerDataPlayer.shield.data["upgrades"]);
-            playerEntities[i].shield = (int)(gameContainerDataPlayer.shield.data["start"] * shieldBase + (gameContainerDataPlayer.shield.data["upgrades"] * shieldBase));
+            playerEntities[i].shield = gameContainerDataPlayer.shield.data["start"] * shieldBase + (gameContainerDataPlayer.shield.data["upgrades"] * shieldBase);
 
             var energyBase = playerEntities[i].GetAmountEnergy();
-            playerEntities[i].SetMaxEnergy((int)(gameContainerDataPlayer.energy.data["level"] * energyBase + (gameContainerDataPlayer.energy.data["upgrades"] * energyBase)));
+            playerEntities[i].SetMaxEnergy(gameContainerDataPlayer.energy.data["level"] * energyBase + (gameContainerDataPlayer.energy.data["upgrades"] * energyBase));
             playerEntities[i].SetInitialUpgradesEnergy(gameContainerDataPlayer.energy.data["upgrades"]);
-            playerEntities[i].energy = (int)(gameContainerDataPlayer.energy.data["start"] * energyBase + (gameContainerDataPlayer.energy.data["upgrades"] * energyBase));
+            playerEntities[i].energy = gameContainerDataPlayer.energy.data["start"] * energyBase + (gameContainerDataPlayer.energy.data["upgrades"] * energyBase);
 
             var engineBase = playerEntities[i].GetAmountEngine();
-            playerEntities[i].s_force = (int)(gameContainerDataPlayer.engine.data["level"] * engineBase + (gameContainerDataPlayer.engine.data["upgrades"] * engineBase));
+            playerEntities[i].s_force = gameContainerDataPlayer.engine.data["level"] * engineBase + (gameContainerDataPlayer.engine.data["upgrades"] * engineBase);
             playerEntities[i].SetInitialUpgradesEngine(gameContainerDataPlayer.engine.data["upgrades"]);
 
             playerEntities[i].SetShieldRegen(gameContainerDataPlayer.shield.data["regen"]);
@@ -419,18 +419,18 @@ public class T_Tournament : MonoBehaviour {
             computerEntities[i].structure = gameContainerDataComputer.structure.data["start"] * structureBase + gameContainerDataComputer.structure.data["upgrades"] * upgradesMod * structureBase;
 
             var shieldBase = computerEntities[i].GetAmountShield();
-            computerEntities[i].SetMaxShield((int)(gameContainerDataComputer.shield.data["level"] * shieldBase + gameContainerDataComputer.shield.data["upgrades"] * shieldBase));
+            computerEntities[i].SetMaxShield(gameContainerDataComputer.shield.data["level"] * shieldBase + gameContainerDataComputer.shield.data["upgrades"] * shieldBase);
             computerEntities[i].SetInitialUpgradesShield(gameContainerDataComputer.shield.data["upgrades"]);
-            computerEntities[i].shield = (int)(gameContainerDataComputer.shield.data["start"] * shieldBase + gameContainerDataComputer.shield.data["upgrades"] * shieldBase);
+            computerEntities[i].shield = gameContainerDataComputer.shield.data["start"] * shieldBase + gameContainerDataComputer.shield.data["upgrades"] * shieldBase;
             computerEntities[i].SetShieldRegen(gameContainerDataComputer.shield.data["regen"]);
 
             var energyBase = computerEntities[i].GetAmountEnergy();
-            computerEntities[i].SetMaxEnergy((int)(gameContainerDataComputer.energy.data["level"] * energyBase + gameContainerDataComputer.energy.data["upgrades"] * energyBase));
+            computerEntities[i].SetMaxEnergy(gameContainerDataComputer.energy.data["level"] * energyBase + gameContainerDataComputer.energy.data["upgrades"] * energyBase);
             computerEntities[i].SetInitialUpgradesEnergy(gameContainerDataComputer.energy.data["upgrades"]);
-            computerEntities[i].energy = (int)(gameContainerDataComputer.energy.data["start"] * energyBase + gameContainerDataComputer.energy.data["upgrades"] * energyBase);
+            computerEntities[i].energy = gameContainerDataComputer.energy.data["start"] * energyBase + gameContainerDataComputer.energy.data["upgrades"] * energyBase;
 
             var engineBase = computerEntities[i].GetAmountEngine();
-            computerEntities[i].s_force = (int)(gameContainerDataComputer.engine.data["level"] * engineBase + gameContainerDataComputer.engine.data["upgrades"] * engineBase);
+            computerEntities[i].s_force = gameContainerDataComputer.engine.data["level"] * engineBase + gameContainerDataComputer.engine.data["upgrades"] * engineBase;
             computerEntities[i].SetInitialUpgradesEngine(gameContainerDataComputer.engine.data["upgrades"]);
 
             computerEntities[i].shipRender.enabled= true;
