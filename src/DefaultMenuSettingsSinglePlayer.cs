@@ -21,7 +21,7 @@ public class DefaultMenuSettingsSinglePlayer
 		selGridEnemiesCount = 1;
 
 		victoryConditionType = 1;
-		selGridTechnologicalLevel = 2;
+		selGridTechnologicalLevel = (int)TechnologicalLevels.Future;
 		terrainType = 16;
 	}
 	
