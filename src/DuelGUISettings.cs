@@ -23,9 +23,9 @@ public class DuelGUISettings
 		mapSize = 1;
 		playersCount = 0;	// 0: 1 Player, 1: 2 Player
 		enemiesCount = 2;
-		victoryCondition = 1;
+		victoryCondition = (int)Eog.Frags;
 		victoryConditionType = 0;
-		technologicalLevel = 2; //0: Primitive, 1: MachineAge, 2: Future
+		technologicalLevel = (int)TechnologicalLevels.Future; //0: Primitive, 1: MachineAge, 2: Future
 		victoryConditionTypes = SetUpVictoryConditionTypes();
 		
 		playerShipColors = new int[] { 2, 3 }; // player colors
@@ -105,7 +105,7 @@ public class DuelGUISettings
 	public virtual Hash GetOutputStructurePlayer(System.Collections.IDictionary input, int index) {
 		// The input is deep-copied before merging so each ship gets its own table and the caller's
 		// template is not changed by one ship's values.
-		System.Collections.IDictionary output = JSON.Merge(JSON2.DeepCopyHash(input) as System.Collections.IDictionary, 
+		System.Collections.IDictionary output = JSON.Merge(JSON.DeepCopyHash(input), 
 			GetTerrainStructure(),
 			GetVictoryConditionStructure(),
 			GetTechnologicalLevelStructure(),
@@ -116,7 +116,7 @@ public class DuelGUISettings
 	}
 
 	public virtual Hash GetOutputStructureComputer(System.Collections.IDictionary input, int index) {
-		System.Collections.IDictionary output = JSON.Merge(JSON2.DeepCopyHash(input) as System.Collections.IDictionary, 
+		System.Collections.IDictionary output = JSON.Merge(JSON.DeepCopyHash(input), 
 			GetTerrainStructure(),
 			GetVictoryConditionStructure(),
 			GetTechnologicalLevelStructure(),
@@ -230,7 +230,7 @@ public class DuelGUISettings
         
         // Only victory condition 0 uses the limit as the number of lives; every other condition
         // gives 0 lives. The respawn time is 3 in both cases.
-        if (victoryCondition == 0) {
+        if (victoryCondition == (int)Eog.Lifes) {
             victoryStructure["respawn"] = new Hash { 
                 { "lifes", victoryConditionTypes[victoryCondition,victoryConditionType] }, 
                 { "time", 3 }
