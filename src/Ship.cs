@@ -84,7 +84,7 @@ public class Ship : MonoBehaviour, IRechargable {
 	private AudioSource[] soundExplodes;
 	
 	private GameObject    enemyArrow;
-	private float 		  blinkEA;
+	private float 		  blinkEnemyArrow;
 	
 	private bool  		  ion_storm_warning;
 	private int   		  ion_storm_counter;
@@ -102,8 +102,8 @@ public class Ship : MonoBehaviour, IRechargable {
 	
 	private StateMachine<Ship> stateMachine;
 	
-	private bool playCBS;
-	private bool playLBS;
+	private bool playedCriticalBatterySound;
+	private bool playedLowBatterySound;
 	private float pausePlaying;
 	private float actualRespawnTime;
 	private T_Terrain terrain;
@@ -135,7 +135,7 @@ public class Ship : MonoBehaviour, IRechargable {
 	public float teleportDelay;
 	bool damaged		;
 	
-	GameObject instantianedSound;
+	GameObject instantiatedSound;
 	
 	private float kStructure, kEnergy, kShield;
 	
@@ -172,10 +172,10 @@ public class Ship : MonoBehaviour, IRechargable {
 		aoe = this.GetComponent<T_AOE>();
 	}
 
-	public virtual void ResetEA() {
+	public virtual void ResetEnemyArrow() {
 		if (enemyArrow)
 			enemyArrow.renderer.enabled = false;
-		blinkEA = 23.0f;
+		blinkEnemyArrow = 23.0f;
 	}
 	public virtual void Start () {	
 		stats = new PlayerStats(this, terrain.GetTournament().GetGamePlayType());
@@ -186,7 +186,7 @@ public class Ship : MonoBehaviour, IRechargable {
 		if(myShip) {
 			enemyArrow   = (GameObject)transform.Find("EnemyArrow").gameObject;
 			enemyArrow.renderer.enabled = false;
-			blinkEA = 23.0f;
+			blinkEnemyArrow = 23.0f;
 		}
 		
 		shipRender.enabled = true;
@@ -391,7 +391,7 @@ public class Ship : MonoBehaviour, IRechargable {
 	/// <summary>
 	/// The multiplier lasts between 10 and 20 seconds.
 	/// </summary>
-	public virtual void SetMultiPlier (int multi) {
+	public virtual void SetMultiplier (int multi) {
 		multiDmg = multi;
 		multiTime = 10 + (Random.value * 10);
 		Logger.Info(multiDmg);
@@ -691,19 +691,19 @@ public class Ship : MonoBehaviour, IRechargable {
 	/// </summary>
 	public virtual void Explode () {
 		ion_storm_warning = false;
-		Ship enemySht = null;
+		Ship enemyShip = null;
 		if ( lastEnemyAttacker && lastEnemyAttacker.GetComponent<Ship>() )
 		{
-			enemySht = lastEnemyAttacker.GetComponent<Ship>();
-			if(computerDefaultStats.Team == 0 || computerDefaultStats.Team != enemySht.computerDefaultStats.Team)
+			enemyShip = lastEnemyAttacker.GetComponent<Ship>();
+			if(computerDefaultStats.Team == 0 || computerDefaultStats.Team != enemyShip.computerDefaultStats.Team)
 				lastEnemyAttacker.GetComponent<Ship> ().FragUp ();
 		}
 		((T_Weaponry) gameObject.GetComponent<T_Weaponry>()).GatlingOff();
 		
 		if ( ship )
 			if ( ! myShip ) {
-				if(enemySht && enemySht.myShip) {
-					if(computerDefaultStats.Team == 0 || computerDefaultStats.Team != enemySht.computerDefaultStats.Team)
+				if(enemyShip && enemyShip.myShip) {
+					if(computerDefaultStats.Team == 0 || computerDefaultStats.Team != enemyShip.computerDefaultStats.Team)
 					{
 						soundHit.transform.position = lastEnemyAttacker.transform.position;
 						// Random.value can be 1, giving 9.9 and index 9, so at least ten explosion
@@ -806,11 +806,11 @@ public class Ship : MonoBehaviour, IRechargable {
 				damaged = enabled;
 			}
 		if (enabled) {
-			instantianedSound = (GameObject) Instantiate(effectDamagedSound, transform.position, transform.rotation);
-			instantianedSound.transform.parent = transform;
+			instantiatedSound = (GameObject) Instantiate(effectDamagedSound, transform.position, transform.rotation);
+			instantiatedSound.transform.parent = transform;
 		} else {
-			if (instantianedSound!=null)
-			Destroy (instantianedSound);
+			if (instantiatedSound!=null)
+			Destroy (instantiatedSound);
 		}
 	}
 	
@@ -822,7 +822,7 @@ public class Ship : MonoBehaviour, IRechargable {
 		return structure < structure_max / 2 && shield <= shield_max / 4 ? true : false;
 	}
 	
-    public virtual bool IsVerryDamaged () {
+    public virtual bool IsVeryDamaged () {
 		return structure < structure_max / 4 && shield <= shield_max / 4 ? true : false;
 	}
 	
@@ -1144,23 +1144,23 @@ public class Ship : MonoBehaviour, IRechargable {
 	public virtual void ProcessCurrentEnergy () {
 		if ( energy < energy_max/5 ) {
 			RefreshForce(0.6f);
-			if (!playLBS) {
+			if (!playedLowBatterySound) {
 				GameObject.Find("sLowBatery").GetComponent<AudioSource>().Play();
-				playLBS = true;
+				playedLowBatterySound = true;
 			}
 		} else {
 			RefreshForce(1);
-			playLBS = false;
+			playedLowBatterySound = false;
 		}
 		
 		if ( energy <= energy_max/10 ) {
 			RefreshForce(0.1f);
-			if (!playCBS){
-				playCBS = true ;
+			if (!playedCriticalBatterySound){
+				playedCriticalBatterySound = true ;
 				GameObject.Find("sCriticalBatery").GetComponent<AudioSource>().Play();
 			}
 		} else
-			playCBS = false;
+			playedCriticalBatterySound = false;
 	}
 	
 	public virtual bool CheckForExplosion () {
@@ -1546,7 +1546,7 @@ public class Ship : MonoBehaviour, IRechargable {
 		
 		// This starts the damaged smoke and sound once per ship. The null check on the sound stops
 		// it from being created every frame.
-		if (!IsDestroyed() && IsVerryDamaged() && instantianedSound==null) {
+		if (!IsDestroyed() && IsVeryDamaged() && instantiatedSound==null) {
 			{
 			
 			
@@ -1557,8 +1557,8 @@ public class Ship : MonoBehaviour, IRechargable {
 					damaged = true;
 				}
 			
-			instantianedSound = (GameObject) Instantiate(effectDamagedSound, transform.position, transform.rotation);
-			instantianedSound.transform.parent = transform;
+			instantiatedSound = (GameObject) Instantiate(effectDamagedSound, transform.position, transform.rotation);
+			instantiatedSound.transform.parent = transform;
 			damaged = true;
 			}
 		}

@@ -1495,7 +1495,7 @@ public class T_BotControl : MonoBehaviour
 			return;
 		}	
 		if (targetIsClose)
-			targetEntity.ResetEA();
+			targetEntity.ResetEnemyArrow();
 		// SetAIInputs needs target and targetEntity, so nothing runs without a target.
 		if (target == null)
 			return; //Respawn nepratel
@@ -1569,7 +1569,7 @@ public class T_BotControl : MonoBehaviour
 			}	
 			//Hack
 			if (stance == 3) { // Pokud je hrac blizko, nepouzivej kamen mudrosti 
-				if (sEntity.IsVerryDamaged()) { // Pokud mohu umrit, tak stancu na hunting
+				if (sEntity.IsVeryDamaged()) { // Pokud mohu umrit, tak stancu na hunting
 					Debug.Log("Hunting");
 					stance = 5;
 					way.Clear();

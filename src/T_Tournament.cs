@@ -116,7 +116,7 @@ public class T_Tournament : MonoBehaviour {
         // PLAYER SHIPS
         for (int i = 0; i < playerShips.Length; i++)  {
             playerEntities[i].shipRender.enabled = true;
-            playerEntities[i].ResetEA();
+            playerEntities[i].ResetEnemyArrow();
 
             // An active effect means a temporary power-up is still running; its damage multiplier
             // and indestructibility are cleared together with the effect object.
