@@ -184,7 +184,7 @@ public class Ship : MonoBehaviour, IRechargable {
 			respawnShield.transform.position = transform.position;
 		}
 		if(myShip) {
-			enemyArrow   = (GameObject)transform.Find("EnemyArrow").gameObject;
+			enemyArrow   = transform.Find("EnemyArrow").gameObject;
 			enemyArrow.renderer.enabled = false;
 			blinkEnemyArrow = 23.0f;
 		}
@@ -698,7 +698,7 @@ public class Ship : MonoBehaviour, IRechargable {
 			if(computerDefaultStats.Team == 0 || computerDefaultStats.Team != enemyShip.computerDefaultStats.Team)
 				lastEnemyAttacker.GetComponent<Ship> ().FragUp ();
 		}
-		((T_Weaponry) gameObject.GetComponent<T_Weaponry>()).GatlingOff();
+		gameObject.GetComponent<T_Weaponry>().GatlingOff();
 		
 		if ( ship )
 			if ( ! myShip ) {
@@ -855,10 +855,8 @@ public class Ship : MonoBehaviour, IRechargable {
 		if ( lastEnemyAttacker && lastEnemyAttacker.GetComponent<Ship>() )
 			points *= lastEnemyAttacker.GetComponent<Ship>().multiDmg;
 		
-		float pozp = points;
-		T_DmgInfo dt = null; 
-		dt = ((GameObject)Instantiate(pg_DmgInfo, this.transform.position + new Vector3(0,0,0), Quaternion.identity)).GetComponent<T_DmgInfo>();
-		dt.SetInfo((int) pozp);
+		T_DmgInfo dt = ((GameObject)Instantiate(pg_DmgInfo, this.transform.position + new Vector3(0,0,0), Quaternion.identity)).GetComponent<T_DmgInfo>();
+		dt.SetInfo((int) points);
 		
 		// Shield stays an int, so fractional damage is truncated before the overflow check.
 		if ( shield > 0 ) {
@@ -916,7 +914,7 @@ public class Ship : MonoBehaviour, IRechargable {
 	/// is scaled by difficulty: 0 gives 0.7, 2 gives 1.3, and anything else gives 1.
 	/// </summary>
 	private void OnContactEnter(GameObject collisionObject, Collision collision) {
-		IFired firedEntity = MWGameObject.GetComponentWithInterface<IFired>(collisionObject) as IFired;
+		IFired firedEntity = MWGameObject.GetComponentWithInterface<IFired>(collisionObject);
 		if (firedEntity != null && this.gameObject != firedEntity.GetFiringEntity())
 		{
 			lastEnemyAttacker = firedEntity.GetFiringEntity();
