@@ -69,7 +69,7 @@ public class T_Weaponry : MonoBehaviour
 	private GUIText pg_Weapon;
 	private GUIText pg_Ammo;
 	
-	//Enemy
+	//Own ship
 	public Ship sEntity;
 	
 	/// <summary>
@@ -340,7 +340,7 @@ public class T_Weaponry : MonoBehaviour
 	{
 		switch (type)
 		{
-			case 0: // Gutling
+			case 0: // Gatling
 				if (num > 0) haveGatling = true;
 				ammo["gatling"] = ammo["gatling"] + num;
 				if (selectedWp == WeaponState.gatling && sEntity.myShip)
@@ -369,15 +369,15 @@ public class T_Weaponry : MonoBehaviour
 		// Keys must exist before any read, as the indexer throws for a missing key. Only gatling,
 		// rocket and mine have counts.
 		ammo = new Dictionary<string, int>();
-		ammo["gatling"] = (int) 0;
-		ammo["rocket"] = (int) 0;
-		ammo["mine"] = (int) 0;
+		ammo["gatling"] = 0;
+		ammo["rocket"] = 0;
+		ammo["mine"] = 0;
 		
 		
 		defaultAmmo = new Dictionary<string, int>();
-		defaultAmmo["gatling"] = (int) 0;
-		defaultAmmo["rocket"] = (int) 0;
-		defaultAmmo["mine"] = (int) 0;
+		defaultAmmo["gatling"] = 0;
+		defaultAmmo["rocket"] = 0;
+		defaultAmmo["mine"] = 0;
 		currentWeapon = "gatling";
 		
 		sEntity = gameObject.GetComponent<Ship>();
@@ -386,8 +386,8 @@ public class T_Weaponry : MonoBehaviour
 		if(sEntity.myShip)
 		{
 			// Only the player's ship gets HUD texts; on computer ships both stay null.
-			pg_Weapon = (GUIText) GameObject.Find("gWeapon").GetComponent<GUIText>();
-			pg_Ammo = (GUIText) GameObject.Find("gAmmo").GetComponent<GUIText>();
+			pg_Weapon = GameObject.Find("gWeapon").GetComponent<GUIText>();
+			pg_Ammo = GameObject.Find("gAmmo").GetComponent<GUIText>();
 
 		}
 
@@ -444,7 +444,7 @@ public class T_Weaponry : MonoBehaviour
 		{
 			// Set after the bonuses, so it replaces any refill GatlingLevelUp made for the
 			// player's ship.
-			ammo["gatling"] = (int)400;
+			ammo["gatling"] = 400;
 		}
 	}
 	
@@ -590,7 +590,7 @@ public class T_Weaponry : MonoBehaviour
 	/// </summary>
 	public virtual int ChangeWeapon(int wp, bool backward)
 	{
-		if (IsGatlingWithoutAmmo() && IsRocketsWithoutAmmo() && IsMinesWithoutAmm() && IsLaserWithoutAmmo() && IsPlasmaWithoutAmmo()) return wp;
+		if (IsGatlingWithoutAmmo() && IsRocketsWithoutAmmo() && IsMinesWithoutAmmo() && IsLaserWithoutAmmo() && IsPlasmaWithoutAmmo()) return wp;
 		wp = backward ? wp - 1 : wp +1;
 		if (wp > 4) wp = 0;
 		if (wp < 0) wp = 4;
@@ -734,7 +734,7 @@ public class T_Weaponry : MonoBehaviour
 		
        	// Dropped behind the ship along −dir with the ship's velocity, so the mine starts at rest
        	// relative to it.
-       	v = trans.position + (float)(-1) * dir;
+       	v = trans.position - dir;
 	
 		GameObject tMine = (GameObject) Instantiate(g_mine, v, trans.rotation);		
 		tMine.GetComponentInChildren<T_Mine>().SetFiringEntity(gameObject);
@@ -916,7 +916,7 @@ public class T_Weaponry : MonoBehaviour
 		// Needs 500 energy and costs a random 250 to 500.
 		if (sEntity.energy >= (500)) 
 		{
-			sEntity.UpdateEnergy(Random.Range((float)-250, (float)-500f), 1);
+			sEntity.UpdateEnergy(Random.Range(-250f, -500f), 1);
 		}
 		else
 		{
@@ -964,19 +964,19 @@ public class T_Weaponry : MonoBehaviour
 				tPlasma.SetDirectionOnFire(gameObject.transform);
 				plasma.rigidbody.transform.position = trans.Find("model").position + 0.5f * dir;
 				// Longer charges fly slower: 0.5 s gives 4 × 3.5 = 14, and 3 s or more gives 4.
-				float tt = Mathf.Max(1f, 4f - plasmaChargingTime);
-				plasma.rigidbody.velocity =  4f * tt * dir;
+				float speedFactor = Mathf.Max(1f, 4f - plasmaChargingTime);
+				plasma.rigidbody.velocity =  4f * speedFactor * dir;
 				
 				//Shake camera
 				sEntity.ShakeCamera(Mathf.Clamp(30 * plasmaChargingTime, 30, 100));
 				
 				//Decrease explosion range;
-				ParticleEmitter tPlasmaEmmitter = (ParticleEmitter) plasma.GetComponentInChildren(typeof(ParticleEmitter));
-				tPlasmaEmmitter.emit = false;
+				ParticleEmitter tPlasmaEmitter = (ParticleEmitter) plasma.GetComponentInChildren(typeof(ParticleEmitter));
+				tPlasmaEmitter.emit = false;
 				// Particle size grows with charge: 3 s gives 0.2 to 0.6.
-				tPlasmaEmmitter.minSize =  plasmaChargingTime/15;
-				tPlasmaEmmitter.maxSize =  plasmaChargingTime/5;
-				tPlasmaEmmitter.emit = true;
+				tPlasmaEmitter.minSize =  plasmaChargingTime/15;
+				tPlasmaEmitter.maxSize =  plasmaChargingTime/5;
+				tPlasmaEmitter.emit = true;
 			}
 			
 			plasmaChargingTime = 0; 
@@ -1032,7 +1032,7 @@ public class T_Weaponry : MonoBehaviour
 					}
 					else 
 					{
-						sEntity.UpdateEnergy((float)-5, 1);
+						sEntity.UpdateEnergy(-5, 1);
 						needEnergy -= 10;
 					}
 				}
@@ -1117,7 +1117,7 @@ public class T_Weaponry : MonoBehaviour
 		return !(haveLaser && sEntity.energy > (2000f));
 	}
 	
-	public virtual bool IsMinesWithoutAmm()
+	public virtual bool IsMinesWithoutAmmo()
 	{
 		return !(haveMine && ammo["mine"] > 0);
 	}
@@ -1152,7 +1152,7 @@ public class T_Weaponry : MonoBehaviour
 					return true;
 				break;
 	  		case "mine":
-				if (IsMinesWithoutAmm())
+				if (IsMinesWithoutAmmo())
 					return true;
 				break;
 		  	case "plasma":
