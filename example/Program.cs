@@ -256,7 +256,7 @@ public static class Program
 	{
 		var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
 		foreach (var item in Placed()) {
-			bool taken = (bool)typeof(T_Items).GetField("isTaked", flags).GetValue(item);
+			bool taken = (bool)typeof(T_Items).GetField("isTaken", flags).GetValue(item);
 			var p = item.transform.position;
 			string what = Invariant($"type {item.GetItemType()} style {item.GetStyle()} at ({p.x:0.0}, {p.z:0.0})");
 			if (!items.TryGetValue(item, out bool was) && itemsListed) Console.WriteLine(Invariant($"t={Time.time:0.00} item placed: {what}"));

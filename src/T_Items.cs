@@ -25,7 +25,7 @@ public class T_Items : MonoBehaviour
 
 	public Material mat4motor;
 
-	private bool isTaked;
+	private bool isTaken;
 
 	private Ship sEntity;
 
@@ -182,7 +182,7 @@ public class T_Items : MonoBehaviour
 	public virtual void Start()
 	{
 		tTopCamera = GameObject.Find("Main Camera").GetComponent<T_TopCamera>();
-		isTaked = false;
+		isTaken = false;
 		if (isDefined)
 		{
 			return;
@@ -381,8 +381,8 @@ public class T_Items : MonoBehaviour
 
 	public virtual void OnTriggerEnter(Collider other)
 	{
-		// Layers 25 to 27 never pick items up. isTaked prevents a second pickup.
-		if (other.gameObject.layer == 25 || other.gameObject.layer == 26 || other.gameObject.layer == 27 || isTaked)
+		// Layers 25 to 27 never pick items up. isTaken prevents a second pickup.
+		if (other.gameObject.layer == 25 || other.gameObject.layer == 26 || other.gameObject.layer == 27 || isTaken)
 		{
 			return;
 		}
@@ -477,7 +477,7 @@ public class T_Items : MonoBehaviour
 				break;
 		}
 		texture = (Texture2D)Resources.Load(text);
-		isTaked = true;
+		isTaken = true;
 	}
 
 	public virtual void EmitEffect()
@@ -500,7 +500,7 @@ public class T_Items : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (!isTaked)
+		if (!isTaken)
 		{
 			base.transform.Find("Model").Rotate(0.0f, Time.deltaTime * 40f, 0.0f);
 			count += Time.deltaTime;
@@ -511,7 +511,7 @@ public class T_Items : MonoBehaviour
 		}
 		// After pickup, non-style-1 items rise at 21 units/s and are destroyed after 0.8 s, about
 		// 17 units higher.
-		if (style == 1 || !isTaked)
+		if (style == 1 || !isTaken)
 		{
 			return;
 		}
