@@ -86,7 +86,7 @@ public class T_Items : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		pgTexture = ((GameObject)GameObject.Find("Texture")).GetComponent<GUITexture>();
+		pgTexture = GameObject.Find("Texture").GetComponent<GUITexture>();
 		// A type of -1 means it is picked randomly in Start. Any other value is fixed here, and
 		// Start then skips both the roll and CreateMesh.
 		if (type != -1)
@@ -109,13 +109,13 @@ public class T_Items : MonoBehaviour
 		}
 		GameObject model = (GameObject)UnityEngine.Object.Instantiate(models[type]);
 		model.transform.parent = base.transform.Find("Model");
-		model.transform.localPosition = new Vector3((float)0, (float)0, (float)0);
+		model.transform.localPosition = new Vector3(0, 0, 0);
 		// Without top-camera rotation, the model and the shared icon texture are turned to face
 		// the camera.
 		if (!tTopCamera.GetRotated())
 		{
-			model.transform.Rotate((float)90, (float)0, (float)0);
-			pgTexture.transform.localEulerAngles = new Vector3((float)0, (float)0, (float)90);
+			model.transform.Rotate(90, 0, 0);
+			pgTexture.transform.localEulerAngles = new Vector3(0, 0, 90);
 		}
 	}
 
@@ -125,7 +125,7 @@ public class T_Items : MonoBehaviour
 		// With num = 1 that is 4 vertices and 6 indices.
 		int num = (1 + this.num) * (1 + this.num);
 		int num2 = this.num * this.num * 3 * 2;
-		mesh = ((Component)this).GetComponent<MeshFilter>().mesh;
+		mesh = GetComponent<MeshFilter>().mesh;
 		verts = new Vector3[num];
 		normals = new Vector3[num];
 		uv = new Vector2[num];
@@ -136,7 +136,7 @@ public class T_Items : MonoBehaviour
 		{
 			for (int j = 0; j <= this.num; j++)
 			{
-				verts[num3] = new Vector3((float)i - 0.5f, (float)0, (float)j - 0.5f);
+				verts[num3] = new Vector3(i - 0.5f, 0, j - 0.5f);
 				float x = i;
 				float y = j;
 				float num4 = this.num;
@@ -171,7 +171,7 @@ public class T_Items : MonoBehaviour
 		mesh.vertices = verts;
 		mesh.uv = uv;
 		mesh.triangles = array2;
-		((Component)this).transform.Rotate(new Vector3((float)0, (float)(-90), (float)0));
+		transform.Rotate(new Vector3(0, -90, 0));
 	}
 
 	public virtual void SetType(int tp)
@@ -191,11 +191,9 @@ public class T_Items : MonoBehaviour
 		// result inside each range, e.g. level 1, style 0 gives 0..2.
 		if (type == -1)
 		{
-			int num = style;
-			if (num == 0)
+			if (style == 0)
 			{
-				int num2 = level;
-				switch (num2)
+				switch (level)
 				{
 					case 1:
 						type = (int)(UnityEngine.Random.value * 2.99f);
@@ -220,10 +218,9 @@ public class T_Items : MonoBehaviour
 						break;
 				}
 			}
-			else if (num == 3)
+			else if (style == 3)
 			{
-				int num3 = level;
-				switch (num3)
+				switch (level)
 				{
 					case 1:
 						type = 15;
@@ -239,10 +236,9 @@ public class T_Items : MonoBehaviour
 						break;
 				}
 			}
-			else if (num == 2)
+			else if (style == 2)
 			{
-				int num4 = level;
-				switch (num4)
+				switch (level)
 				{
 					case 1:
 						type = (int)(20f + UnityEngine.Random.value);
@@ -258,7 +254,7 @@ public class T_Items : MonoBehaviour
 						break;
 				}
 			}
-			else if (num == 1)
+			else if (style == 1)
 			{
 				// Style 1 gives types 29..40.
 				type = (int)(29f + UnityEngine.Random.value * 11.99f);
@@ -285,16 +281,16 @@ public class T_Items : MonoBehaviour
 		switch (style)
 		{
 			case 0:
-				((Component)this).gameObject.tag = "ItemImprove";
+				gameObject.tag = "ItemImprove";
 				break;
 			case 1:
-				((Component)this).gameObject.tag = "ItemSpec";
+				gameObject.tag = "ItemSpec";
 				break;
 			case 2:
-				((Component)this).gameObject.tag = "ItemHelper";
+				gameObject.tag = "ItemHelper";
 				break;
 			case 3:
-				((Component)this).gameObject.tag = "ItemAmmo";
+				gameObject.tag = "ItemAmmo";
 				break;
 			default:
 				Logger.Info("neznamy styl");
@@ -323,53 +319,53 @@ public class T_Items : MonoBehaviour
 		{
 			case 9:
 				text = RuntimeServices.op_Addition(text, "Ammunition");
-				((Renderer)renderer).sharedMaterial = mat4struct;
+				renderer.sharedMaterial = mat4struct;
 				offset = new Vector2(0.875f, 0.625f);
 				break;
 			case 0:
 				text = RuntimeServices.op_Addition(text, "Energy");
-				((Renderer)renderer).sharedMaterial = mat4energy;
+				renderer.sharedMaterial = mat4energy;
 				offset = new Vector2(0.125f, 0.625f);
 				break;
 			case 3:
 				text = RuntimeServices.op_Addition(text, "Engine");
-				((Renderer)renderer).sharedMaterial = mat4struct;
+				renderer.sharedMaterial = mat4struct;
 				offset = new Vector2(0.75f, 0.625f);
 				break;
 			case 4:
 				text = RuntimeServices.op_Addition(text, "Gatling");
-				((Renderer)renderer).sharedMaterial = mat4shield;
-				offset = new Vector2((float)0, 0.5f);
+				renderer.sharedMaterial = mat4shield;
+				offset = new Vector2(0, 0.5f);
 				break;
 			case 1:
 				text = RuntimeServices.op_Addition(text, "structure");
-				((Renderer)renderer).sharedMaterial = mat4shield;
+				renderer.sharedMaterial = mat4shield;
 				offset = new Vector2(0.125f, 0.5f);
 				break;
 			case 7:
 				text = RuntimeServices.op_Addition(text, "Laser");
-				((Renderer)renderer).sharedMaterial = mat4shield;
+				renderer.sharedMaterial = mat4shield;
 				offset = new Vector2(0.125f, 0.5f);
 				break;
 			case 6:
 				text = RuntimeServices.op_Addition(text, "Mine");
-				((Renderer)renderer).sharedMaterial = mat4shield;
+				renderer.sharedMaterial = mat4shield;
 				offset = new Vector2(0.25f, 0.625f);
 				break;
 			case 5:
 				text = RuntimeServices.op_Addition(text, "Rocket");
-				((Renderer)renderer).sharedMaterial = mat4weapon;
-				offset = new Vector2(0.125f, (float)0);
+				renderer.sharedMaterial = mat4weapon;
+				offset = new Vector2(0.125f, 0);
 				break;
 			case 8:
 				text = RuntimeServices.op_Addition(text, "Plasma");
-				((Renderer)renderer).sharedMaterial = mat4weapon;
-				offset = new Vector2((float)0, (float)0);
+				renderer.sharedMaterial = mat4weapon;
+				offset = new Vector2(0, 0);
 				break;
 			case 2:
 				text = RuntimeServices.op_Addition(text, "shield");
-				((Renderer)renderer).sharedMaterial = mat4weapon;
-				offset = new Vector2(0.5f, (float)0);
+				renderer.sharedMaterial = mat4weapon;
+				offset = new Vector2(0.5f, 0);
 				break;
 			default:
 				text = RuntimeServices.op_Addition(text, "shield");
@@ -416,9 +412,8 @@ public class T_Items : MonoBehaviour
 				componentInChildren.TakeItem(base.gameObject);
 				// Style 1 items are handed to the ship and moved far below play instead of being
 				// destroyed, so their Update returns before the rise.
-				int num2 = -1000;
 				Vector3 position = base.gameObject.transform.position;
-				position.y = (float)num2;
+				position.y = -1000;
 				base.gameObject.transform.position = position;
 				break;
 			default:
@@ -528,11 +523,11 @@ public class T_Items : MonoBehaviour
 
 	public virtual void OnGUI()
 	{
-		if (enabledGUITexture && ((Renderer)renderer).isVisible)
+		if (enabledGUITexture && renderer.isVisible)
 		{
 			// Needs a pickup by a Ship. sEntity is set in OnTriggerEnter before enabledGUITexture
 			// can be read here.
-			Vector3 vector = ((Component)sEntity.myCamera).camera.WorldToScreenPoint(base.transform.position);
+			Vector3 vector = sEntity.myCamera.camera.WorldToScreenPoint(base.transform.position);
 			Vector2 vector2 = new Vector2(texture.width * 2.5f, texture.height * 2.5f);
 			GUI.DrawTexture(new Rect(vector.x - vector2.x * 0.5f, Screen.height - vector.y, vector2.x, vector2.y), texture);
 		}
