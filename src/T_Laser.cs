@@ -62,7 +62,7 @@ public class T_Laser : MonoBehaviour, IFired
 	public virtual void SetShooter(Ship ent, T_Weaponry wp)
 	{
 		sEntity = ent;
-		startPos = ((UnityEngine.Component)ent).transform.position;
+		startPos = ent.transform.position;
 		effectParticle.minSize = 0.1f * wp.GetLaserClass();
 		effectParticle.maxSize = effectParticle.maxSize + 0.2f;
 	}
@@ -70,14 +70,14 @@ public class T_Laser : MonoBehaviour, IFired
 	public virtual void Awake()
 	{
 		Component[] componentsInChildren;
-		componentsInChildren = ((Component)this).gameObject.GetComponentsInChildren(typeof(ParticleEmitter));
+		componentsInChildren = gameObject.GetComponentsInChildren(typeof(ParticleEmitter));
 		foreach (object item in componentsInChildren)
 		{
-			if (((UnityEngine.Component)(ParticleEmitter)item).gameObject.tag == "LaserEffect")
+			if (((ParticleEmitter)item).gameObject.tag == "LaserEffect")
 			{
 				effectParticle = (ParticleEmitter)item;
 			}
-			if (((UnityEngine.Component)(ParticleEmitter)item).gameObject.tag == "LaserImpact")
+			if (((ParticleEmitter)item).gameObject.tag == "LaserImpact")
 			{
 				impactParticle = (ParticleEmitter)item;
 			}
@@ -87,7 +87,7 @@ public class T_Laser : MonoBehaviour, IFired
 
 	public virtual void Start()
 	{
-		((UnityEngine.Component)this).transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+		transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 		collide = false;
 		needEnergy = 0;
 		startTime = Time.time;
@@ -126,7 +126,7 @@ public class T_Laser : MonoBehaviour, IFired
 	{
 		int layer = other.gameObject.layer;
 		// The beam ignores colliders on its shooter's layer.
-		if (layer == ((UnityEngine.Component)sEntity).gameObject.layer)
+		if (layer == sEntity.gameObject.layer)
 		{
 			return;
 		}
@@ -158,7 +158,7 @@ public class T_Laser : MonoBehaviour, IFired
 		collide = true;
 		// Stops further triggers, so impact handling runs only once.
 		rigidbody.detectCollisions = false;
-		((UnityEngine.Component)HitSoundProxy).transform.position = GetCurentPosition();
+		HitSoundProxy.transform.position = GetCurrentPosition();
 		HitSoundProxy.PlayProxy(HitSoundProxy.audio, HitSoundProxy.transform);
 		// Destruction waits for liveTime plus the hit clip, so the sound can finish.
 		destroyTime = liveTime+HitSoundProxy.audio.clip.length;
@@ -168,7 +168,7 @@ public class T_Laser : MonoBehaviour, IFired
 	{
 		liveTime = liveTime - Time.deltaTime;
 		destroyTime -= Time.deltaTime;
-		if ((UnityEngine.Object)sEntity == (UnityEngine.Object)null || destroyTime < 0)
+		if (sEntity == null || destroyTime < 0)
 		{
 			 UnityEngine.Object.Destroy( base.gameObject);
 		}
@@ -176,15 +176,15 @@ public class T_Laser : MonoBehaviour, IFired
 		{
 			// After liveTime the beam and its child effects are hidden, but the object lives on
 			// until destroyTime.
-			if (liveTime < 0 && ((Renderer)renderer).enabled)
+			if (liveTime < 0 && renderer.enabled)
 			{
-				UnityEngine.Object.Destroy( ((UnityEngine.Component)((UnityEngine.Component)this).transform.FindChild("Particle System")).gameObject);
-				UnityEngine.Object.Destroy(((UnityEngine.Component)((UnityEngine.Component)this).transform.FindChild("impact")).gameObject);
-				((Renderer)renderer).enabled = false;
+				UnityEngine.Object.Destroy( transform.FindChild("Particle System").gameObject);
+				UnityEngine.Object.Destroy(transform.FindChild("impact").gameObject);
+				renderer.enabled = false;
 			}
-			float num = Vector3.Angle(((UnityEngine.Component)sEntity).transform.forward, ((UnityEngine.Component)this).transform.forward);
+			float angle = Vector3.Angle(sEntity.transform.forward, transform.forward);
 			// A beam more than 25 degrees off the ship's current heading is removed.
-			if (Mathf.Abs(num) > 25)
+			if (Mathf.Abs(angle) > 25)
 			{
 				 UnityEngine.Object.Destroy(base.gameObject);
 			}
@@ -200,24 +200,24 @@ public class T_Laser : MonoBehaviour, IFired
 						return;
 					}
 					// One 5-unit chunk is charged and deducted from needEnergy.
-					sEntity.UpdateEnergy((float)(-5), 1);
+					sEntity.UpdateEnergy(-5, 1);
 					needEnergy -= 5;
 				}
 				// Length grows at 50 units/s. The centre is set half a length ahead of one unit in
 				// front of the ship, so the beam starts just past the nose.
-				float num2 = 50 * (Time.time - startTime);
-				((UnityEngine.Component)this).transform.localScale = new Vector3(thickness, (float)0, num2);
-				((UnityEngine.Component)this).transform.position = ((UnityEngine.Component)sEntity).transform.position + ((UnityEngine.Component)this).transform.forward + ((UnityEngine.Component)this).transform.forward * (num2 * 0.5f);
+				float length = 50 * (Time.time - startTime);
+				transform.localScale = new Vector3(thickness, 0, length);
+				transform.position = sEntity.transform.position + transform.forward + transform.forward * (length * 0.5f);
 			}
 			else
 			{
-				((UnityEngine.Component)this).transform.position = GetCurentPosition();
+				transform.position = GetCurrentPosition();
 			}
 		}
 	}
 
-	private Vector3 GetCurentPosition()
+	private Vector3 GetCurrentPosition()
 	{
-		return ((UnityEngine.Component)sEntity).transform.position + ((UnityEngine.Component)this).transform.forward + ((UnityEngine.Component)this).transform.forward * (((UnityEngine.Component)this).transform.localScale.z * 0.5f);
+		return sEntity.transform.position + transform.forward + transform.forward * (transform.localScale.z * 0.5f);
 	}
 }
