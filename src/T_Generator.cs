@@ -52,20 +52,20 @@ public class T_Generator : MonoBehaviour
 			return;
 		}
 		Camera camera = Camera.mainCamera;
-		Vector3 vector = base.transform.position + new Vector3((float)0, BarPosition, (float)0);
+		Vector3 worldPosition = base.transform.position + new Vector3(0, BarPosition, 0);
 		string text = "Behold .. A GENERATOR!";
-		Vector3 vector2 = camera.WorldToScreenPoint(vector);
+		Vector3 screenPosition = camera.WorldToScreenPoint(worldPosition);
 		// Screen space has y up while GUI space has y down, so y is flipped against Screen.height.
-		Vector2 val = GUIUtility.ScreenToGUIPoint(new Vector3(vector2.x, (float)Screen.height - vector2.y, vector2.z));
-		float num = barTexture.width * BarScale;
-		float num2 = barTexture.height * BarScale;
+		Vector2 guiPosition = GUIUtility.ScreenToGUIPoint(new Vector3(screenPosition.x, Screen.height - screenPosition.y, screenPosition.z));
+		float barWidth = barTexture.width * BarScale;
+		float barHeight = barTexture.height * BarScale;
 		// The fill is mapped into 0.19..0.975 of the bar width, so an empty bar still shows a
 		// stub. At half health: 0.19 + 0.785 * 0.5 = 0.5825.
-		float num3 = 0.19f + 0.785f * Mathf.Clamp(Health / MaxHealth, (float)0, (float)1);
+		float fill = 0.19f + 0.785f * Mathf.Clamp(Health / MaxHealth, 0, 1);
 		// The vertical offset uses the unscaled texture height while the drawn height is scaled.
 		// Both rects share it, so frame and fill stay aligned.
-		GUI.DrawTexture(new Rect(val.x - 0.5f * num, val.y - 0.5f * (float)barTexture.height, num, num2), barTexture);
-		GUI.DrawTextureWithTexCoords(new Rect(val.x - 0.5f * num, val.y - 0.5f * (float)barTexture.height, num3 * num, num2), barFillTexture, new Rect((float)0, (float)0, num3, (float)1));
+		GUI.DrawTexture(new Rect(guiPosition.x - 0.5f * barWidth, guiPosition.y - 0.5f * barTexture.height, barWidth, barHeight), barTexture);
+		GUI.DrawTextureWithTexCoords(new Rect(guiPosition.x - 0.5f * barWidth, guiPosition.y - 0.5f * barTexture.height, fill * barWidth, barHeight), barFillTexture, new Rect(0, 0, fill, 1));
 	}
 
 	public virtual void OnCollisionEnter(Collision collision)
@@ -80,13 +80,12 @@ public class T_Generator : MonoBehaviour
 
 	private void OnContactEnter(GameObject collisionObject, Collision collision)
 	{
-		IFired fired = MWGameObject.GetComponentWithInterface<IFired>(collisionObject) as IFired;
+		IFired fired = MWGameObject.GetComponentWithInterface<IFired>(collisionObject);
 		if (fired != null)
 		{
 			// Shots whose firing entity is this generator do no damage.
-			if ((UnityEngine.Object)base.gameObject != (UnityEngine.Object)fired.GetFiringEntity())
+			if (base.gameObject != fired.GetFiringEntity())
 			{
-				GameObject gameObject = fired.GetFiringEntity();
 				// Damage is capped at the remaining health, so Health never goes below zero.
 				float num = Mathf.Min(Health, fired.DamageAmount(collision));
 				Health -= num;
@@ -97,7 +96,7 @@ public class T_Generator : MonoBehaviour
 			{
 				HideGenerator();
 				Explode();
-				if ((UnityEngine.Object)terrain != (UnityEngine.Object)null)
+				if (terrain != null)
 				{
 					terrain.EOGCondition();
 				}
