@@ -7,11 +7,11 @@ public class SoundProxy : MonoBehaviour
 	public GameObject soundTemplate;
 
 	
-	public bool dynamicSound = (bool) true;
+	public bool dynamicSound = true;
 	
 	private GameObject playerShip1;
 	private GameObject playerShip2;
-	private bool initialized = (bool) false;
+	private bool initialized = false;
 	
 	public GameObject soundInstance;
 	
@@ -19,19 +19,17 @@ public class SoundProxy : MonoBehaviour
 	
 	public virtual void  Awake ()
 	{
-		SoundProxy t = this;
 		// The template gets this source's clip before any copy is made from it.
 		this.soundTemplate.audio.clip = this.audio.clip;
 		if (dynamicSound) {
-			t.CloneAudioSource();
+			CloneAudioSource();
 		}
-		this.soundTransform = (Transform) null;
+		this.soundTransform = null;
 	}
 	
 	public virtual void  FixedUpdate ()
 	{
-		SoundProxy t = this;
-		t.TransformSoundInstance();
+		TransformSoundInstance();
 	}
 	
 	/// <summary>
@@ -39,17 +37,16 @@ public class SoundProxy : MonoBehaviour
 	/// </summary>
 	public virtual void  PlayProxy (AudioSource audioSource, Transform soundTransform)
 	{
-		SoundProxy t = this;
 		if (audioSource.isPlaying) {
 			audioSource.Stop();
 		}
 		audioSource.Play();
-		if (!t.IsPossibleToPlayProxy()) {
+		if (!IsPossibleToPlayProxy()) {
 			return;
 		}
 		
 		// Only one mirrored instance is kept; a new play replaces the old one.
-		if ((bool) this.soundInstance) {
+		if (this.soundInstance) {
 			UnityEngine.Object.Destroy(this.soundInstance);
 		}
 		
@@ -57,19 +54,19 @@ public class SoundProxy : MonoBehaviour
 		soundTemplate.audio.clip = audio.clip;
 		
 		if (dynamicSound) {
-			t.CloneAudioSource();
+			CloneAudioSource();
 		}
 		// The instance is parented here so it goes away with this object.
 		this.soundInstance = ((GameObject) UnityEngine.Object.Instantiate(this.soundTemplate));
 		this.soundInstance.transform.parent = this.transform;
 		
-		t.TransformSoundInstance();
+		TransformSoundInstance();
 		soundInstance.audio.Play();
 	}
 	
 	public virtual void  StopProxy ()
 	{
-		if ((bool) soundInstance) {
+		if (soundInstance) {
 			soundInstance.audio.Stop();
 			UnityEngine.Object.Destroy(soundInstance);
 		}
@@ -84,10 +81,10 @@ public class SoundProxy : MonoBehaviour
 	
 	public virtual void  SetVolume (AudioSource audioSource, float volume)
 	{
-		if ((bool) audioSource) {
+		if (audioSource) {
 			audioSource.volume = volume;
 		}
-		if ((bool) soundInstance) {
+		if (soundInstance) {
 			soundInstance.audio.volume = volume;
 		}
 	}
@@ -97,8 +94,7 @@ public class SoundProxy : MonoBehaviour
 	/// </summary>
 	private bool IsPossibleToPlayProxy ()
 	{
-		SoundProxy t = this;
-		t.InitializeObjects();
+		InitializeObjects();
 		
 		return playerShip2 && playerShip1;
 	}
@@ -133,7 +129,7 @@ public class SoundProxy : MonoBehaviour
 	/// </summary>
 	private void  TransformSoundInstance ()
 	{
-		if (((bool) soundInstance) && ((bool) soundTransform)) {
+		if (soundInstance && soundTransform) {
 			var localPoint = playerShip2.transform.InverseTransformPoint(soundTransform.position);
 			var newPos = playerShip1.transform.TransformPoint(localPoint);
 			soundInstance.transform.position = newPos;
