@@ -92,10 +92,10 @@ public class T_Plasma : UnityEngine.MonoBehaviour, IFired
         // so 4 * 4 * 2 = 32; with no correction, 32 * 0.6 = 19.2, which is under the 80 cap, so it
         // is multiplied by damageMultiplier. At x ≤ 0.1 the square still yields a positive value
         // unless the correction pulls it below zero.
-        float num = 80 * (x - 0.1f) * (80 * (x - 0.1f)) * 2;
-        num += dmgCorection;
-        num *= 0.6f;
-        return UnityEngine.Mathf.Clamp(num, 0f, 80f) * damageMultiplier;
+        float damage = 80 * (x - 0.1f) * (80 * (x - 0.1f)) * 2;
+        damage += dmgCorection;
+        damage *= 0.6f;
+        return UnityEngine.Mathf.Clamp(damage, 0f, 80f) * damageMultiplier;
     }
 
     public virtual void SetFiringEntity(UnityEngine.GameObject firingEntity)
@@ -110,10 +110,9 @@ public class T_Plasma : UnityEngine.MonoBehaviour, IFired
 
     public virtual void OnCollisionEnter(UnityEngine.Collision collision)
     {
-        T_Plasma plasma = this;
         if ((collision.gameObject.layer == 23) || (collision.gameObject.layer == 29))
         {
-            plasma.DestroyWithExplosion();
+            DestroyWithExplosion();
             return;
         }
         if (collision.rigidbody != null)
@@ -124,7 +123,7 @@ public class T_Plasma : UnityEngine.MonoBehaviour, IFired
             {
                 if (transform.rigidbody.velocity.magnitude != 0)
                 {
-                    plasma.DestroyWithExplosion();
+                    DestroyWithExplosion();
                 }
                 return;
             }
