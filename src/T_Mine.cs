@@ -74,9 +74,9 @@ public class T_Mine : MonoBehaviour, IFired
     {
         if (destroyed) return;
         destroyed = true;
-        GameObject tmp = (GameObject)Instantiate(particle, transform.position, transform.rotation);
-        tmp.GetComponent<SoundProxy>().PlayProxy(tmp.GetComponent<AudioSource>(), tmp.transform);
-        MWGameObject.GetComponentWithInterface<IFired>(tmp).SetFiringEntity(firingEntity);
+        GameObject explosion = (GameObject)Instantiate(particle, transform.position, transform.rotation);
+        explosion.GetComponent<SoundProxy>().PlayProxy(explosion.GetComponent<AudioSource>(), explosion.transform);
+        MWGameObject.GetComponentWithInterface<IFired>(explosion).SetFiringEntity(firingEntity);
         aoe.AOE();
         Destroy(transform.parent.gameObject);
         Destroy(gameObject);
