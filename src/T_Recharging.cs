@@ -70,8 +70,7 @@ public class T_Recharging : MonoBehaviour
 		{
 			return;
 		}
-		var obj = MWGameObject.GetComponentWithInterface<IRechargable> (other.gameObject);
-		IRechargable receiver = obj as IRechargable;
+		IRechargable receiver = MWGameObject.GetComponentWithInterface<IRechargable> (other.gameObject);
 		if 	(receiver != null)
 		{
 			inside = true;
@@ -94,9 +93,8 @@ public class T_Recharging : MonoBehaviour
 	
 	public virtual void OnTriggerExit (Collider other)
 	{
-		var obj = MWGameObject.GetComponentWithInterface<IRechargable> (other.gameObject);
-		IRechargable sShip = obj as IRechargable;
-		if (sShip != null)
+		IRechargable rechargeable = MWGameObject.GetComponentWithInterface<IRechargable> (other.gameObject);
+		if (rechargeable != null)
 		{
 			// Any rechargeable leaving clears inside, even if another is still within.
 			inside = false;
