@@ -97,7 +97,7 @@ public class T_AOE : MonoBehaviour
 							
 							dir.Normalize();
 							dir*=mForce;
-							var firedEntity = MWGameObject.GetComponentWithInterfaceInChildren<IFired>(gameObject) as IFired;
+							var firedEntity = MWGameObject.GetComponentWithInterfaceInChildren<IFired>(gameObject);
 							if(firedEntity != null){
 								 // A blast does not cost points to the ship that fired it.
 								 if(firedEntity.GetFiringEntity() != ship.gameObject)
