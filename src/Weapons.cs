@@ -34,7 +34,7 @@ public class Weapons : MonoBehaviour, IGUISplitScreen
 	{
     entity= transform.GetComponent<Ship>();
     weaponry= gameObject.GetComponent<T_Weaponry>();
-    pg_SpecItem= (GameObject.Find("gSpecItem") as GameObject).GetComponent<GUIText>();
+    pg_SpecItem= GameObject.Find("gSpecItem").GetComponent<GUIText>();
     numericSetEntityAmmo= (Instantiate(numericSetAmmo, transform.position, Quaternion.identity) as GameObject).transform.GetComponent<NumericSet>();
     numericSetEntityAmmoGlow= (Instantiate(numericSetAmmoGlow, transform.position, Quaternion.identity) as GameObject).transform.GetComponent<NumericSet>();
     
@@ -69,7 +69,7 @@ public class Weapons : MonoBehaviour, IGUISplitScreen
   	var h= positionY + scale * gatlingPicture.height + scale * speedLevelBackground.height + scale * 25;
     var x= positionX + scale * 37.5f;
 	// Weapon selection bar
-    var tt_offX= -scale * 18;
+    var slotOffsetX= -scale * 18;
 
     if (!weaponry.haveGatling)
       MWGUI.DrawTexture(x, h, scale, gatlingDisabled);
@@ -88,7 +88,7 @@ public class Weapons : MonoBehaviour, IGUISplitScreen
         DrawWeaponLevel(weaponry.GetGatlingLevel() + 1);
       }
     }
-    var x2 = x + scale * gatlingDisabled.width + tt_offX;
+    var x2 = x + scale * gatlingDisabled.width + slotOffsetX;
     if (!weaponry.haveRocket)
       MWGUI.DrawTexture(x2, h, scale, rocketDisabled);
     else
@@ -104,7 +104,7 @@ public class Weapons : MonoBehaviour, IGUISplitScreen
         DrawWeaponLevel(weaponry.GetRocketLevel() + 1);
       }
     }
-    var x3 = x2 + scale * rocketDisabled.width + tt_offX;
+    var x3 = x2 + scale * rocketDisabled.width + slotOffsetX;
     if (!weaponry.haveMine)
       MWGUI.DrawTexture(x3, h, scale, mineDisabled);
     else
@@ -120,7 +120,7 @@ public class Weapons : MonoBehaviour, IGUISplitScreen
         MWGUI.DrawTexture(x3, h, scale, mineActive);
       }
     }
-    var x4 = x3 + scale * mineDisabled.width + tt_offX;
+    var x4 = x3 + scale * mineDisabled.width + slotOffsetX;
     if (!weaponry.haveLaser)
       MWGUI.DrawTexture(x4, h, scale, laserDisabled);
     else
@@ -138,7 +138,7 @@ public class Weapons : MonoBehaviour, IGUISplitScreen
         DrawWeaponLevel(weaponry.GetLaserLevel() + 1);
       }
     }
-   	var x5 = x4 + scale * laserDisabled.width + tt_offX;
+   	var x5 = x4 + scale * laserDisabled.width + slotOffsetX;
     if (!weaponry.havePlasma)
       MWGUI.DrawTexture(x5, h, scale, plasmaDisabled);
     else
@@ -158,17 +158,17 @@ public class Weapons : MonoBehaviour, IGUISplitScreen
     // Energy weapons show the depletes-energy icon in place of an ammo count.
     if (!new List<string>(new string[] {"laser", "plasma"}).Contains(weaponry.GetCurrentWeapon()))
     {
-      var gosX= 0f;
+      var ammoOffsetX= 0f;
       // The gatling count is moved 40 units further right at scale.
       if (weaponry.GetCurrentWeapon() == "gatling")
-        gosX= scale * 40;
+        ammoOffsetX= scale * 40;
       numericSetEntityAmmo.scale= scale * 0.5f;
-      numericSetEntityAmmo.position.x = positionX + 125 * scale + gosX;
+      numericSetEntityAmmo.position.x = positionX + 125 * scale + ammoOffsetX;
       numericSetEntityAmmo.position.y = positionY + 75 * scale;
       numericSetEntityAmmo.displayedNumber= weaponry.GetAmmoText() + ""; 
       
       numericSetEntityAmmoGlow.scale= scale * 0.5f;
-      numericSetEntityAmmoGlow.position.x = positionX + 125 * scale + gosX;
+      numericSetEntityAmmoGlow.position.x = positionX + 125 * scale + ammoOffsetX;
       numericSetEntityAmmoGlow.position.y = positionY + 75 * scale;
       numericSetEntityAmmoGlow.displayedNumber= weaponry.GetAmmoText() + ""; 
   
