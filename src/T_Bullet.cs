@@ -18,7 +18,7 @@ public class T_Bullet : MonoBehaviour, IFired
 	public AudioClip impToStoneSound;
 	public AudioClip impToBaseSound;
 	
-	private int dmgCorection =0;
+	private int dmgCorrection =0;
 	
 	private float damageMultiplier = 1;
 	
@@ -31,12 +31,12 @@ public class T_Bullet : MonoBehaviour, IFired
 	
 	public virtual void Start()	{
 		Vector3 scale = transform.localScale;
-		// dmgCorection/4 is integer division, so length grows only in whole steps: 4 gives 2x, 8
+		// dmgCorrection/4 is integer division, so length grows only in whole steps: 4 gives 2x, 8
 		// or more hits the 3x cap.
-		scale.z *= Mathf.Clamp(1 + dmgCorection/4, 1f, 3f);
+		scale.z *= Mathf.Clamp(1 + dmgCorrection/4, 1f, 3f);
 		transform.localScale = scale;
 		scale = transform.localScale;
-		scale.x *= Mathf.Clamp(1 + dmgCorection/6, 1f, 1.8f);
+		scale.x *= Mathf.Clamp(1 + dmgCorrection/6, 1f, 1.8f);
 		transform.localScale = scale;
 		
 		 // A bullet named "wBullet" is treated as a base bullet: no shot sound and Update never
@@ -70,12 +70,12 @@ public class T_Bullet : MonoBehaviour, IFired
 		return this.firingEntity;	
 	}
 	
-	public virtual void SetDmgCorection(int dmg){
-		dmgCorection = dmg;
+	public virtual void SetDmgCorrection(int dmg){
+		dmgCorrection = dmg;
 	}
 	
-	public virtual int GetDmgCorection(){
-		return dmgCorection;
+	public virtual int GetDmgCorrection(){
+		return dmgCorrection;
 	}
 	
 	public virtual void OnCollisionEnter(Collision collision) {

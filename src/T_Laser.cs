@@ -35,7 +35,7 @@ public class T_Laser : MonoBehaviour, IFired
 
 	private float damageMultiplier;
 
-	private int dmgCorection;
+	private int dmgCorrection;
 
 	private float thickness;
 
@@ -44,14 +44,14 @@ public class T_Laser : MonoBehaviour, IFired
 		damageMultiplier = 1;
 	}
 
-	public virtual void SetDmgCorection(int dmg)
+	public virtual void SetDmgCorrection(int dmg)
 	{
-		dmgCorection = dmg;
+		dmgCorrection = dmg;
 	}
 
-	public virtual int GetDmgCorection()
+	public virtual int GetDmgCorrection()
 	{
-		return dmgCorection;
+		return dmgCorrection;
 	}
 
 	public virtual void SetLaserClass(int cls)

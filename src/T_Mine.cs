@@ -16,11 +16,11 @@ public class T_Mine : MonoBehaviour, IFired
 
     public SoundProxy plantSoundProxy;
 
-    public virtual void SetRadiusCorection(int rad)
+    public virtual void SetRadiusCorrection(int rad)
     {
         aoe.radius = aoe.radius + rad;
     }
-    public virtual void SetExplodeCorection(int expl)
+    public virtual void SetExplodeCorrection(int expl)
     {
         aoe.power = aoe.power + expl;
     }

@@ -42,21 +42,21 @@ public class T_Plasma : UnityEngine.MonoBehaviour, IFired
 
     public SoundProxy shotSoundProxy;
 
-    private int dmgCorection;
+    private int dmgCorrection;
 
     public T_Plasma()
     {
         damageMultiplier = 1;
     }
 
-    public virtual void SetDmgCorection(int dmg)
+    public virtual void SetDmgCorrection(int dmg)
     {
-        dmgCorection = dmg;
+        dmgCorrection = dmg;
     }
 
-    public virtual int GetDmgCorection()
+    public virtual int GetDmgCorrection()
     {
-        return dmgCorection;
+        return dmgCorrection;
     }
 
     public virtual void SetDirectionOnFire(UnityEngine.Transform t)
@@ -93,7 +93,7 @@ public class T_Plasma : UnityEngine.MonoBehaviour, IFired
         // is multiplied by damageMultiplier. At x ≤ 0.1 the square still yields a positive value
         // unless the correction pulls it below zero.
         float damage = 80 * (x - 0.1f) * (80 * (x - 0.1f)) * 2;
-        damage += dmgCorection;
+        damage += dmgCorrection;
         damage *= 0.6f;
         return UnityEngine.Mathf.Clamp(damage, 0f, 80f) * damageMultiplier;
     }

@@ -22,7 +22,7 @@ public class T_Rocket : MonoBehaviour, IFired
 	
 	float damageMultiplier = 1;
 	
-	int dmgCorection;
+	int dmgCorrection;
 	
 	GameObject explosion;
 	
@@ -31,29 +31,29 @@ public class T_Rocket : MonoBehaviour, IFired
 		damageMultiplier = 1;
 	}
 	
-	public virtual void SetDmgCorection(int dmg)
+	public virtual void SetDmgCorrection(int dmg)
 	{
-		dmgCorection = dmg;
+		dmgCorrection = dmg;
 	}
 	
-	public virtual int GetDmgCorection()
+	public virtual int GetDmgCorrection()
 	{
-		return dmgCorection;
+		return dmgCorrection;
 	}
 	
-	public virtual void SetRadiusCorection(int rad)
+	public virtual void SetRadiusCorrection(int rad)
 	{
 		aoe.radius += rad;
 	}
 	
-	public virtual void SetExplodeCorection(int expl)
+	public virtual void SetExplodeCorrection(int expl)
 	{
 		aoe.power += expl;
 	}
 	
 	public virtual void Awake()
 	{
-		// Awake runs before any Set*Corection call, so aoe must be found here; those setters throw
+		// Awake runs before any Set*Correction call, so aoe must be found here; those setters throw
 		// if no T_AOE is attached.
 		aoe = this.GetComponent("T_AOE") as T_AOE;
 	}

@@ -394,7 +394,7 @@ public class T_Tournament : MonoBehaviour {
             playerWeaponries[i].SetDefaultAmmo("gatling", gameContainerDataPlayer.weapons.gatling.ammo);
             playerWeaponries[i].SetDefaultAmmo("rocket", gameContainerDataPlayer.weapons.rocket.ammo);
             playerWeaponries[i].SetDefaultAmmo("mine", gameContainerDataPlayer.weapons.mine.ammo);            
-            playerWeaponries[i].SetDmgCorection(0);
+            playerWeaponries[i].SetDmgCorrection(0);
             playerWeaponries[i].gatlingType = gameContainerDataPlayer.weapons.gatling.type;
         }
 
@@ -447,7 +447,7 @@ public class T_Tournament : MonoBehaviour {
                 computerEntities[i].SetDifficulty(gameContainerDataComputer.terrain.data["difficulty"]);
             }
 
-            computerWeaponries[i].SetDmgCorection(0);
+            computerWeaponries[i].SetDmgCorrection(0);
             //Weapons
             computerWeaponries[i].haveGatling = gameContainerDataComputer.weapons.gatling.enabled;
             computerWeaponries[i].haveRocket = gameContainerDataComputer.weapons.rocket.enabled;
@@ -463,7 +463,7 @@ public class T_Tournament : MonoBehaviour {
             computerWeaponries[i].SetDefaultAmmo("rocket", gameContainerDataComputer.weapons.rocket.ammo);
             computerWeaponries[i].SetDefaultAmmo("mine", gameContainerDataComputer.weapons.mine.ammo);
             computerWeaponries[i].gatlingType = gameContainerDataComputer.weapons.gatling.type;
-            computerWeaponries[i].SetDmgCorection(0);
+            computerWeaponries[i].SetDmgCorrection(0);
         }
 
         // ITEMS

@@ -76,9 +76,9 @@ public class T_Weaponry : MonoBehaviour
 	/// Corrections are handed to each projectile when it spawns, so a change only affects later
 	/// shots.
 	/// </summary>
-	private int dmgCorection = 0;
-	private int explodeCorection = 0;
-	private int radiusCorection = 0;
+	private int dmgCorrection = 0;
+	private int explodeCorrection = 0;
+	private int radiusCorrection = 0;
 	private int multiDmg = 0;
 	private float multiTime = 0;
 	
@@ -280,25 +280,25 @@ public class T_Weaponry : MonoBehaviour
 	
 	
 	
-	public virtual void UpdateDmgCorection(int dmg)
+	public virtual void UpdateDmgCorrection(int dmg)
 	{
-		dmgCorection += dmg;
+		dmgCorrection += dmg;
 	}
 
 	
-	public virtual void SetDmgCorection(int dmg)
+	public virtual void SetDmgCorrection(int dmg)
 	{
-		dmgCorection = dmg;
+		dmgCorrection = dmg;
 	}
 	
-	public virtual void UpdateExplodeCorection(int expl)
+	public virtual void UpdateExplodeCorrection(int expl)
 	{
-		explodeCorection += expl;
+		explodeCorrection += expl;
 	}
 	
-	public virtual void UpdateRadiusCorection(int rad)
+	public virtual void UpdateRadiusCorrection(int rad)
 	{
-		radiusCorection += rad;
+		radiusCorrection += rad;
 	}
 	
 	/// <summary>
@@ -422,9 +422,9 @@ public class T_Weaponry : MonoBehaviour
 			pg_Weapon.text = "Gatling";
 		}
 		
-		dmgCorection = 0;
-		explodeCorection = 0;
-		radiusCorection = 0;
+		dmgCorrection = 0;
+		explodeCorrection = 0;
+		radiusCorrection = 0;
 		
 		//Weapons Bonus
 		if(GameMgr.Instance.IsCampaign)
@@ -552,9 +552,9 @@ public class T_Weaponry : MonoBehaviour
 		havePlasma = PlayerPrefs.GetInt("havePlasma") == 1;		
 		haveMine = PlayerPrefs.GetInt("haveMine") == 1;		
 	
-		dmgCorection = PlayerPrefs.GetInt("dmgCorection");
-		explodeCorection = PlayerPrefs.GetInt("explodeCorection");
-		radiusCorection = PlayerPrefs.GetInt("radiusCorection");
+		dmgCorrection = PlayerPrefs.GetInt("dmgCorection");
+		explodeCorrection = PlayerPrefs.GetInt("explodeCorection");
+		radiusCorrection = PlayerPrefs.GetInt("radiusCorection");
 		laserFireRate = PlayerPrefs.GetFloat("laserFireRate");
 		laserClass = PlayerPrefs.GetInt("laserClass");
 		
@@ -572,9 +572,9 @@ public class T_Weaponry : MonoBehaviour
 		PlayerPrefs.SetInt("havePlasma", havePlasma ? 1 : 0);		
 		PlayerPrefs.SetInt("haveMine", haveMine ? 1 : 0);		
 	
-		PlayerPrefs.SetInt("dmgCorection", dmgCorection);
-		PlayerPrefs.SetInt("explodeCorection", explodeCorection);
-		PlayerPrefs.SetInt("radiusCorection", radiusCorection);
+		PlayerPrefs.SetInt("dmgCorection", dmgCorrection);
+		PlayerPrefs.SetInt("explodeCorection", explodeCorrection);
+		PlayerPrefs.SetInt("radiusCorection", radiusCorrection);
 		PlayerPrefs.SetFloat("laserFireRate", laserFireRate);
 		PlayerPrefs.SetInt("laserClass", laserClass);
 
@@ -743,8 +743,8 @@ public class T_Weaponry : MonoBehaviour
 		T_Mine mineComponent = tMine.transform.GetComponentInChildren<T_Mine>();
 		mineComponent.SetDamageMultiplier(mineMultiplier);
 		mineComponent.SetDropper(gameObject);
-		mineComponent.SetRadiusCorection(radiusCorection);
-		mineComponent.SetExplodeCorection(explodeCorection);
+		mineComponent.SetRadiusCorrection(radiusCorrection);
+		mineComponent.SetExplodeCorrection(explodeCorrection);
 		
         tMine.rigidbody.velocity = trans.rigidbody.velocity; 
 		// Switches away only when this drop used the last mine.
@@ -780,8 +780,8 @@ public class T_Weaponry : MonoBehaviour
         // Keeps the rocket from hitting the ship that launched it.
         Physics.IgnoreCollision(tRocket.rigidbody.collider, trans.collider);
 		
-		tRocket.GetComponent<T_Rocket>().SetRadiusCorection(radiusCorection);
-		tRocket.GetComponent<T_Rocket>().SetExplodeCorection(explodeCorection);
+		tRocket.GetComponent<T_Rocket>().SetRadiusCorrection(radiusCorrection);
+		tRocket.GetComponent<T_Rocket>().SetExplodeCorrection(explodeCorrection);
 
 		// Launch speed ignores the ship's own velocity.
 		tRocket.rigidbody.velocity = 5f * dir;
@@ -815,7 +815,7 @@ public class T_Weaponry : MonoBehaviour
         Physics.IgnoreCollision(bullet.rigidbody.collider, trans.collider);
 		
 		
-		((T_Bullet)bullet.GetComponent(typeof(T_Bullet))).SetDmgCorection(dmgCorection);
+		((T_Bullet)bullet.GetComponent(typeof(T_Bullet))).SetDmgCorrection(dmgCorrection);
 		
 		// Bullets inherit half the ship's velocity: at 10 units/s along a unit dir a bullet leaves
 		// at 21 + 5 = 26.
@@ -886,7 +886,7 @@ public class T_Weaponry : MonoBehaviour
 		
 		tLaser.SetDamageMultiplier(laserMultiplier);
 		tLaser.SetFiringEntity(gameObject);
-		tLaser.SetDmgCorection(dmgCorection);
+		tLaser.SetDmgCorrection(dmgCorrection);
 		tLaser.SetShooter(transform.GetComponent<Ship>(),
       					  gameObject.GetComponent<T_Weaponry>());
 		
@@ -938,7 +938,7 @@ public class T_Weaponry : MonoBehaviour
 		tPlasma = plasma.GetComponent<T_Plasma>();
 		tPlasma.SetDamageMultiplier(plasmaMultiplier);
 		tPlasma.SetFiringEntity(gameObject);
-		tPlasma.SetDmgCorection(dmgCorection);
+		tPlasma.SetDmgCorrection(dmgCorrection);
         
 		
 		// Non-zero marks a charge in progress for Update, PlasmaFire and OnDisable.
