@@ -1493,7 +1493,7 @@ public class T_BotControl : MonoBehaviour
 			return;
 		}	
 		if (targetIsClose)
-			targetEntity.ResetEA();
+			targetEntity.ResetEnemyArrow();
 		// SetAIInputs needs target and targetEntity, so nothing runs without a target.
 		if (target == null)
 			return; //Respawn nepratel
@@ -1567,7 +1567,7 @@ public class T_BotControl : MonoBehaviour
 			}	
 			//Hack
 			if (stance == (int)StanceState.recharging) { // Pokud je hrac blizko, nepouzivej kamen mudrosti 
-				if (sEntity.IsVerryDamaged()) { // Pokud mohu umrit, tak stancu na hunting
+				if (sEntity.IsVeryDamaged()) { // Pokud mohu umrit, tak stancu na hunting
 					Debug.Log("Hunting");
 					stance = (int)StanceState.hunting;
 					way.Clear();

@@ -69,16 +69,16 @@ public class T_Weaponry : MonoBehaviour
 	private GUIText pg_Weapon;
 	private GUIText pg_Ammo;
 	
-	//Enemy
+	//Own ship
 	public Ship sEntity;
 	
 	/// <summary>
 	/// Corrections are handed to each projectile when it spawns, so a change only affects later
 	/// shots.
 	/// </summary>
-	private int dmgCorection = 0;
-	private int explodeCorection = 0;
-	private int radiusCorection = 0;
+	private int dmgCorrection = 0;
+	private int explodeCorrection = 0;
+	private int radiusCorrection = 0;
 	private int multiDmg = 0;
 	private float multiTime = 0;
 	
@@ -280,25 +280,25 @@ public class T_Weaponry : MonoBehaviour
 	
 	
 	
-	public virtual void UpdateDmgCorection(int dmg)
+	public virtual void UpdateDmgCorrection(int dmg)
 	{
-		dmgCorection += dmg;
+		dmgCorrection += dmg;
 	}
 
 	
-	public virtual void SetDmgCorection(int dmg)
+	public virtual void SetDmgCorrection(int dmg)
 	{
-		dmgCorection = dmg;
+		dmgCorrection = dmg;
 	}
 	
-	public virtual void UpdateExplodeCorection(int expl)
+	public virtual void UpdateExplodeCorrection(int expl)
 	{
-		explodeCorection += expl;
+		explodeCorrection += expl;
 	}
 	
-	public virtual void UpdateRadiusCorection(int rad)
+	public virtual void UpdateRadiusCorrection(int rad)
 	{
-		radiusCorection += rad;
+		radiusCorrection += rad;
 	}
 	
 	/// <summary>
@@ -340,7 +340,7 @@ public class T_Weaponry : MonoBehaviour
 	{
 		switch (type)
 		{
-			case 0: // Gutling
+			case 0: // Gatling
 				if (num > 0) haveGatling = true;
 				ammo["gatling"] = ammo["gatling"] + num;
 				if (selectedWp == WeaponState.gatling && sEntity.myShip)
@@ -369,15 +369,15 @@ public class T_Weaponry : MonoBehaviour
 		// Keys must exist before any read, as the indexer throws for a missing key. Only gatling,
 		// rocket and mine have counts.
 		ammo = new Dictionary<string, int>();
-		ammo["gatling"] = (int) 0;
-		ammo["rocket"] = (int) 0;
-		ammo["mine"] = (int) 0;
+		ammo["gatling"] = 0;
+		ammo["rocket"] = 0;
+		ammo["mine"] = 0;
 		
 		
 		defaultAmmo = new Dictionary<string, int>();
-		defaultAmmo["gatling"] = (int) 0;
-		defaultAmmo["rocket"] = (int) 0;
-		defaultAmmo["mine"] = (int) 0;
+		defaultAmmo["gatling"] = 0;
+		defaultAmmo["rocket"] = 0;
+		defaultAmmo["mine"] = 0;
 		currentWeapon = "gatling";
 		
 		sEntity = gameObject.GetComponent<Ship>();
@@ -386,8 +386,8 @@ public class T_Weaponry : MonoBehaviour
 		if(sEntity.myShip)
 		{
 			// Only the player's ship gets HUD texts; on computer ships both stay null.
-			pg_Weapon = (GUIText) GameObject.Find("gWeapon").GetComponent<GUIText>();
-			pg_Ammo = (GUIText) GameObject.Find("gAmmo").GetComponent<GUIText>();
+			pg_Weapon = GameObject.Find("gWeapon").GetComponent<GUIText>();
+			pg_Ammo = GameObject.Find("gAmmo").GetComponent<GUIText>();
 
 		}
 
@@ -422,9 +422,9 @@ public class T_Weaponry : MonoBehaviour
 			pg_Weapon.text = "Gatling";
 		}
 		
-		dmgCorection = 0;
-		explodeCorection = 0;
-		radiusCorection = 0;
+		dmgCorrection = 0;
+		explodeCorrection = 0;
+		radiusCorrection = 0;
 		
 		//Weapons Bonus
 		if(GameMgr.Instance.IsCampaign)
@@ -444,7 +444,7 @@ public class T_Weaponry : MonoBehaviour
 		{
 			// Set after the bonuses, so it replaces any refill GatlingLevelUp made for the
 			// player's ship.
-			ammo["gatling"] = (int)400;
+			ammo["gatling"] = 400;
 		}
 	}
 	
@@ -552,9 +552,9 @@ public class T_Weaponry : MonoBehaviour
 		havePlasma = PlayerPrefs.GetInt("havePlasma") == 1;		
 		haveMine = PlayerPrefs.GetInt("haveMine") == 1;		
 	
-		dmgCorection = PlayerPrefs.GetInt("dmgCorection");
-		explodeCorection = PlayerPrefs.GetInt("explodeCorection");
-		radiusCorection = PlayerPrefs.GetInt("radiusCorection");
+		dmgCorrection = PlayerPrefs.GetInt("dmgCorection");
+		explodeCorrection = PlayerPrefs.GetInt("explodeCorection");
+		radiusCorrection = PlayerPrefs.GetInt("radiusCorection");
 		laserFireRate = PlayerPrefs.GetFloat("laserFireRate");
 		laserClass = PlayerPrefs.GetInt("laserClass");
 		
@@ -572,9 +572,9 @@ public class T_Weaponry : MonoBehaviour
 		PlayerPrefs.SetInt("havePlasma", havePlasma ? 1 : 0);		
 		PlayerPrefs.SetInt("haveMine", haveMine ? 1 : 0);		
 	
-		PlayerPrefs.SetInt("dmgCorection", dmgCorection);
-		PlayerPrefs.SetInt("explodeCorection", explodeCorection);
-		PlayerPrefs.SetInt("radiusCorection", radiusCorection);
+		PlayerPrefs.SetInt("dmgCorection", dmgCorrection);
+		PlayerPrefs.SetInt("explodeCorection", explodeCorrection);
+		PlayerPrefs.SetInt("radiusCorection", radiusCorrection);
 		PlayerPrefs.SetFloat("laserFireRate", laserFireRate);
 		PlayerPrefs.SetInt("laserClass", laserClass);
 
@@ -590,7 +590,7 @@ public class T_Weaponry : MonoBehaviour
 	/// </summary>
 	public virtual int ChangeWeapon(int wp, bool backward)
 	{
-		if (IsGatlingWithoutAmmo() && IsRocketsWithoutAmmo() && IsMinesWithoutAmm() && IsLaserWithoutAmmo() && IsPlasmaWithoutAmmo()) return wp;
+		if (IsGatlingWithoutAmmo() && IsRocketsWithoutAmmo() && IsMinesWithoutAmmo() && IsLaserWithoutAmmo() && IsPlasmaWithoutAmmo()) return wp;
 		wp = backward ? wp - 1 : wp +1;
 		if (wp > 4) wp = 0;
 		if (wp < 0) wp = 4;
@@ -734,7 +734,7 @@ public class T_Weaponry : MonoBehaviour
 		
        	// Dropped behind the ship along −dir with the ship's velocity, so the mine starts at rest
        	// relative to it.
-       	v = trans.position + (float)(-1) * dir;
+       	v = trans.position - dir;
 	
 		GameObject tMine = (GameObject) Instantiate(g_mine, v, trans.rotation);		
 		tMine.GetComponentInChildren<T_Mine>().SetFiringEntity(gameObject);
@@ -743,8 +743,8 @@ public class T_Weaponry : MonoBehaviour
 		T_Mine mineComponent = tMine.transform.GetComponentInChildren<T_Mine>();
 		mineComponent.SetDamageMultiplier(mineMultiplier);
 		mineComponent.SetDropper(gameObject);
-		mineComponent.SetRadiusCorection(radiusCorection);
-		mineComponent.SetExplodeCorection(explodeCorection);
+		mineComponent.SetRadiusCorrection(radiusCorrection);
+		mineComponent.SetExplodeCorrection(explodeCorrection);
 		
         tMine.rigidbody.velocity = trans.rigidbody.velocity; 
 		// Switches away only when this drop used the last mine.
@@ -780,8 +780,8 @@ public class T_Weaponry : MonoBehaviour
         // Keeps the rocket from hitting the ship that launched it.
         Physics.IgnoreCollision(tRocket.rigidbody.collider, trans.collider);
 		
-		tRocket.GetComponent<T_Rocket>().SetRadiusCorection(radiusCorection);
-		tRocket.GetComponent<T_Rocket>().SetExplodeCorection(explodeCorection);
+		tRocket.GetComponent<T_Rocket>().SetRadiusCorrection(radiusCorrection);
+		tRocket.GetComponent<T_Rocket>().SetExplodeCorrection(explodeCorrection);
 
 		// Launch speed ignores the ship's own velocity.
 		tRocket.rigidbody.velocity = 5f * dir;
@@ -815,7 +815,7 @@ public class T_Weaponry : MonoBehaviour
         Physics.IgnoreCollision(bullet.rigidbody.collider, trans.collider);
 		
 		
-		((T_Bullet)bullet.GetComponent(typeof(T_Bullet))).SetDmgCorection(dmgCorection);
+		((T_Bullet)bullet.GetComponent(typeof(T_Bullet))).SetDmgCorrection(dmgCorrection);
 		
 		// Bullets inherit half the ship's velocity: at 10 units/s along a unit dir a bullet leaves
 		// at 21 + 5 = 26.
@@ -886,7 +886,7 @@ public class T_Weaponry : MonoBehaviour
 		
 		tLaser.SetDamageMultiplier(laserMultiplier);
 		tLaser.SetFiringEntity(gameObject);
-		tLaser.SetDmgCorection(dmgCorection);
+		tLaser.SetDmgCorrection(dmgCorrection);
 		tLaser.SetShooter(transform.GetComponent<Ship>(),
       					  gameObject.GetComponent<T_Weaponry>());
 		
@@ -916,7 +916,7 @@ public class T_Weaponry : MonoBehaviour
 		// Needs 500 energy and costs a random 250 to 500.
 		if (sEntity.energy >= (500)) 
 		{
-			sEntity.UpdateEnergy(Random.Range((float)-250, (float)-500f), 1);
+			sEntity.UpdateEnergy(Random.Range(-250f, -500f), 1);
 		}
 		else
 		{
@@ -938,7 +938,7 @@ public class T_Weaponry : MonoBehaviour
 		tPlasma = plasma.GetComponent<T_Plasma>();
 		tPlasma.SetDamageMultiplier(plasmaMultiplier);
 		tPlasma.SetFiringEntity(gameObject);
-		tPlasma.SetDmgCorection(dmgCorection);
+		tPlasma.SetDmgCorrection(dmgCorrection);
         
 		
 		// Non-zero marks a charge in progress for Update, PlasmaFire and OnDisable.
@@ -964,19 +964,19 @@ public class T_Weaponry : MonoBehaviour
 				tPlasma.SetDirectionOnFire(gameObject.transform);
 				plasma.rigidbody.transform.position = trans.Find("model").position + 0.5f * dir;
 				// Longer charges fly slower: 0.5 s gives 4 × 3.5 = 14, and 3 s or more gives 4.
-				float tt = Mathf.Max(1f, 4f - plasmaChargingTime);
-				plasma.rigidbody.velocity =  4f * tt * dir;
+				float speedFactor = Mathf.Max(1f, 4f - plasmaChargingTime);
+				plasma.rigidbody.velocity =  4f * speedFactor * dir;
 				
 				//Shake camera
 				sEntity.ShakeCamera(Mathf.Clamp(30 * plasmaChargingTime, 30, 100));
 				
 				//Decrease explosion range;
-				ParticleEmitter tPlasmaEmmitter = (ParticleEmitter) plasma.GetComponentInChildren(typeof(ParticleEmitter));
-				tPlasmaEmmitter.emit = false;
+				ParticleEmitter tPlasmaEmitter = (ParticleEmitter) plasma.GetComponentInChildren(typeof(ParticleEmitter));
+				tPlasmaEmitter.emit = false;
 				// Particle size grows with charge: 3 s gives 0.2 to 0.6.
-				tPlasmaEmmitter.minSize =  plasmaChargingTime/15;
-				tPlasmaEmmitter.maxSize =  plasmaChargingTime/5;
-				tPlasmaEmmitter.emit = true;
+				tPlasmaEmitter.minSize =  plasmaChargingTime/15;
+				tPlasmaEmitter.maxSize =  plasmaChargingTime/5;
+				tPlasmaEmitter.emit = true;
 			}
 			
 			plasmaChargingTime = 0; 
@@ -1032,7 +1032,7 @@ public class T_Weaponry : MonoBehaviour
 					}
 					else 
 					{
-						sEntity.UpdateEnergy((float)-5, 1);
+						sEntity.UpdateEnergy(-5, 1);
 						needEnergy -= 10;
 					}
 				}
@@ -1117,7 +1117,7 @@ public class T_Weaponry : MonoBehaviour
 		return !(haveLaser && sEntity.energy > (2000f));
 	}
 	
-	public virtual bool IsMinesWithoutAmm()
+	public virtual bool IsMinesWithoutAmmo()
 	{
 		return !(haveMine && ammo["mine"] > 0);
 	}
@@ -1152,7 +1152,7 @@ public class T_Weaponry : MonoBehaviour
 					return true;
 				break;
 	  		case "mine":
-				if (IsMinesWithoutAmm())
+				if (IsMinesWithoutAmmo())
 					return true;
 				break;
 		  	case "plasma":
