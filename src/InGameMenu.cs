@@ -124,9 +124,9 @@ public class InGameMenu : MonoBehaviour
 
     public virtual void Start()
     {
-        CustomizableDataMgr.Instance.Briefings = (Hashtable)TextContent.briefings;
-        CustomizableDataMgr.Instance.Tips = (Hashtable)TextContent.tips;
-        CustomizableDataMgr.Instance.Various = (Hashtable)TextContent.various;
+        CustomizableDataMgr.Instance.Briefings = TextContent.briefings;
+        CustomizableDataMgr.Instance.Tips = TextContent.tips;
+        CustomizableDataMgr.Instance.Various = TextContent.various;
 
         // This fixed value overrides whatever offset was serialized.
         offset = 0.05f;
@@ -307,7 +307,7 @@ public class InGameMenu : MonoBehaviour
 
     public virtual InGameMenuState ExitToMainMenu()
     {
-        InGameMenuState option = 0;
+        InGameMenuState option = InGameMenuState.Started;
         gamePaused = true;
 
         int x = 75;
@@ -336,7 +336,7 @@ public class InGameMenu : MonoBehaviour
             if (MWGUI.Button("restart", focusControl, x, y + x2, inGameMenuScale, String.Empty, inGameMenuButtons.GetRestartButtonStyle()))
             {
                 clickSound.Play();
-                // Restart leaves option at 0 instead of naming a state.
+                // Restart leaves option at its default, Started.
                 GameMgr.Instance.RestartGame();
                 Time.timeScale = 1.0f;
             }
@@ -817,12 +817,12 @@ public class InGameMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns 0 once Main Menu is clicked; otherwise it keeps returning Winning so the screen
+    /// Returns Started once Main Menu is clicked; otherwise it keeps returning Winning so the screen
     /// stays up.
     /// </summary>
     public virtual InGameMenuState WinningEOGMenu()
     {
-        InGameMenuState option = 0;
+        InGameMenuState option = InGameMenuState.Started;
         float scale = inGameMenuScale;
 
         MWGUI.DrawTexture(logoPosition.x, logoPosition.y, scale, logoTexture);
@@ -862,7 +862,7 @@ public class InGameMenu : MonoBehaviour
         T_Terrain terrain = GameObject.Find("Terr").GetComponent<T_Terrain>();
         Eog type = terrain.GetTournament().GetEogType();
 
-        InGameMenuState option = 0;
+        InGameMenuState option = InGameMenuState.Started;
         if (type == Eog.Generator)
         {
             // The value -1 means not yet recorded. The elapsed time is captured the first time
@@ -912,7 +912,6 @@ public class InGameMenu : MonoBehaviour
         GUI.Label(new Rect(xPos, yPos + 5 * yOffset, 614.4f, 38.4f), "Frags: " + playerStats.GetFrags());
         GUI.Label(new Rect(xPos, yPos + 6 * yOffset, 614.4f, 38.4f), "Bonuses Collected: " + playerStats.GetBonusesCollected());
         GUI.Label(new Rect(xPos, yPos + 7 * yOffset, 614.4f, 38.4f), "XP Earned: " + playerStats.GetXP());
-        int totalXP = gameData.XpPoints;
     }
 
     public virtual InGameMenuState HelpMenu()
