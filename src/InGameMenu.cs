@@ -311,7 +311,7 @@ public class InGameMenu : MonoBehaviour
         gamePaused = true;
 
         int x = 75;
-        int x2 = 70;
+        int step = 70;
         int y = 55;
 
         MWGUI.BeginGroup(294, 185, inGameMenuScale, baseMenuBackground);
@@ -333,7 +333,7 @@ public class InGameMenu : MonoBehaviour
         }
         else
         {
-            if (MWGUI.Button("restart", focusControl, x, y + x2, inGameMenuScale, String.Empty, inGameMenuButtons.GetRestartButtonStyle()))
+            if (MWGUI.Button("restart", focusControl, x, y + step, inGameMenuScale, String.Empty, inGameMenuButtons.GetRestartButtonStyle()))
             {
                 clickSound.Play();
                 // Restart leaves option at its default, Started.
@@ -342,7 +342,7 @@ public class InGameMenu : MonoBehaviour
             }
             else
             {
-                if (MWGUI.Button("help", focusControl, x, y + x2 * 2, inGameMenuScale, String.Empty, inGameMenuButtons.GetHelpButtonStyle()))
+                if (MWGUI.Button("help", focusControl, x, y + step * 2, inGameMenuScale, String.Empty, inGameMenuButtons.GetHelpButtonStyle()))
                 {
                     focusControl.Initialize(new string[] { "menu", "previous", "next" }, "menu");
                     clickSound.Play();
@@ -351,7 +351,7 @@ public class InGameMenu : MonoBehaviour
                 }
                 else
                 {
-                    if (MWGUI.Button("end", focusControl, x, y + x2 * 3, inGameMenuScale, String.Empty, inGameMenuButtons.GetEndMapButtonStyle()))
+                    if (MWGUI.Button("end", focusControl, x, y + step * 3, inGameMenuScale, String.Empty, inGameMenuButtons.GetEndMapButtonStyle()))
                     {
                         clickSound.Play();
                         Time.timeScale = 1.0f;
@@ -412,7 +412,7 @@ public class InGameMenu : MonoBehaviour
 
         {
             float spacing = 100;
-            int playerCount = 0;
+            int cpuCount = 0;
 
             for (int i = 0; i < winners.Count; i++)
             {
@@ -466,8 +466,8 @@ public class InGameMenu : MonoBehaviour
                 {
                     // CPU labels are handed out in ranking order, counting only ships that are not
                     // player ships. The first CPU ship gets label 0 wherever it finishes.
-                    finalShipLabel = fsCpuLabels[playerCount];
-                    ++playerCount;
+                    finalShipLabel = fsCpuLabels[cpuCount];
+                    ++cpuCount;
                 }
 
                 MWGUI.DrawTexture(120, 180 + i * spacing, backgroundScale, finalShipLabel);
@@ -633,7 +633,7 @@ public class InGameMenu : MonoBehaviour
 
         {
             float spacing = 100;
-            int playerCount = 0;
+            int cpuCount = 0;
             int i = 0;
             // i is declared outside the loop so the time can be placed after it. Because of the
             // continue, i ends at winners.Count rather than 4.
