@@ -251,7 +251,6 @@ public class Hud : MonoBehaviour, IGUISplitScreen {
 		}
 		MWGUI.DrawProgressBar(progressBarX,progressBarY,scale,entity.energy,entity.GetMaxEnergy(),theProgressBarEmpty,theProgressBarFull,progressBarWidth);
 
-		float initialEnergy=defaultEnergy-entity.GetInitialUpgradesEnergy()*entity.GetAmountEnergy();
 		DrawBarLevel(38, entity.GetEnergyLevel());
 
 		// Display ENERGY level as numbers
@@ -274,7 +273,6 @@ public class Hud : MonoBehaviour, IGUISplitScreen {
 		}
 		MWGUI.DrawProgressBar(progressBarX,progressBarY+numericSetSeparation,scale,entity.structure,entity.GetMaxStructure(),theProgressBarEmpty,theProgressBarFull,progressBarWidth);
 
-		float initialStruct=defaultStructure-entity.GetInitialUpgradesStructure()*entity.GetAmountStructure();
 		DrawBarLevel(68, entity.GetStructureLevel());
 
 		// Display STRUCT level as numbers
@@ -288,7 +286,6 @@ public class Hud : MonoBehaviour, IGUISplitScreen {
 		{
 			MWGUI.DrawProgressBar(progressBarX,progressBarY+2*numericSetSeparation,scale,entity.shield,entity.GetMaxShield(),progressBarEmpty_Shield,progressBarFull_Shield,progressBarWidth);
 
-			float initialShield=defaultShield-entity.GetInitialUpgradesShield()*entity.GetAmountShield();
 			DrawBarLevel(98, entity.GetShieldLevel());
 
 			// Display SHIELD level as numbers
