@@ -10,12 +10,11 @@ public class EogHud : MonoBehaviour, IGUISplitScreen {
        GUI.color=new Color(1,1,1,0.5f);
        // Sector 1 darkens the left half, sector 2 the right half, and any other value the whole
        // screen, at 50% alpha.
-       int caseSwitchHelper=sector;
-       if(caseSwitchHelper == 1)
+       if(sector == 1)
        {
             GUI.DrawTexture(new Rect(0,0,Screen.width * (1/2f),Screen.height),blackTexture);
        }
-       else if(caseSwitchHelper == 2)
+       else if(sector == 2)
        {
          GUI.DrawTexture(new Rect(Screen.width * (1/2f),0,Screen.width * (1/2f),Screen.height),blackTexture);
        }
