@@ -79,8 +79,7 @@ public class CameraShaker : MonoBehaviour
 	
 	public virtual void FixedUpdate ()
 	{
-		CameraShaker t = this;
-		Vector3 shakePos = t.UpdateShake();
+		Vector3 shakePos = UpdateShake();
 		// The axes are added one at a time, but together this moves the camera by shakePos in
 		// world space.
 		transform.position = new Vector3(transform.position.x + shakePos.x, 
