@@ -7,7 +7,7 @@ public class Markers : MonoBehaviour, IGUISplitScreen {
     /// Every marker starts unregistered and is moved to registered once it comes in range; only
     /// registered markers are drawn.
     /// </summary>
-    private int fpsCounter;
+    private int fixedUpdateCount;
     private List<IMarker> unregisteredMarkers;
     private List<IMarker> registeredMarkers;
 
@@ -28,7 +28,7 @@ public class Markers : MonoBehaviour, IGUISplitScreen {
     public void Start() {
         unregisteredMarkers=transform.GetComponent<Ship>().GetTerrain().GetMarkers();
 
-        fpsCounter=0;
+        fixedUpdateCount=0;
     }
 
     public void OnGUI() {
@@ -66,8 +66,8 @@ public class Markers : MonoBehaviour, IGUISplitScreen {
     public void FixedUpdate() {
         // The range check runs about every 2 seconds; with a 0.02 s fixed step that is once per
         // 101 fixed updates.
-        if(fpsCounter++>2/Time.fixedDeltaTime) {
-            fpsCounter=0;
+        if(fixedUpdateCount++>2/Time.fixedDeltaTime) {
+            fixedUpdateCount=0;
             // The loop iterates over a copy because markers are removed from unregisteredMarkers
             // inside it.
             List<IMarker> copy=new List<IMarker>(unregisteredMarkers);
