@@ -17,7 +17,7 @@ public class BaseMarker : Marker, IMarker {
         // Markers within 10 units are hidden. Opacity falls from full at 10 units to zero at 50,
         // but alpha never drops below 0.4.
         if(distance>DISTANCE_TO_DISPLAY) {
-            float textureSize=0.25f;
+            float scale=0.25f;
 
             float angle;
             if(camera==null) angle = MWGeometry.ContAngle(observer.forward,markerTransform.position-observer.position,observer.up);
@@ -25,7 +25,7 @@ public class BaseMarker : Marker, IMarker {
             float opacity=1-Mathf.Min(distance-DISTANCE_TO_DISPLAY,40)/40;
 
             GUI.color=new Color(1,1,1,0.4f+0.6f*opacity);
-            DrawTextureInSector(angle,textureSize,screenX,screenWidth,texture);
+            DrawTextureInSector(angle,scale,screenX,screenWidth,texture);
         }
     }
 
