@@ -8,7 +8,7 @@ using System;
 [System.Serializable]
 public class T_TopCamera : MonoBehaviour {
     public	float height;
-    private	Quaternion camStatRot;
+    private	Quaternion staticRotation;
     public	Transform parentShip;
     private	bool rotating;
 
@@ -16,7 +16,7 @@ public class T_TopCamera : MonoBehaviour {
 
     public void Start () 
     {
-        camStatRot = Camera.main.transform.rotation;
+        staticRotation = Camera.main.transform.rotation;
         // Read once at start, so changing the dynamic-camera setting takes effect only when this
         // component starts again.
         rotating = (GameMgr.Instance.CameraDynamic == 1);
@@ -31,8 +31,8 @@ public class T_TopCamera : MonoBehaviour {
         if (!rotating)  {
             // In static mode both cameras are forced back to the starting rotation every frame,
             // overriding any tilt applied elsewhere.
-            GameObject.Find("Main Camera").transform.rotation = camStatRot;
-            GameObject.Find("Secondary Camera").transform.rotation = camStatRot;		
+            GameObject.Find("Main Camera").transform.rotation = staticRotation;
+            GameObject.Find("Secondary Camera").transform.rotation = staticRotation;		
         }
       
       // Height following only happens when no ship is assigned and the camera is parented; with
@@ -65,11 +65,11 @@ public class T_TopCamera : MonoBehaviour {
         else {
             // Pan maps to an elevation angle of 45 to 90 degrees for pan 0 to 1; pan 0 puts the
             // camera at 45 degrees behind and above.
-            float half_cone = Mathf.Deg2Rad * ( playerControl.GetPan() * 45f + 45f);
+            float elevation = Mathf.Deg2Rad * ( playerControl.GetPan() * 45f + 45f);
             // Distance grows from 13 at zoom 0 to 30 at zoom 1; e.g. pan 0 and zoom 0 give about
             // (0, 9.19, -9.19).
-            float df = playerControl.GetZoom() * 17f + 13f;
-            position = new Vector3(0, Mathf.Sin(half_cone), -Mathf.Cos(half_cone)) * df;
+            float distance = playerControl.GetZoom() * 17f + 13f;
+            position = new Vector3(0, Mathf.Sin(elevation), -Mathf.Cos(elevation)) * distance;
         }
        	return position;
     }
