@@ -124,9 +124,9 @@ public class InGameMenu : MonoBehaviour
 
     public virtual void Start()
     {
-        CustomizableDataMgr.Instance.Briefings = (Hashtable)TextContent.briefings;
-        CustomizableDataMgr.Instance.Tips = (Hashtable)TextContent.tips;
-        CustomizableDataMgr.Instance.Various = (Hashtable)TextContent.various;
+        CustomizableDataMgr.Instance.Briefings = TextContent.briefings;
+        CustomizableDataMgr.Instance.Tips = TextContent.tips;
+        CustomizableDataMgr.Instance.Various = TextContent.various;
 
         // This fixed value overrides whatever offset was serialized.
         offset = 0.05f;
@@ -307,11 +307,11 @@ public class InGameMenu : MonoBehaviour
 
     public virtual InGameMenuState ExitToMainMenu()
     {
-        InGameMenuState option = 0;
+        InGameMenuState option = InGameMenuState.Started;
         gamePaused = true;
 
         int x = 75;
-        int x2 = 70;
+        int step = 70;
         int y = 55;
 
         MWGUI.BeginGroup(294, 185, inGameMenuScale, baseMenuBackground);
@@ -333,16 +333,16 @@ public class InGameMenu : MonoBehaviour
         }
         else
         {
-            if (MWGUI.Button("restart", focusControl, x, y + x2, inGameMenuScale, String.Empty, inGameMenuButtons.GetRestartButtonStyle()))
+            if (MWGUI.Button("restart", focusControl, x, y + step, inGameMenuScale, String.Empty, inGameMenuButtons.GetRestartButtonStyle()))
             {
                 clickSound.Play();
-                // Restart leaves option at 0 instead of naming a state.
+                // Restart leaves option at its default, Started.
                 GameMgr.Instance.RestartGame();
                 Time.timeScale = 1.0f;
             }
             else
             {
-                if (MWGUI.Button("help", focusControl, x, y + x2 * 2, inGameMenuScale, String.Empty, inGameMenuButtons.GetHelpButtonStyle()))
+                if (MWGUI.Button("help", focusControl, x, y + step * 2, inGameMenuScale, String.Empty, inGameMenuButtons.GetHelpButtonStyle()))
                 {
                     focusControl.Initialize(new string[] { "menu", "previous", "next" }, "menu");
                     clickSound.Play();
@@ -351,7 +351,7 @@ public class InGameMenu : MonoBehaviour
                 }
                 else
                 {
-                    if (MWGUI.Button("end", focusControl, x, y + x2 * 3, inGameMenuScale, String.Empty, inGameMenuButtons.GetEndMapButtonStyle()))
+                    if (MWGUI.Button("end", focusControl, x, y + step * 3, inGameMenuScale, String.Empty, inGameMenuButtons.GetEndMapButtonStyle()))
                     {
                         clickSound.Play();
                         Time.timeScale = 1.0f;
@@ -412,7 +412,7 @@ public class InGameMenu : MonoBehaviour
 
         {
             float spacing = 100;
-            int playerCount = 0;
+            int cpuCount = 0;
 
             for (int i = 0; i < winners.Count; i++)
             {
@@ -466,8 +466,8 @@ public class InGameMenu : MonoBehaviour
                 {
                     // CPU labels are handed out in ranking order, counting only ships that are not
                     // player ships. The first CPU ship gets label 0 wherever it finishes.
-                    finalShipLabel = fsCpuLabels[playerCount];
-                    ++playerCount;
+                    finalShipLabel = fsCpuLabels[cpuCount];
+                    ++cpuCount;
                 }
 
                 MWGUI.DrawTexture(120, 180 + i * spacing, backgroundScale, finalShipLabel);
@@ -633,7 +633,7 @@ public class InGameMenu : MonoBehaviour
 
         {
             float spacing = 100;
-            int playerCount = 0;
+            int cpuCount = 0;
             int i = 0;
             // i is declared outside the loop so the time can be placed after it. Because of the
             // continue, i ends at winners.Count rather than 4.
@@ -817,12 +817,12 @@ public class InGameMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns 0 once Main Menu is clicked; otherwise it keeps returning Winning so the screen
+    /// Returns Started once Main Menu is clicked; otherwise it keeps returning Winning so the screen
     /// stays up.
     /// </summary>
     public virtual InGameMenuState WinningEOGMenu()
     {
-        InGameMenuState option = 0;
+        InGameMenuState option = InGameMenuState.Started;
         float scale = inGameMenuScale;
 
         MWGUI.DrawTexture(logoPosition.x, logoPosition.y, scale, logoTexture);
@@ -862,7 +862,7 @@ public class InGameMenu : MonoBehaviour
         T_Terrain terrain = GameObject.Find("Terr").GetComponent<T_Terrain>();
         Eog type = terrain.GetTournament().GetEogType();
 
-        InGameMenuState option = 0;
+        InGameMenuState option = InGameMenuState.Started;
         if (type == Eog.Generator)
         {
             // The value -1 means not yet recorded. The elapsed time is captured the first time
@@ -912,7 +912,6 @@ public class InGameMenu : MonoBehaviour
         GUI.Label(new Rect(xPos, yPos + 5 * yOffset, 614.4f, 38.4f), "Frags: " + playerStats.GetFrags());
         GUI.Label(new Rect(xPos, yPos + 6 * yOffset, 614.4f, 38.4f), "Bonuses Collected: " + playerStats.GetBonusesCollected());
         GUI.Label(new Rect(xPos, yPos + 7 * yOffset, 614.4f, 38.4f), "XP Earned: " + playerStats.GetXP());
-        int totalXP = gameData.XpPoints;
     }
 
     public virtual InGameMenuState HelpMenu()
